@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RainingTacosFX : TacoBase
+{
+    public ParticleSystem m_RainingTacoParticles;
+    public float m_Offset = 2;
+    static RainingTacosFX _instance;
+    public static RainingTacosFX Instance { get { return _instance; } }
+
+    void Awake()
+    {
+        _instance = this;
+    }
+    public void DisplayAt(int _idx)
+    {
+        this.transform.position = new Vector3(
+            CityBuilder.Instance.m_HeightHelpers[_idx].position.x,
+            CityBuilder.Instance.m_HeightHelpers[_idx].position.y,
+            CityBuilder.Instance.m_HeightHelpers[_idx].position.z + m_Offset);
+
+
+        m_RainingTacoParticles.Play();
+    }
+
+}

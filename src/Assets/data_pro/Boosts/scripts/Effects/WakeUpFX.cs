@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class WakeUpFX : TacoBase
+{
+    public ParticleSystem m_WakeUpParticles;
+    public float m_Offset = 2;
+    static WakeUpFX _instance;
+    public static WakeUpFX Instance { get { return _instance; } }
+
+    void Awake()
+    {
+        _instance = this;
+    }
+    public void DisplayAt(int _idx)
+    {
+        this.transform.position = new Vector3(
+            CityBuilder.Instance.m_HeightHelpers[_idx].position.x,
+            CityBuilder.Instance.m_HeightHelpers[_idx].position.y,
+            CityBuilder.Instance.m_HeightHelpers[_idx].position.z + m_Offset);
+
+
+        m_WakeUpParticles.Play();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class PerkAfterHoursBonus : PerkBase
+{
+
+    public override void AssignToController()
+    {
+        PerkManager.Instance.AddToAfterHours((int)m_Amount);
+    }
+}

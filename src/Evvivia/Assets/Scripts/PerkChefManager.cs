@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class PerkChefManager : PerkBase
+{
+
+    public override void AssignToController()
+    {
+        PerkManager.Instance.AddToChefExtraLevel((int)m_Amount);
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class PerkChiliCoinDrop : PerkBase
+{
+
+    public override void AssignToController()
+    {
+        PerkManager.Instance.AddChiliDrop();
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PerkGourmetPlus : PerkBase
+
+{
+    public override void AssignToController()
+    {
+        PerkManager.Instance.AddToGourmetBonus((int)m_Amount);
+    }
+
+}
