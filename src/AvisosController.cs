@@ -95,7 +95,7 @@ public class AvisosController : TacoBase
 
 
     //visually add a new aviso to the display
-    public bool TrySubscribeAviso(AvisoID _id, int _additionalData)
+    public bool TrySubscribeAviso(AvisoID _id, int _additionalData = 0)
     {
 
         if (m_AvisosLocked == true)

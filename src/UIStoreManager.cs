@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using SimpleJSON;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
@@ -181,7 +180,7 @@ public class UIStoreManager : TacoBase
 		{
 			m_SelectedCost = m_BoostItemsCosts[_idx];
 			SetUpItem(_idx);
-			UIOverlayManager.Instance.ButtonClicked(TopicTag.GameTopicEnum.BOOST_BUTTON_TEST);
+			UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Close);
 			PinataManager.Instance.DisplayGoldenPinata(false);
 			m_ButtonRemainingTicks[_idx] = m_ButtonCooldownTicks[_idx];
 			DisableBoostButton(_idx);

@@ -193,7 +193,7 @@ public class PopUpManager : TacoBase
         return _delay != -1;
     }
 
-    public bool DisplayMuchoShopPopupSuccess(PremiumItemType _type, float _value, bool _forced)
+    public bool DisplayMuchoShopPopupSuccess(PremiumItemType _type, float _value = 0, bool _forced = false)
     {
         float _delay = DisplayPopupOfSize(PopUpSize.px540, PopUpColor.Color0, PopUpLayer.Mid, _forced);
         if (_delay != -1)
@@ -210,7 +210,7 @@ public class PopUpManager : TacoBase
         StartCoroutine(m_ErrorPP.SetCanvasVisibleIn(m_Delay, true, _errorType));
     }
 
-    public void DisplayVideoAdTuto(bool _cameFromPinata)
+    public void DisplayVideoAdTuto(bool _cameFromPinata = false)
     {
         float _delay = DisplayPopupOfSize(PopUpSize.px300, PopUpColor.Color0, PopUpLayer.Mid, true);
 

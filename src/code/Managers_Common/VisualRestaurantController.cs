@@ -144,10 +144,10 @@ public class VisualRestaurantController : TacoBase
             m_LastBonus = m_CurBonus;
             if (m_CurBonus > 1f)
             {
-                m_BlockData.UpdateProductionPercentage(m_CurBonus, NorberiaColor.GREENPASTEL);
+                m_BlockData.UpdateProductionPercentage(m_CurBonus, SergeColor.GREENPASTEL);
             }
             else { 
-                m_BlockData.UpdateProductionPercentage(m_CurBonus, NorberiaColor.WHITE);
+                m_BlockData.UpdateProductionPercentage(m_CurBonus, SergeColor.WHITE);
             }
         }
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using LoadSaveManager;
 
 public class StatsManager : TacoBase
 {

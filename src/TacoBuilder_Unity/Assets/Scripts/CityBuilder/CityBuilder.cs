@@ -445,7 +445,7 @@ public class CityBuilder : TacoBase
 
         return _curTotal;
     }
-    public float GetGlobalBonusForRestaurant(int _idx, bool _ignoreIfAsleep)
+    public float GetGlobalBonusForRestaurant(int _idx, bool _ignoreIfAsleep = false)
     {
         if(_ignoreIfAsleep)
         {

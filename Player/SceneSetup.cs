@@ -1,0 +1,450 @@
+// The scene the Unity player loads (the scene file is not in the repository): one object for each manager,
+// popup and singleton, the 30 restaurants and the other per-item objects, the array sizes and inspector
+// numbers the jobs need, and the game's own references wired as the scene holds them. Engine references are
+// the engine's blank placeholders. Registered with the engine, so a scene reload builds it again.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static partial class SceneSetup
+{
+	const BindingFlags Fields = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+	static readonly Assembly Game = typeof(Conductor).Assembly;
+	static readonly MethodInfo AddComponentMethod = typeof(GameObject).GetMethods().First(m => m.Name == "AddComponent" && m.IsGenericMethod);
+
+	// Classes without an Instance of which the scene still holds one object, shared by every field that refers to one
+	// (the city slider, the message globe, ...). Every other class gets one object for each field or array element.
+	static readonly HashSet<Type> SceneWide = new HashSet<Type>
+	{
+		typeof(Conductor), typeof(UICenterOnChild), typeof(UICenterOnChildVert), typeof(UICameraScroll), typeof(CrowdGlobeText),
+		typeof(ScreenButtonController), typeof(VisualCombo), typeof(BarbacoatlAnimController), typeof(ChozaAnimController), typeof(OverlayAnimController),
+	};
+
+	// Made by BuildRestaurants only, one of each a restaurant.
+	static readonly HashSet<Type> Restaurants = new HashSet<Type> { typeof(Restaurant), typeof(VisualRestaurantController), typeof(SkyController), typeof(BlockData) };
+
+	public static void Build()
+	{
+		// One object for each manager, popup, singleton and tutorial part.
+		foreach (Type l_Type in Game.GetTypes().Where(IsSingle).OrderBy(t => t.Name))
+			Add(l_Type, new GameObject(l_Type.Name));
+
+		BuildRestaurants();
+		BuildItems();
+		Configure();
+		Wire();
+	}
+
+	static bool IsSingle(Type _type)
+	{
+		if (!IsGameComponent(_type) || _type.IsAbstract || _type.IsGenericType)
+			return false;
+		return _type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static) != null || SceneWide.Contains(_type)
+			|| typeof(BasePopup).IsAssignableFrom(_type) || typeof(TUTOBase).IsAssignableFrom(_type) || _type.Name.EndsWith("Popup");
+	}
+
+	public static T Single<T>() where T : Component
+	{
+		return EngineHost.Find<T>();
+	}
+
+	static Component Add(Type _type, GameObject _object)
+	{
+		return (Component)AddComponentMethod.MakeGenericMethod(_type).Invoke(_object, null);
+	}
+
+	static T Add<T>(string _name, Transform _parent = null) where T : Component
+	{
+		GameObject l_Object = new GameObject(_name);
+		if (_parent != null)
+			l_Object.transform.SetParent(_parent);
+		return l_Object.AddComponent<T>();
+	}
+
+	// Sets a serialized field by name (many are private [SerializeField]).
+	static void Set(object _owner, string _field, object _value)
+	{
+		FieldInfo l_Field = FindField(_owner.GetType(), _field);
+		if (l_Field == null)
+			throw new MissingFieldException(_owner.GetType().Name, _field);
+		l_Field.SetValue(_owner, _value);
+	}
+
+	static object Get(object _owner, string _field)
+	{
+		return FindField(_owner.GetType(), _field).GetValue(_owner);
+	}
+
+	// Gives a serialized array its size, as the scene's inspector does; plain [Serializable] elements are created.
+	static void Size(object _owner, string _field, int _size)
+	{
+		FieldInfo l_Field = FindField(_owner.GetType(), _field);
+		Array l_Array = Array.CreateInstance(l_Field.FieldType.GetElementType(), _size);
+		Type l_Element = l_Field.FieldType.GetElementType();
+		if (IsPlainData(l_Element))
+			for (int i = 0; i < _size; i++)
+				l_Array.SetValue(Activator.CreateInstance(l_Element), i);
+		l_Field.SetValue(_owner, l_Array);
+	}
+
+	static FieldInfo FindField(Type _type, string _name)
+	{
+		for (Type t = _type; t != null; t = t.BaseType)
+		{
+			FieldInfo l_Field = t.GetField(_name, Fields | BindingFlags.DeclaredOnly);
+			if (l_Field != null)
+				return l_Field;
+		}
+		return null;
+	}
+
+	static IEnumerable<FieldInfo> SerializedFields(Type _type)
+	{
+		for (Type t = _type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
+				if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(HideInInspector)))
+					yield return f;
+	}
+
+	static bool IsPlainData(Type _type)
+	{
+		return _type.Assembly == Game && _type.IsDefined(typeof(SerializableAttribute)) && !typeof(UnityEngine.Object).IsAssignableFrom(_type) && !_type.IsEnum;
+	}
+
+	// Wires the game's own references as the scene holds them: a field of a class the scene holds once points at
+	// that object; a field or array element of a per-item class gets an object of its own. Plain
+	// [Serializable] data is created, as Unity's deserialisation does.
+	static void Wire()
+	{
+		Queue<Component> l_Pending = new Queue<Component>(EngineHost.FindAll<MonoBehaviour>().Where(c => c.GetType().Assembly == Game));
+		while (l_Pending.Count > 0)
+		{
+			Component l_Owner = l_Pending.Dequeue();
+			foreach (FieldInfo l_Field in SerializedFields(l_Owner.GetType()))
+			{
+				Type l_Type = l_Field.FieldType;
+				object l_Value = l_Field.GetValue(l_Owner);
+				if (l_Value == null && IsPlainData(l_Type) && !l_Type.IsValueType)
+					l_Field.SetValue(l_Owner, Activator.CreateInstance(l_Type));
+				else if (l_Value == null && IsGameComponent(l_Type))
+					l_Field.SetValue(l_Owner, Resolve(l_Type, l_Owner, l_Field.Name, l_Pending));
+				else if (l_Value is Array && IsGameComponent(l_Type.GetElementType()))
+				{
+					Array l_Array = (Array)l_Value;
+					for (int i = 0; i < l_Array.Length; i++)
+						if (l_Array.GetValue(i) == null)
+							l_Array.SetValue(Resolve(l_Type.GetElementType(), l_Owner, l_Field.Name + i, l_Pending), i);
+				}
+			}
+		}
+	}
+
+	static bool IsGameComponent(Type _type)
+	{
+		return _type.Assembly == Game && typeof(MonoBehaviour).IsAssignableFrom(_type);
+	}
+
+	static Component Resolve(Type _type, Component _owner, string _name, Queue<Component> _pending)
+	{
+		if (_type.IsAbstract || IsSingle(_type))
+		{
+			List<MonoBehaviour> l_Found = EngineHost.FindAll<MonoBehaviour>().Where(c => _type.IsInstanceOfType(c) && IsSingle(c.GetType())).ToList();
+			return l_Found.Count == 1 ? l_Found[0] : null;
+		}
+		if (_type == _owner.GetType() || Restaurants.Contains(_type))
+			return null;
+		Component l_New = Add(_type, new GameObject(_name));
+		l_New.transform.SetParent(_owner.transform);
+		_pending.Enqueue(l_New);
+		return l_New;
+	}
+
+	// The 30 restaurants: m_ID = index, each with its controller, sky and info block, prices and production.
+	static void BuildRestaurants()
+	{
+		Restaurant[] l_Restaurants = new Restaurant[30];
+		for (int i = 0; i < 30; i++)
+		{
+			GameObject l_Object = new GameObject("Restaurant" + i);
+			Restaurant l_Restaurant = l_Object.AddComponent<Restaurant>();
+			VisualRestaurantController l_Controller = l_Object.AddComponent<VisualRestaurantController>();
+			BlockData l_Block = Add<BlockData>("Block" + i, l_Object.transform);
+			l_Restaurant.m_ID = i;
+			l_Restaurant.m_Controller = l_Controller;
+			l_Restaurant.m_BasePrice = 25 * Math.Pow(6, i);
+			l_Restaurant.m_BaseTPS = Math.Pow(4.5, i);
+			l_Restaurant.m_BaseOpenTime = 240 + 60 * i;
+			l_Restaurant.m_SlotPrices = new int[] { 5, 15, 30 };
+			Size(l_Restaurant, "m_BonusSlots", 3);
+			l_Controller.m_Restaurant = l_Restaurant;
+			l_Controller.m_SkyController = Add<SkyController>("Sky" + i, l_Object.transform);
+			l_Controller.m_BlockData = l_Block;
+			l_Block.m_RestaurantID = i;
+			l_Restaurants[i] = l_Restaurant;
+		}
+		CityBuilder l_City = Single<CityBuilder>();
+		l_City.m_RestaurantRefs = l_Restaurants;
+		l_City.m_HeightHelpers = new Transform[30];
+		l_City.m_RestaurantCanvasRectTs = new RectTransform[30];
+	}
+
+	// Per-item objects that the code finds by name or hands out by index.
+	static void BuildItems()
+	{
+		// Crowds: each canvas has a child "CrowdPanel" with a crowd of living people.
+		CrowdManager l_Crowds = Single<CrowdManager>();
+		l_Crowds.m_CrowdCanvasObjects = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject l_Canvas = new GameObject("CrowdCanvas" + i);
+			CrowdInstantiator l_Panel = Add<CrowdInstantiator>("CrowdPanel", l_Canvas.transform);
+			l_Panel.crowd = new GameObject[4];
+			for (int p = 0; p < l_Panel.crowd.Length; p++)
+			{
+				CrowdPeople l_Person = Add<CrowdPeople>("Person" + p, l_Panel.transform);
+				l_Person.m_Controller = l_Panel;
+				l_Panel.crowd[p] = l_Person.gameObject;
+			}
+			l_Crowds.m_CrowdCanvasObjects[i] = l_Canvas;
+		}
+		l_Crowds.m_CityRects = new RectTransform[3];
+		Single<BarrelManager>().m_Barrels = new BarrelObject[3];
+		Single<TutorialManager>().m_BlockDataRes0 = Single<CityBuilder>().m_RestaurantRefs[0].m_Controller.m_BlockData;
+		Single<TutorialManager>().m_BlockDataRes1 = Single<CityBuilder>().m_RestaurantRefs[1].m_Controller.m_BlockData;
+		l_Crowds.m_MessageInterval = new Vector2(8, 15);
+
+		// Perks of the perk space, each with its type (its text and label) and amount.
+		Dictionary<Type, float[]> l_Perks = new Dictionary<Type, float[]>
+		{
+			{ typeof(PerkFiestaPlus), new[] { 0f, 0.5f } }, { typeof(PerkHappyChefs), new[] { 1f, 2f } }, { typeof(PerkBiggerPantry), new[] { 3f, 1f } },
+			{ typeof(PerkChiliCoinDrop), new[] { 4f, 1f } }, { typeof(PerkCosmicGenerator), new[] { 5f, 0.5f } }, { typeof(PerkFasterCombos), new[] { 6f, 1f } },
+			{ typeof(PerkChiliQuest), new[] { 7f, 2f } }, { typeof(PerkChefManager), new[] { 8f, 1f } }, { typeof(PerkFreeRecipe), new[] { 9f, 1f } },
+			{ typeof(PerkEmpireBonus), new[] { 10f, 0.1f } }, { typeof(PerkFreeRestaurant), new[] { 11f, 1f } }, { typeof(PerkAfterHoursBonus), new[] { 12f, 600f } },
+			{ typeof(PerkCheaperRestaurants), new[] { 13f, 0.1f } }, { typeof(PerkGourmetPlus), new[] { 16f, 2f } }, { typeof(PerkLuckytopia), new[] { 17f, 0.1f } },
+			{ typeof(PerkAchieverBonus), new[] { 20f, 0.01f } }, { typeof(PerkCheaperRecipes), new[] { 21f, 0.1f } },
+		};
+		PerkManager l_PerkManager = Single<PerkManager>();
+		l_PerkManager.m_Perks = l_Perks.Select((p, i) =>
+		{
+			PerkBase l_Perk = (PerkBase)Add(p.Key, new GameObject(p.Key.Name));
+			l_Perk.m_TypeOfPerk = (int)p.Value[0];
+			l_Perk.m_Amount = p.Value[1];
+			l_Perk.m_PerkCost = 1 + i / 3;
+			return l_Perk;
+		}).ToArray();
+	}
+
+	// The arrays the code indexes, at their sizes, and the inspector numbers the jobs need.
+	static void Configure()
+	{
+		UIDisplayController l_Display = Single<UIDisplayController>();
+		l_Display.m_CityInfoCanvases = new Canvas[31];
+		l_Display.m_CityInfoGraphRays = new UnityEngine.UI.GraphicRaycaster[31];
+		l_Display.m_TacoCameras = new Camera[2];
+		l_Display.m_CityCanvases = new Canvas[2];
+		l_Display.m_CityGraphRays = new UnityEngine.UI.GraphicRaycaster[2];
+		Size(l_Display, "m_InfoBlocks", 31);
+		Size(l_Display, "m_CityBlocks", 30);
+		Size(l_Display, "m_MiddleSigns", 30);
+
+		UIMapManager l_Map = Single<UIMapManager>();
+		l_Map.m_ButtonsData = new MapButtonData[31];
+		l_Map.m_StepWidth = 100;
+
+		TacoDropManager l_Drops = Single<TacoDropManager>();
+		l_Drops.m_TacoDropCanvases = new Canvas[30];
+		l_Drops.m_TacoDropGraphRays = new UnityEngine.UI.GraphicRaycaster[30];
+		l_Drops.m_TacoDropCanvasesRect = new RectTransform[30];
+		l_Drops.m_SpawnHolders = new Transform[30];
+		Size(l_Drops, "m_SpawnPoints", 30);
+		foreach (TacoDropManager.SpawnPointCanvas l_Point in l_Drops.m_SpawnPoints)
+			l_Point.m_SpawnPoint = new RectTransform[3];
+		l_Drops.m_TacosToDrop = new TacoDrop[10];
+		l_Drops.m_TacosForEvent = new[] { 10, 20 };
+		l_Drops.m_SpawnTimeInterval = new Vector2(20, 40);
+		l_Drops.m_EventSpawnTime = 0.5f;
+		l_Drops.m_TacoDropTimeIdle = 4;
+		l_Drops.m_TacoDropTimeBlinking = 2;
+		l_Drops.m_TacoBlinkingInterval = 0.2f;
+		l_Drops.m_TacoDropTimeDisappear = 0.5f;
+		l_Drops.m_ParabolaHorizontalDisplacement = 100;
+		l_Drops.m_ParabolaDuration = 1;
+		l_Drops.m_ScalingDuration = 0.3f;
+		l_Drops.m_TargetScale = 1;
+		l_Drops.m_BottomHeights = new Vector2(-300, -200);
+
+		UIPrestigeManager l_Prestige = Single<UIPrestigeManager>();
+		l_Prestige.m_UnprestigedHolders = new UnityEngine.UI.Image[30];
+		l_Prestige.m_PrestigedHolders = new UnityEngine.UI.Image[30];
+		l_Prestige.m_PrestigeLevels = new TMPro.TextMeshProUGUI[30];
+		l_Prestige.m_PrestigeLevelDescriptions = new TMPro.TextMeshProUGUI[10];
+
+		UIStoreManager l_Store = Single<UIStoreManager>();
+		l_Store.m_BonusTextPurchaseBtn = new TMPro.TextMeshProUGUI[4];
+		l_Store.m_BonusTextDescriptions = new TMPro.TextMeshProUGUI[4];
+		l_Store.m_BonusTextCosts = new TMPro.TextMeshProUGUI[4];
+		l_Store.m_GraphRays = new UnityEngine.UI.GraphicRaycaster[2];
+		l_Store.m_BoostItemsCosts = new[] { 20, 15, 25, 20 };
+		l_Store.m_ButtonCooldownTicks = new[] { 3600, 1800, 3600, 3600 };
+		l_Store.m_MuchoTacoBoostMult = 3600;
+		l_Store.m_CarnavalHappiness = 5;
+		l_Store.m_BasicPackMult = 2;
+
+		AudioManager l_Audio = Single<AudioManager>();
+		l_Audio.m_MusicSources = new AudioSource[12];
+		l_Audio.m_SFXSources = new AudioSource[6];
+		l_Audio.m_MusicMaxVolume = 1;
+		l_Audio.m_SFXMaxVolume = 1;
+		// One clip for the level-up group, then one a named SFXID in the Specific group (AudioManager counts ids across groups).
+		Size(l_Audio, "m_SFXClips", Enum.GetValues(typeof(SFXGroups)).Length);
+		for (int i = 0; i < l_Audio.m_SFXClips.Length; i++)
+			l_Audio.m_SFXClips[i].m_SFX = new AudioClip[i == (int)SFXGroups.Specific ? Enum.GetValues(typeof(TacoBase.SFXID)).Length - 1 : 1];
+
+		PopUpManager l_Popups = Single<PopUpManager>();
+		l_Popups.m_Animators = new Animator[3];
+		l_Popups.m_PopupBGs = new UnityEngine.UI.Image[3];
+		l_Popups.m_PopupCameras = new Camera[3];
+		l_Popups.m_PopupBGCanvas = new Canvas[3];
+		l_Popups.m_PopupGraphRays = new UnityEngine.UI.GraphicRaycaster[3];
+
+		PinataManager l_Pinatas = Single<PinataManager>();
+		l_Pinatas.m_TimeToCreateAPinata = 300;
+		l_Pinatas.m_PinataMultForActivity = 2;
+		l_Pinatas.m_ChefUpgradeAmount = 1;
+		l_Pinatas.m_NormalPrizeProbs = new[] { 25, 25, 10, 15, 15, 10 };
+		l_Pinatas.m_SpecialPrizeProbs = new[] { 20, 25, 15, 15, 15, 10 };
+		l_Pinatas.m_TacosMultipliers = new[] { 60, 120 };
+		l_Pinatas.m_TacosProbs = new[] { 70, 30 };
+		l_Pinatas.m_SpTacosMultiplier = new[] { 300, 600 };
+		l_Pinatas.m_SpTacosProbs = new[] { 70, 30 };
+		l_Pinatas.m_ChiliCoinValues = new[] { 1, 3 };
+		l_Pinatas.m_ChiliCoinProbs = new[] { 80, 20 };
+		l_Pinatas.m_SpChiliCoinValues = new[] { 5, 10 };
+		l_Pinatas.m_SpChiliCoinProbs = new[] { 80, 20 };
+		l_Pinatas.m_MuchoTipMultipliers = new[] { 2, 3 };
+		l_Pinatas.m_MuchoTipProbs = new[] { 70, 30 };
+		l_Pinatas.m_SpMuchoTipMultipliers = new[] { 3, 5 };
+		l_Pinatas.m_SpMuchoTipProbs = new[] { 70, 30 };
+		foreach (PinataPhysics l_Physics in new[] { l_Pinatas.m_NormalPinataPhysics = Add<PinataPhysics>("NormalPinata"), l_Pinatas.m_SpecialPinataPhysics = Add<PinataPhysics>("SpecialPinata") })
+		{
+			Size(l_Physics, "m_PinatasData", 3);
+			for (int d = 0; d < 3; d++)
+			{
+				PinataPhysics.PinataData l_Data = l_Physics.m_PinatasData[d];
+				l_Data.m_LifePoints = 3;
+				l_Data.m_FullIDxs = new[] { d * 5, d * 5 + 1, d * 5 + 2 };
+				l_Data.m_LeftIDx = d * 5 + 3;
+				l_Data.m_RightIDx = d * 5 + 4;
+			}
+			Set(l_Physics, "m_MaxAngle", 30f);
+			Set(l_Physics, "m_GravityAccel", 900f);
+			Set(l_Physics, "m_decrementRate", 0.9f);
+			Set(l_Physics, "m_clickPush", 200f);
+		}
+
+		ComboManager l_Combo = Single<ComboManager>();
+		l_Combo.m_FullRequirements = new[] { 5, 10, 15, 20 };
+		l_Combo.m_DowngradeStackValues = new[] { 0, 3, 8, 13 };
+		l_Combo.m_DecrementPerLevel = new[] { 1, 1, 1, 1 };
+		l_Combo.m_FullRequirementsSpecial = new[] { 4, 8, 12, 16 };
+		l_Combo.m_DowngradeStackValuesSpecial = new[] { 0, 2, 6, 10 };
+		l_Combo.m_DecrementPerLevelSpecial = new[] { 1, 1, 1, 1 };
+
+		EventManager l_Events = Single<EventManager>();
+		l_Events.m_EventTimes = new[] { 600, 900, 1200, 1800 };
+		l_Events.m_GoodLuckChances = new[] { 50, 60, 70, 80, 90, 100 };
+		l_Events.m_PositiveProbs = new[] { 20, 20, 15, 10, 15, 10, 10 };
+		l_Events.m_NegativeProbs = new[] { 20, 20, 20, 20, 20 };
+		l_Events.m_MuchoTacoMultipliers = new[] { 60f, 120f, 300f };
+		l_Events.m_MuchoTacoMultiProbs = new[] { 60, 30, 10 };
+		l_Events.m_ChiliCoinsAmounts = new[] { 2, 5, 10 };
+		l_Events.m_ChiliCoinsProbs = new[] { 60, 30, 10 };
+		l_Events.m_Taxes = new[] { 0.1f, 0.2f, 0.3f };
+		l_Events.m_TaxesProbs = new[] { 60, 30, 10 };
+		l_Events.m_Bandido2Percentage = new[] { 0.05f, 0.1f, 0.15f };
+		l_Events.m_Bandido2Probs = new[] { 60, 30, 10 };
+		l_Events.m_EclipseDuration = new[] { 60, 120, 300 };
+		l_Events.m_EclipseProbs = new[] { 60, 30, 10 };
+		l_Events.m_SpritesIndexes = new[] { 0, 1, 2 };
+		l_Events.m_gourmetExtraHappiness = 2;
+		l_Events.m_ExtraMuchaSuerteProb = 0.25f;
+		l_Events.m_TacoTapperTime = 30;
+		l_Events.m_PinatasAmount = 3;
+
+		QuestManager l_Quests = Single<QuestManager>();
+		Size(l_Quests, "m_Quests", 11);
+		foreach (QuestManager.Quest l_Quest in l_Quests.m_Quests)
+		{
+			l_Quest.m_Difficulty = new[] { 60, 30, 10 };
+			l_Quest.m_Values = new[] { 3f, 5f, 8f };
+		}
+		l_Quests.m_ForcedQuestsAmounts = new[] { 1, 1, 1, 1, 1, 1 };
+		l_Quests.m_ChilicoinsPerQuest = 5;
+
+		CarneManager l_Carnes = Single<CarneManager>();
+		Size(l_Carnes, "m_Carnes", 31);
+		for (int i = 0; i < 31; i++)
+		{
+			l_Carnes.m_Carnes[i].m_BaseProduction = Math.Pow(3, i);
+			l_Carnes.m_Carnes[i].m_BaseCost = 10 * Math.Pow(8, i);
+		}
+		UICarneManager l_CarneUI = Single<UICarneManager>();
+		l_CarneUI.m_ButtonsData = new CarneButtonData[31];
+
+		AvisosController l_Avisos = Single<AvisosController>();
+		l_Avisos.m_RecTAnimators = new RecTAnim[5];
+		l_Avisos.m_AvisosButtons = new UnityEngine.UI.Button[5];
+
+		ResetAnimManager l_Reset = Single<ResetAnimManager>();
+		Size(l_Reset, "m_Scenes", 3);
+		foreach (ResetAnimManager.AnimatorArray l_Scene in l_Reset.m_Scenes)
+			l_Scene.m_Animator = new Animator[8];
+		l_Reset.m_LightningBolts = new SpriteRenderer[3];
+		l_Reset.m_LightningAnimators = new Animator[3];
+		l_Reset.m_LightningManagers = new LightningToAnimManager[3];
+		l_Reset.m_JadeStones = new Sprite[2];
+		l_Reset.m_EnergyTrails = new ParticleSystem[3];
+		l_Reset.m_Rotators = new ParticleRotator[3];
+		l_Reset.m_Raycasters = new UnityEngine.UI.GraphicRaycaster[3];
+
+		TacoStatueManager l_Statue = Single<TacoStatueManager>();
+		l_Statue.m_MapLines = new UnityEngine.UI.Image[4];
+		l_Statue.m_LinePositions = new RectTransform[4];
+		l_Statue.m_ExpeditionPathImg = new UnityEngine.UI.Image[2];
+		l_Statue.m_ExpeditionPathBGImg = new UnityEngine.UI.Image[2];
+		l_Statue.m_ExpeditionPathAnim = new ImageAnim[2];
+		l_Statue.m_ExpeditionPathBGAnim = new ImageAnim[2];
+		l_Statue.m_DestinationHeight = 500;
+
+		Single<UIOverlayManager>().m_CamerasOverlays = new Camera[11];
+		UIOptionsManager l_Options = Single<UIOptionsManager>();
+		l_Options.m_ToggleBtns = new UIToggleButton[2];
+		l_Options.m_NotificationBtns = new UnityEngine.UI.Button[2];
+		l_Options.m_NotificationIcons = new UnityEngine.UI.Image[2];
+		l_Options.m_NotificationDescriptions = new TMPro.TextMeshProUGUI[2];
+		UIMoreButtons l_More = Add<UIMoreButtons>("MoreButtons");
+		l_More.m_ButtonImgs = new UnityEngine.UI.Image[5];
+		l_More.m_ButtonIcons = new UnityEngine.UI.Image[5];
+		l_More.m_EnabledIcons = new Sprite[5];
+		l_More.m_DisabledIcons = new Sprite[5];
+		l_More.m_ButtonAlerts = new FlashingImage[5];
+		l_More.m_ButtonsBtns = new UnityEngine.UI.Button[5];
+
+		TacoPeopleManager l_People = Single<TacoPeopleManager>();
+		Set(l_People, "m_MaxSpeed", 100f);
+		Single<IntroAnimManager>().m_ResetSymbols = new Sprite[10];
+		Single<LanguageChangePopup>().m_Buttons = new UnityEngine.UI.Button[7];
+		Single<UIInventoryManager>().m_ItemButtons = new InventoryButton[6];
+		Single<ScoreDisplay>().m_FramesRef = new UnityEngine.UI.Image[8];
+		Single<PremiumStoreManager>().m_PremiumItems = Enumerable.Range(0, 15).Select(i =>
+		{
+			PremiumItem l_Item = Add<PremiumItem>("PremiumItem" + i);
+			l_Item.m_Type = (TacoBase.PremiumItemType)i;
+			return l_Item;
+		}).ToArray();
+		Single<LoadingManager>().m_FadeReferences = new UnityEngine.UI.Image[2];
+		Single<CrowdManager>().m_MessageInterval = new Vector2(8, 15);
+	}
+}

@@ -1,0 +1,6 @@
+public enum ButtonState
+{
+	Taco = 0,
+	City,
+	Close
+}

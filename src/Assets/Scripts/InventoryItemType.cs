@@ -1,0 +1,6 @@
+public enum InventoryItemType
+{
+	Ingredient = 0,
+	Relic,
+	Perk
+}

@@ -1,0 +1,4 @@
+// floor art of a SkyController (set in the scene)
+public enum LandscapeFloorType
+{
+}

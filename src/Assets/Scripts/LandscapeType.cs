@@ -1,0 +1,4 @@
+// index of SpriteResources.m_LandscapResources (set per SkyController in the scene)
+public enum LandscapeType
+{
+}

@@ -1,0 +1,7 @@
+public enum PrintType
+{
+	To4Digits = 0,
+	TimeFormat,
+	Percentage,
+	Limited
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Tutorial hand that swipes over a restaurant
+public class ManoSwipe : MonoBehaviour
+{
+}

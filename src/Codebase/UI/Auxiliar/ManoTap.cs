@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Tutorial hand that taps a button
+public class ManoTap : MonoBehaviour
+{
+}

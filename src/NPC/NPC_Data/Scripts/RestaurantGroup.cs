@@ -1,0 +1,4 @@
+// Restaurant.Group (an int in the game code)
+public enum RestaurantGroup
+{
+}

@@ -1,0 +1,7 @@
+// index of TacoDropManager.m_DropProbs
+public enum DropType
+{
+	Taco = 0,
+	Chilicoin,
+	Happiness
+}

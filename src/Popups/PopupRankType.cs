@@ -1,0 +1,6 @@
+public enum PopupRankType
+{
+	None = 0,
+	NewDawn,
+	MoreCoins
+}

@@ -1,0 +1,180 @@
+// Stands in for the Unity engine: animation, audio, particles, camera and rendering, kept as plain state that the
+// game reads back (nothing is drawn or heard).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Animator : Behaviour
+	{
+		private string m_State = "";
+		public float speed { get; set; } = 1f;
+		public void Play(string stateName) { m_State = stateName; }
+		public void StopPlayback() { }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(m_State); }
+	}
+
+	public struct AnimatorStateInfo
+	{
+		private readonly string m_Name;
+		internal AnimatorStateInfo(string _name) { m_Name = _name; }
+		public bool IsName(string name) { return m_Name == name || (m_Name != null && m_Name.EndsWith("." + name)); }
+	}
+
+	public class AnimationClip : Object
+	{
+		public float length { get; internal set; } = 1f;
+	}
+
+	public class AudioClip : Object
+	{
+		public float length { get; internal set; } = 30f;
+	}
+
+	public static class AudioListener
+	{
+		public static float volume { get; set; } = 1f;
+	}
+
+	public class AudioSource : Behaviour
+	{
+		private bool m_Playing;
+		private double m_PlayStart;   // game time at which time 0 of the clip would have played
+		private float m_Time;
+
+		public AudioClip clip { get; set; }
+		public bool loop { get; set; }
+		public float volume { get; set; } = 1f;
+
+		private double Elapsed { get { return EngineHost.s_Time - m_PlayStart; } }
+		public bool isPlaying { get { return m_Playing && clip != null && (loop || Elapsed < clip.length); } }
+		public float time
+		{
+			get
+			{
+				if (!isPlaying) return m_Playing ? 0f : m_Time;
+				return (float)(loop && clip.length > 0f ? Elapsed % clip.length : Elapsed);
+			}
+			set
+			{
+				m_Time = value;
+				m_PlayStart = EngineHost.s_Time - value;
+			}
+		}
+		public int timeSamples { get { return (int)(time * 44100f); } set { time = value / 44100f; } }
+		public void Play()
+		{
+			m_Playing = clip != null;
+			m_PlayStart = EngineHost.s_Time - m_Time;
+		}
+		public void Stop()
+		{
+			m_Playing = false;
+			m_Time = 0f;
+		}
+	}
+
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying { get; private set; }
+		public bool enableEmission { get; set; } = true;
+		public float emissionRate { get; set; } = 10f;
+		public Color startColor { get; set; } = Color.white;
+		public int particleCount { get; private set; }
+
+		public void Play() { Play(true); }
+		public void Play(bool withChildren) { ForEach(withChildren, p => { p.isPlaying = true; }); }
+		public void Stop() { Stop(true); }
+		public void Stop(bool withChildren) { ForEach(withChildren, p => { p.isPlaying = false; }); }
+		public void Clear() { Clear(true); }
+		public void Clear(bool withChildren) { ForEach(withChildren, p => { p.particleCount = 0; }); }
+
+		private void ForEach(bool _withChildren, Action<ParticleSystem> _act)
+		{
+			_act(this);
+			if (_withChildren) ForChildren(transform, _act);
+		}
+		private static void ForChildren(Transform _t, Action<ParticleSystem> _act)
+		{
+			for (int i = 0; i < _t.childCount; i++)
+			{
+				ParticleSystem p = _t.GetChild(i).GetComponent<ParticleSystem>();
+				if (p != null) _act(p);
+				ForChildren(_t.GetChild(i), _act);
+			}
+		}
+	}
+
+	public class Camera : Behaviour
+	{
+		public float orthographicSize { get; set; } = 5f;
+		public int cullingMask { get; set; } = -1;
+		/// <summary>Plain orthographic mapping: screen centre = camera position, screen height = 2 * orthographicSize.</summary>
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			float unitsPerPixel = 2f * orthographicSize / Screen.height;
+			Vector3 cam = transform.position;
+			return new Vector3(cam.x + (position.x - Screen.width / 2f) * unitsPerPixel,
+				cam.y + (position.y - Screen.height / 2f) * unitsPerPixel, cam.z + position.z);
+		}
+	}
+
+	public class Canvas : Behaviour { }
+
+	public class CanvasGroup : Behaviour
+	{
+		public float alpha { get; set; } = 1f;
+		public bool interactable { get; set; } = true;
+		public bool blocksRaycasts { get; set; } = true;
+	}
+
+	public abstract class Renderer : Component
+	{
+		private Material m_Material;
+		public bool enabled { get; set; } = true;
+		public int sortingOrder { get; set; }
+		public Material material { get { if (m_Material == null) m_Material = new Material(); return m_Material; } set { m_Material = value; } }
+		public Material sharedMaterial { get { return material; } set { m_Material = value; } }
+	}
+
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite { get; set; }
+		public Color color { get; set; } = Color.white;
+	}
+
+	public class MeshRenderer : Renderer { }
+
+	public class Texture : Object { }
+
+	public class Sprite : Object
+	{
+		public Rect rect { get; internal set; } = new Rect(0f, 0f, 100f, 100f);
+	}
+
+	public class Material : Object
+	{
+		private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+		private readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
+		private readonly Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
+		private readonly Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
+		private readonly Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
+
+		public void SetFloat(string name, float value) { m_Floats[name] = value; }
+		public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
+		public void SetVector(string name, Vector4 value) { m_Vectors[name] = value; }
+		public void SetTextureOffset(string name, Vector2 value) { m_Offsets[name] = value; }
+		public void SetTextureScale(string name, Vector2 value) { m_Scales[name] = value; }
+		public float GetFloat(string name) { float v; return m_Floats.TryGetValue(name, out v) ? v : 0f; }
+		public Texture GetTexture(string name) { Texture v; return m_Textures.TryGetValue(name, out v) ? v : null; }
+		public Vector4 GetVector(string name) { Vector4 v; return m_Vectors.TryGetValue(name, out v) ? v : new Vector4(); }
+		public Vector2 GetTextureOffset(string name) { Vector2 v; return m_Offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
+		public Vector2 GetTextureScale(string name) { Vector2 v; return m_Scales.TryGetValue(name, out v) ? v : Vector2.one; }
+	}
+}
+
+namespace UnityEngine.Audio
+{
+	/// <summary>Only so that `using UnityEngine.Audio;` resolves; the game uses no member.</summary>
+	public class AudioMixer : Object { }
+}
