@@ -20,6 +20,7 @@ public static partial class SceneSetup
 	{
 		typeof(Conductor), typeof(UICenterOnChild), typeof(UICenterOnChildVert), typeof(UICameraScroll), typeof(CrowdGlobeText),
 		typeof(ScreenButtonController), typeof(VisualCombo), typeof(BarbacoatlAnimController), typeof(ChozaAnimController), typeof(OverlayAnimController),
+		typeof(TortillaVisualController), typeof(UIMoreButtons),
 	};
 
 	// Made by BuildRestaurants only, one of each a restaurant.
@@ -27,14 +28,18 @@ public static partial class SceneSetup
 
 	public static void Build()
 	{
+		// The taco screen's visitor bubbles come first in the scene: the visitors' manager starts with them ready.
+		GlobeTextTaco[] l_Globes = { Add<GlobeTextTaco>("Globe0"), Add<GlobeTextTaco>("Globe1") };
 		// One object for each manager, popup, singleton and tutorial part.
 		foreach (Type l_Type in Game.GetTypes().Where(IsSingle).OrderBy(t => t.Name))
 			Add(l_Type, new GameObject(l_Type.Name));
 
+		Set(Single<TacoPeopleManager>(), "m_Globes", l_Globes);
 		BuildRestaurants();
 		BuildItems();
 		Configure();
 		Wire();
+		Dress();
 	}
 
 	static bool IsSingle(Type _type)
@@ -204,6 +209,7 @@ public static partial class SceneSetup
 			for (int p = 0; p < l_Panel.crowd.Length; p++)
 			{
 				CrowdPeople l_Person = Add<CrowdPeople>("Person" + p, l_Panel.transform);
+				l_Person.gameObject.AddComponent<UnityEngine.UI.Image>();
 				l_Person.m_Controller = l_Panel;
 				l_Panel.crowd[p] = l_Person.gameObject;
 			}
@@ -214,6 +220,63 @@ public static partial class SceneSetup
 		Single<TutorialManager>().m_BlockDataRes0 = Single<CityBuilder>().m_RestaurantRefs[0].m_Controller.m_BlockData;
 		Single<TutorialManager>().m_BlockDataRes1 = Single<CityBuilder>().m_RestaurantRefs[1].m_Controller.m_BlockData;
 		l_Crowds.m_MessageInterval = new Vector2(8, 15);
+
+		// Crowd animations and the sprites they name: each animation plays the frames "F0", "F1" of the person shown
+		// ("P01_M01_" .. "P10_M03_", specials "SP01_" .. "SP15_", relic mascots "RLC0_" .. "RLC14_").
+		List<string> l_AnimIDs = new List<string> { "Walk", "Idle", "Blink", "Eating", "Speaking", "Special", "Protesting", "RelicSpecial", "TacoEating", "BarbaEclipse", "PopupNormal", "PopupBotarga" };
+		List<string> l_People = new List<string>();
+		for (int i = 1; i <= 15; i++)
+		{
+			l_AnimIDs.Add("SP" + i.ToString("00") + "_Special");
+			l_People.Add("SP" + i.ToString("00") + "_");
+			l_People.Add("RLC" + (i - 1) + "_");
+			for (int m = 1; m <= 3 && i <= 10; m++)
+				l_People.Add("P" + i.ToString("00") + "_M0" + m + "_");
+		}
+		for (int m = 0; m <= 3; m++)
+			l_AnimIDs.Add("BarbaTuto" + m);
+		CrowdPeopleAnimation.KeyframeAnim[] l_Frames = { new CrowdPeopleAnimation.KeyframeAnim { m_FrameNumberID = "F0", m_Duration = 0.2f }, new CrowdPeopleAnimation.KeyframeAnim { m_FrameNumberID = "F1", m_Duration = 0.2f } };
+		Single<CrowdPeopleAnimation>().m_AnimationArray = l_AnimIDs.Select(a => new CrowdPeopleAnimation.AnimationID { m_AnimID = a, m_Frames = l_Frames }).ToArray();
+		Single<CrowdGetSprite>().m_SpriteArray = l_People.SelectMany(p => l_Frames.Select(f => new Sprite { name = p + f.m_FrameNumberID })).ToArray();
+
+		// The visitors of the taco screen, their bubbles, and the floating "+N" texts (each a TextMeshPro object).
+		TacoPeopleManager l_Visitors = Single<TacoPeopleManager>();
+		Size(l_Visitors, "m_Persons", 2);
+		Size(l_Visitors, "m_TacoPeople", 2);
+		Size(l_Visitors, "m_Particles", 2);
+		l_Visitors.m_MaxSpeed = 600;
+		TPSTextManager l_Texts = Single<TPSTextManager>();
+		l_Texts.m_TextArray = Enumerable.Range(0, 10).Select(i => Add<TMPro.TextMeshPro>("TPSText" + i, l_Texts.transform).gameObject).ToArray();
+		l_Texts.m_PiggyObject = new GameObject("Piggy");
+		Add<SpriteRenderer>("PiggySprite", l_Texts.m_PiggyObject.transform);
+		l_Texts.m_ColorsForText = new[] { Color.white, Color.white, Color.white };
+		l_Texts.m_Duration = 1;
+		l_Texts.m_PiggyDuration = 1;
+
+		// Renderers the taco screen's own objects read from themselves.
+		Single<BackgroundController>().gameObject.AddComponent<MeshRenderer>();
+		Single<BackgroundController>().m_IdleTextures = new Texture[2];
+		Single<BackgroundController>().m_ActivityTextures = new Texture[2];
+		Single<BackgroundController>().m_TimeToTransition = 1;
+		Single<BackgroundController>().m_CyclicTexturesTime = 1;
+		TortillaVisualController l_Tortilla = Single<TortillaVisualController>();
+		l_Tortilla.gameObject.AddComponent<MeshRenderer>();
+		l_Tortilla.m_Textures = new Texture[31];
+		l_Tortilla.m_ToTexIndex = 30;
+		Single<TacoManager>().m_SmallPiecesTextures = new Texture[31];
+
+		// Barbacoatl's dialogs: one a tutorial part ("BP_1" .. "BP_22"), the loyalty dialog (BP_15) with ten windows.
+		TutorialManager l_Tutorial = Single<TutorialManager>();
+		l_Tutorial.m_PopupsData = Enumerable.Range(1, 22).Select(i => new TutorialManager.BarbaPopup
+		{
+			name = "BP_" + i,
+			m_AnimsPerWindow = Enumerable.Repeat(TacoBase.BAnimID.PARTY2, i == l_Tutorial.m_LoyaltyID + 1 ? 10 : 3).ToArray()
+		}).ToArray();
+		BarbacoatlAnimController l_Barba = Single<BarbacoatlAnimController>();
+		l_Barba.m_Animations = Enum.GetValues(typeof(TacoBase.BAnimID)).Cast<TacoBase.BAnimID>().Select(a => new BarbacoatlAnimController.BAnimation
+		{
+			m_ID = a, m_AfterOnceID = a, m_Frames = new[] { new BarbacoatlAnimController.BFrame { m_ID = 0, m_Delay = 0.2f }, new BarbacoatlAnimController.BFrame { m_ID = 1, m_Delay = 0.2f } }
+		}).ToArray();
 
 		// Perks of the perk space, each with its type (its text and label) and amount.
 		Dictionary<Type, float[]> l_Perks = new Dictionary<Type, float[]>
@@ -293,7 +356,9 @@ public static partial class SceneSetup
 		l_Store.m_BasicPackMult = 2;
 
 		AudioManager l_Audio = Single<AudioManager>();
-		l_Audio.m_MusicSources = new AudioSource[12];
+		l_Audio.m_MusicSources = Enumerable.Range(0, 12).Select(i => Add<AudioSource>("Music" + i, l_Audio.transform)).ToArray();
+		foreach (AudioSource l_Source in l_Audio.m_MusicSources)
+			l_Source.clip = new AudioClip();
 		l_Audio.m_SFXSources = new AudioSource[6];
 		l_Audio.m_MusicMaxVolume = 1;
 		l_Audio.m_SFXMaxVolume = 1;
@@ -396,6 +461,7 @@ public static partial class SceneSetup
 		AvisosController l_Avisos = Single<AvisosController>();
 		l_Avisos.m_RecTAnimators = new RecTAnim[5];
 		l_Avisos.m_AvisosButtons = new UnityEngine.UI.Button[5];
+		l_Avisos.m_SubscribedAvisos = new AvisosController.AvisoData[5];
 
 		ResetAnimManager l_Reset = Single<ResetAnimManager>();
 		Size(l_Reset, "m_Scenes", 3);
@@ -424,17 +490,28 @@ public static partial class SceneSetup
 		l_Options.m_NotificationBtns = new UnityEngine.UI.Button[2];
 		l_Options.m_NotificationIcons = new UnityEngine.UI.Image[2];
 		l_Options.m_NotificationDescriptions = new TMPro.TextMeshProUGUI[2];
-		UIMoreButtons l_More = Add<UIMoreButtons>("MoreButtons");
+		UIMoreButtons l_More = Single<UIMoreButtons>();
 		l_More.m_ButtonImgs = new UnityEngine.UI.Image[5];
 		l_More.m_ButtonIcons = new UnityEngine.UI.Image[5];
 		l_More.m_EnabledIcons = new Sprite[5];
 		l_More.m_DisabledIcons = new Sprite[5];
 		l_More.m_ButtonAlerts = new FlashingImage[5];
 		l_More.m_ButtonsBtns = new UnityEngine.UI.Button[5];
+		l_More.m_ImagesArray = new UnityEngine.UI.Image[5];
 
-		TacoPeopleManager l_People = Single<TacoPeopleManager>();
-		Set(l_People, "m_MaxSpeed", 100f);
-		Single<IntroAnimManager>().m_ResetSymbols = new Sprite[10];
+		// Each stat's text is the "Stats" string named after its field.
+		foreach (FieldInfo l_Field in SerializedFields(typeof(StatsManager)).Where(f => f.FieldType == typeof(StatsManager.Stat)))
+		{
+			StatsManager.Stat l_Stat = new StatsManager.Stat { m_Subgroup = l_Field.Name.Substring(2) };
+			l_Stat.m_PrintType = l_Field.Name.Contains("Time") ? PrintType.TimeFormat : l_Field.Name == "m_CoinsFound" || l_Field.Name == "m_PrestigeLevels" ? PrintType.Limited : PrintType.To4Digits;
+			l_Field.SetValue(Single<StatsManager>(), l_Stat);
+		}
+		IntroAnimManager l_Intro = Single<IntroAnimManager>();
+		l_Intro.m_ResetSymbols = new Sprite[10];
+		l_Intro.m_Scene01Stars = new ParticleSystem[3];
+		l_Intro.m_Scene02Stars = new ParticleSystem[3];
+		l_Intro.m_Scene03Stars = new ParticleSystem[3];
+		l_Intro.m_Scene04Stars = new ParticleSystem[3];
 		Single<LanguageChangePopup>().m_Buttons = new UnityEngine.UI.Button[7];
 		Single<UIInventoryManager>().m_ItemButtons = new InventoryButton[6];
 		Single<ScoreDisplay>().m_FramesRef = new UnityEngine.UI.Image[8];
@@ -446,5 +523,23 @@ public static partial class SceneSetup
 		}).ToArray();
 		Single<LoadingManager>().m_FadeReferences = new UnityEngine.UI.Image[2];
 		Single<CrowdManager>().m_MessageInterval = new Vector2(8, 15);
+	}
+
+	// Parts the code looks up with GetComponent on the objects it holds, and the blank art.
+	static void Dress()
+	{
+		foreach (MonoBehaviour l_Globe in EngineHost.FindAll<MonoBehaviour>().Where(c => c is GlobeTextTaco || c is CrowdGlobeText))
+		{
+			Set(l_Globe, "m_GlobeBody", Add<UnityEngine.UI.Image>("GlobeBody", l_Globe.transform).gameObject);
+			Set(l_Globe, "m_GlobePointer", Add<UnityEngine.UI.Image>("GlobePointer", l_Globe.transform).gameObject);
+			Set(l_Globe, "m_GlobeText", Add<TMPro.TextMeshProUGUI>("GlobeText", l_Globe.transform).gameObject);
+		}
+
+		SpriteResources l_Sprites = Single<SpriteResources>();
+		foreach (FieldInfo l_Field in SerializedFields(typeof(SpriteResources)).Where(f => f.FieldType == typeof(Sprite[])))
+			l_Field.SetValue(l_Sprites, Enumerable.Range(0, 31).Select(i => new Sprite { name = l_Field.Name + i }).ToArray());
+		l_Sprites.m_SkyTints = new[] { Color.white, Color.white, Color.white, Color.white };
+		Size(l_Sprites, "m_LandscapResources", 1);
+		l_Sprites.m_LandscapResources[0].m_LSTransitions = Enumerable.Range(0, 4).Select(i => new SpriteResources.LandscapeTransition { m_Sky = new Sprite(), m_City = new Sprite() }).ToArray();
 	}
 }

@@ -166,7 +166,7 @@ namespace UnityEngine
 		internal static void RegisterComponent(Component _c)
 		{
 			s_Components.Add(_c);
-			if (!(_c is MonoBehaviour mb)) return;
+			if (!(_c is MonoBehaviour mb) || mb.GetType().Assembly == s_Engine) return;   // the engine's own UI behaviours get no messages
 			mb.m_Update = FindMethod(mb.GetType(), "Update", 0);
 			mb.m_LateUpdate = FindMethod(mb.GetType(), "LateUpdate", 0);
 			s_Behaviours.Add(mb);
@@ -345,7 +345,9 @@ namespace UnityEngine
 			Type concrete = _type == typeof(Renderer) ? typeof(SpriteRenderer)
 				: _type == typeof(UI.Graphic) ? typeof(UI.Image)
 				: _type == typeof(TMPro.TMP_Text) ? typeof(TMPro.TextMeshProUGUI) : _type;
-			return go.AddComponent(concrete);
+			Component part = go.AddComponent(concrete);
+			if (part is UI.Image) ((UI.Image)part).sprite = new Sprite { name = _name };
+			return part;
 		}
 	}
 

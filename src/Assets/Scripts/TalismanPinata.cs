@@ -19,7 +19,7 @@ public class TalismanPinata : TacoBase
 
 	public void FakeStart()
 	{
-		if (GameData.Instance.TalismanPinataActive && SaveDataManager.Instance.GetMultiPinataPending() == 0)
+		if (GameData.Instance.TalismanPinataActive && !m_OnCooldown && SaveDataManager.Instance.GetMultiPinataPending() == 0)
 		{
 			ToCooldown();
 		}

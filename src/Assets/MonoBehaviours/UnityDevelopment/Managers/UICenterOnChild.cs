@@ -12,11 +12,12 @@ public class UICenterOnChild : MonoBehaviour
 	int m_GoalIdx;
 	bool m_MovingToGoal;
 
+	// One point a block, and the last for the final sign after them
 	public void CalcPoints(int _count)
 	{
 		m_Points.Clear();
-		for (int i = 0; i < _count; i++)
-			m_Points.Add(_count > 1 ? (float)i / (float)(_count - 1) : 0f);
+		for (int i = 0; i <= _count; i++)
+			m_Points.Add((float)i / (float)_count);
 	}
 
 	public void SetBarValue(float _value)
