@@ -535,6 +535,12 @@ public static partial class SceneSetup
 			Set(l_Globe, "m_GlobeText", Add<TMPro.TextMeshProUGUI>("GlobeText", l_Globe.transform).gameObject);
 		}
 
+		// Any other array of engine objects holds one.
+		foreach (MonoBehaviour l_Owner in EngineHost.FindAll<MonoBehaviour>().Where(c => c.GetType().Assembly == Game))
+			foreach (FieldInfo l_Field in SerializedFields(l_Owner.GetType()))
+				if (l_Field.FieldType.IsArray && l_Field.FieldType.GetElementType().Assembly == typeof(GameObject).Assembly && l_Field.GetValue(l_Owner) == null)
+					l_Field.SetValue(l_Owner, Array.CreateInstance(l_Field.FieldType.GetElementType(), 1));
+
 		SpriteResources l_Sprites = Single<SpriteResources>();
 		foreach (FieldInfo l_Field in SerializedFields(typeof(SpriteResources)).Where(f => f.FieldType == typeof(Sprite[])))
 			l_Field.SetValue(l_Sprites, Enumerable.Range(0, 31).Select(i => new Sprite { name = l_Field.Name + i }).ToArray());

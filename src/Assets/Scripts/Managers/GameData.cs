@@ -26,7 +26,8 @@ public class GameData : TacoBase
 	public int		m_NewDawnMinRestForAviso	= 2;
 	public int		m_MinTicksForWelcomeScreen	= 60;
 	public double	m_SeedTacosUnit				= 1e9d;		//planet seeds = floor(sqrt(tacos this reset / unit))
-	public bool		PREMIUMDEBUG				= false;
+	// Purchases always go through the store
+	public bool PREMIUMDEBUG { get { return false; } }
 	#endregion
 
 	#region State

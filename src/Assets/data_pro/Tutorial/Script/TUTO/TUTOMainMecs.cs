@@ -17,6 +17,7 @@ public class TUTOMainMecs : TUTOBase
 			TacoPeopleManager.Instance.EndTutorialPhase();
 		else
 			TacoPeopleManager.Instance.StartTutorialPhase();
+		AudioManager.Instance.IS_IN_TUTORIAL = !_done;
 		AvisosController.Instance.LockAvisosPermission(!_done);
 		UIMapManager.Instance.m_MapPermission = _done;
 		UIOptionsManager.Instance.EnableCactusAndRestore(_done);

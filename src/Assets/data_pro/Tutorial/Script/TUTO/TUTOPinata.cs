@@ -61,8 +61,7 @@ public class TUTOPinata : TUTOBase
 
 	public bool ForcePinataToGiveFiesta()
 	{
-		int _part = GetCurTutoPart();
-		return _part == 2 || _part == 3;
+		return GetCurTutoPart() == 2;
 	}
 
 	public override void MoveToPart(int _part)

@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test plays the game as the start does: the scene set-up, its own saved-game file, frames, the player's taps.
+public abstract class GameTest : IDisposable
+{
+	protected readonly string m_PrefsFile = Path.Combine(Path.GetTempPath(), "taco-test-" + Guid.NewGuid().ToString("N") + ".txt");
+
+	protected GameTest()
+	{
+		PlayerPrefs.FilePath = m_PrefsFile;
+		EngineHost.FrameStep = 0.1f;
+		EngineHost.SetScene(SceneSetup.Build);
+	}
+
+	// Starts the game (again) and lets it load: the boot coroutine waits a second before the quests and tutorial.
+	protected void Start(float _seconds = 2)
+	{
+		EngineHost.Exceptions.Clear();
+		EngineHost.LoadScene();
+		EngineHost.RunFor(_seconds);
+	}
+
+	// A game whose tutorials are all done, as a returning player's is.
+	protected void StartFinishedTutorial(int _restaurants = 1, double _tacos = 0)
+	{
+		foreach (string l_Part in TutorialParts)
+			PlayerPrefs.SetInt("V2_Tuto" + l_Part, 100);
+		PlayerPrefs.SetString("V2_Tacos", _tacos.ToString("R"));
+		PlayerPrefs.SetInt("V2_RestaurantCount", _restaurants);
+		Start();
+	}
+
+	protected static readonly string[] TutorialParts = { "MainMecs", "Pinata", "Edit", "Ingredients", "Choza", "Blocks", "PopupVideoAds", "PopupCityInfoBtn", "ExtraCarne",
+		"MuchaSuerte", "Menu", "Stats", "Achievements", "NotifPopup", "GameReset", "Chefs", "ZeroEnergy", "Relics", "Prestige", "MapPieces", "GodStatue" };
+
+	protected static T Get<T>() where T : Component
+	{
+		return EngineHost.Find<T>();
+	}
+
+	protected static void Run(float _seconds)
+	{
+		EngineHost.RunFor(_seconds);
+	}
+
+	// A finished swipe across the taco, as the player's finger makes it.
+	protected static void Swipe(int _count = 1)
+	{
+		for (int i = 0; i < _count; i++)
+		{
+			EngineHost.QueueTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(300, 900) });
+			EngineHost.QueueTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(500, 900) });
+			EngineHost.QueueTouches(new Touch { phase = TouchPhase.Ended, position = new Vector2(700, 900) });
+			EngineHost.RunFor(EngineHost.FrameStep * 4);
+		}
+	}
+
+	public void Dispose()
+	{
+		File.Delete(m_PrefsFile);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}
