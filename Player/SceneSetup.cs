@@ -265,9 +265,9 @@ public static partial class SceneSetup
 		l_Tortilla.m_ToTexIndex = 30;
 		Single<TacoManager>().m_SmallPiecesTextures = new Texture[31];
 
-		// Barbacoatl's dialogs: one a tutorial part ("BP_1" .. "BP_22"), the loyalty dialog (BP_15) with ten windows.
+		// Barbacoatl's dialogs ("BP_1" .. "BP_23"), the loyalty dialog (BP_15) with ten windows.
 		TutorialManager l_Tutorial = Single<TutorialManager>();
-		l_Tutorial.m_PopupsData = Enumerable.Range(1, 22).Select(i => new TutorialManager.BarbaPopup
+		l_Tutorial.m_PopupsData = Enumerable.Range(1, 23).Select(i => new TutorialManager.BarbaPopup
 		{
 			name = "BP_" + i,
 			m_AnimsPerWindow = Enumerable.Repeat(TacoBase.BAnimID.PARTY2, i == l_Tutorial.m_LoyaltyID + 1 ? 10 : 3).ToArray()

@@ -414,7 +414,7 @@ public class PinataManager : TacoBase
 
 	public void SetPinataPermissions(bool _active)
 	{
-		this.BlockPinataFill(_active);
+		this.BlockPinataFill(!_active);
 		this.m_Popup.SetPinataIconActive(_active);
 	}
 

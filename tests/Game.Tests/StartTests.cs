@@ -1,0 +1,48 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The start (A1, A2, A13, A14, J22): a new game boots into the intro tutorial, ticks, saves on quit,
+// and comes back as a returning game with its offline earnings.
+public class StartTests : GameTest
+{
+	[Fact]
+	public void NewGameBootsIntoTheTutorialTicksAndSavesOnQuit()
+	{
+		Start(4);
+
+		Assert.False(GameData.Instance.m_IsLoading);
+		Assert.Equal(0, SaveDataManager.Instance.GetTutoMainMecs());
+		Assert.True(AudioManager.Instance.IS_IN_TUTORIAL);
+		int l_Tick = PlayerPrefs.GetInt("V2_LastSavedTick");
+		Run(3);
+		Assert.True(PlayerPrefs.GetInt("V2_LastSavedTick") >= l_Tick + 2);
+
+		GameData.Instance.AddTacos(42, false);
+		EngineHost.SendApplicationPause(true);
+		EngineHost.SendApplicationQuit();
+		Assert.Contains("V2_Tacos\t42", File.ReadAllText(m_PrefsFile));
+	}
+
+	[Fact]
+	public void ReturningGameShowsTheWelcomeScreenWithOfflineEarnings()
+	{
+		StartFinishedTutorial(0, 1000);
+		CityBuilder.Instance.BuyNextRestaurant();
+		EngineHost.SendApplicationPause(true);
+		EngineHost.SendApplicationQuit();
+
+		// Two hours away: the restaurant worked until it closed.
+		PlayerPrefs.FilePath = m_PrefsFile + ".other";
+		PlayerPrefs.FilePath = m_PrefsFile;
+		PlayerPrefs.SetString("V2_CheckoutTime", DateTime.Now.AddHours(-2).ToString("o", CultureInfo.InvariantCulture));
+		PlayerPrefs.Save();
+		Start(4);
+
+		Assert.True(CityBuilder.Instance.m_OfflineCityProfits > 0);
+		Assert.True(EngineHost.Find<WelcomePopup>().m_WelcomeCanvas.enabled);
+		Assert.False(CityBuilder.Instance.m_RestaurantRefs[0].m_IsAwake);
+	}
+}
