@@ -8,11 +8,10 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-public static partial class SceneSetup
+public static class SceneSetup
 {
 	const BindingFlags Fields = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 	static readonly Assembly Game = typeof(Conductor).Assembly;
-	static readonly MethodInfo AddComponentMethod = typeof(GameObject).GetMethods().First(m => m.Name == "AddComponent" && m.IsGenericMethod);
 
 	// Classes without an Instance of which the scene still holds one object, shared by every field that refers to one
 	// (the city slider, the message globe, ...). Every other class gets one object for each field or array element.
@@ -57,7 +56,7 @@ public static partial class SceneSetup
 
 	static Component Add(Type _type, GameObject _object)
 	{
-		return (Component)AddComponentMethod.MakeGenericMethod(_type).Invoke(_object, null);
+		return _object.AddComponent(_type);
 	}
 
 	static T Add<T>(string _name, Transform _parent = null) where T : Component
@@ -75,11 +74,6 @@ public static partial class SceneSetup
 		if (l_Field == null)
 			throw new MissingFieldException(_owner.GetType().Name, _field);
 		l_Field.SetValue(_owner, _value);
-	}
-
-	static object Get(object _owner, string _field)
-	{
-		return FindField(_owner.GetType(), _field).GetValue(_owner);
 	}
 
 	// Gives a serialized array its size, as the scene's inspector does; plain [Serializable] elements are created.
