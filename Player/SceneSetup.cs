@@ -241,7 +241,7 @@ public static class SceneSetup
 		l_Visitors.m_MaxSpeed = 600;
 		TPSTextManager l_Texts = Single<TPSTextManager>();
 		l_Texts.m_TextArray = Enumerable.Range(0, 10).Select(i => Add<TMPro.TextMeshPro>("TPSText" + i, l_Texts.transform).gameObject).ToArray();
-		l_Texts.m_PiggyObject = new GameObject("Piggy");
+		l_Texts.m_PiggyObject = Add<TMPro.TextMeshPro>("Piggy", l_Texts.transform).gameObject;
 		Add<SpriteRenderer>("PiggySprite", l_Texts.m_PiggyObject.transform);
 		l_Texts.m_ColorsForText = new[] { Color.white, Color.white, Color.white };
 		l_Texts.m_Duration = 1;
@@ -450,7 +450,12 @@ public static class SceneSetup
 			l_Carnes.m_Carnes[i].m_BaseCost = 10 * Math.Pow(8, i);
 		}
 		UICarneManager l_CarneUI = Single<UICarneManager>();
-		l_CarneUI.m_ButtonsData = new CarneButtonData[31];
+		l_CarneUI.m_ButtonsData = Enumerable.Range(0, 31).Select(i =>
+		{
+			CarneButtonData l_Button = Add<CarneButtonData>("m_ButtonsData" + i, l_CarneUI.transform);
+			Set(l_Button, "m_CarneID", i);
+			return l_Button;
+		}).ToArray();
 
 		AvisosController l_Avisos = Single<AvisosController>();
 		l_Avisos.m_RecTAnimators = new RecTAnim[5];
