@@ -484,6 +484,9 @@ public static class SceneSetup
 		l_Statue.m_DestinationHeight = 500;
 
 		Single<UIOverlayManager>().m_CamerasOverlays = new Camera[11];
+		AchievementAlertManager l_Banner = Single<AchievementAlertManager>();
+		l_Banner.m_AchievementDisplayDuration = 3;
+		l_Banner.m_TimeBetweenAchievements = 0.5f;
 		UIOptionsManager l_Options = Single<UIOptionsManager>();
 		l_Options.m_ToggleBtns = new UIToggleButton[2];
 		l_Options.m_NotificationBtns = new UnityEngine.UI.Button[2];

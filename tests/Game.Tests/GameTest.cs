@@ -8,10 +8,14 @@ using Xunit;
 // Each test plays the game as the start does: the scene set-up, its own saved-game file, frames, the player's taps.
 public abstract class GameTest : IDisposable
 {
-	protected readonly string m_PrefsFile = Path.Combine(Path.GetTempPath(), "taco-test-" + Guid.NewGuid().ToString("N") + ".txt");
+	// A folder of the test's own: the saved-games stand-in keeps its "cloud" beside the prefs file.
+	readonly string m_Dir = Path.Combine(Path.GetTempPath(), "taco-test-" + Guid.NewGuid().ToString("N"));
+	protected readonly string m_PrefsFile;
 
 	protected GameTest()
 	{
+		Directory.CreateDirectory(m_Dir);
+		m_PrefsFile = Path.Combine(m_Dir, "prefs.txt");
 		PlayerPrefs.FilePath = m_PrefsFile;
 		EngineHost.FrameStep = 0.1f;
 		EngineHost.SetScene(SceneSetup.Build);
@@ -62,7 +66,7 @@ public abstract class GameTest : IDisposable
 
 	public void Dispose()
 	{
-		File.Delete(m_PrefsFile);
+		Directory.Delete(m_Dir, true);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }
