@@ -537,6 +537,15 @@ public static class SceneSetup
 			Set(l_Globe, "m_GlobeText", Add<TMPro.TextMeshProUGUI>("GlobeText", l_Globe.transform).gameObject);
 		}
 
+		// Popups start hidden: their canvases are off until the game shows them.
+		foreach (MonoBehaviour l_Popup in EngineHost.FindAll<MonoBehaviour>().Where(c => c is BasePopup || c.GetType().Name.EndsWith("Popup")))
+			foreach (FieldInfo l_Field in SerializedFields(l_Popup.GetType()).Where(f => f.FieldType == typeof(Canvas) && f.GetValue(l_Popup) == null))
+			{
+				Canvas l_Canvas = Add<Canvas>(l_Field.Name, l_Popup.transform);
+				l_Canvas.enabled = false;
+				l_Field.SetValue(l_Popup, l_Canvas);
+			}
+
 		// Any other array of engine objects holds one.
 		foreach (MonoBehaviour l_Owner in EngineHost.FindAll<MonoBehaviour>().Where(c => c.GetType().Assembly == Game))
 			foreach (FieldInfo l_Field in SerializedFields(l_Owner.GetType()))
