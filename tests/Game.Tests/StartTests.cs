@@ -16,6 +16,7 @@ public class StartTests : GameTest
 		Assert.False(GameData.Instance.m_IsLoading);
 		Assert.Equal(0, SaveDataManager.Instance.GetTutoMainMecs());
 		Assert.True(AudioManager.Instance.IS_IN_TUTORIAL);
+		Assert.True(Heyzap.HZIncentivizedAd.IsAvailable());
 		int l_Tick = PlayerPrefs.GetInt("V2_LastSavedTick");
 		Run(3);
 		Assert.True(PlayerPrefs.GetInt("V2_LastSavedTick") >= l_Tick + 2);
@@ -24,6 +25,30 @@ public class StartTests : GameTest
 		EngineHost.SendApplicationPause(true);
 		EngineHost.SendApplicationQuit();
 		Assert.Contains("V2_Tacos\t42", File.ReadAllText(m_PrefsFile));
+
+		EngineHost.SendApplicationPause(false);
+		Run(3);
+		Assert.False(GameData.Instance.m_IsLoading);
+		Assert.Equal(42, GameData.Instance.m_TacosAmount);
+	}
+
+	[Fact]
+	public void AnOlderVersionsSaveIsClearedIntoLoyaltyBonuses()
+	{
+		PlayerPrefs.SetString("CreatedData", "DONE");
+		PlayerPrefs.SetInt("PremiumCoin", 30);
+		PlayerPrefs.SetInt("RestaurantCount", 2);
+		PlayerPrefs.SetInt("IngredientSlot00", 1);
+		PlayerPrefs.SetString("Tacos", "123456789012");
+		Start();
+
+		Assert.False(PlayerPrefs.HasKey("CreatedData"));
+		Assert.Equal(2, PlayerPrefs.GetInt("V2_VERSION"));
+		Assert.Equal(30, PlayerPrefs.GetInt("V2_LoyaltyCoins"));
+		Assert.Equal(5, PlayerPrefs.GetInt("V2_LoyaltySlotsCoins"));
+		Assert.Equal(1235, PlayerPrefs.GetInt("V2_LoyaltyTacosCoins"));
+		Assert.Equal(0, CityBuilder.Instance.m_RestaurantRefs[1].GetLevelUpCost());
+		Assert.NotEqual(0, CityBuilder.Instance.m_RestaurantRefs[2].GetLevelUpCost());
 	}
 
 	[Fact]
