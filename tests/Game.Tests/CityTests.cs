@@ -295,4 +295,29 @@ public class CityTests : GameTest
 		EngineHost.FindAll<TacoDrop>().First(d => d.ALIVE).ClickTaco();
 		Assert.Equal(4, l_Chef.CurHappiness);
 	}
+
+	// A7: the crowd in front of an open restaurant says the phrases of its state.
+	[Fact]
+	public void TheCrowdOfAnOpenRestaurantSpeaksItsPhrases()
+	{
+		StartFinishedTutorial(0, 100);
+		CityBuilder.Instance.BuyNextRestaurant();
+		UIDisplayController.Instance.DisplayCity(false);
+		Run(30);
+		Assert.Contains(EngineHost.FindAll<CrowdInstantiator>(), c => !string.IsNullOrEmpty(c.messageToDisplay) && !c.messageToDisplay.StartsWith("#") && !c.messageToDisplay.StartsWith("E:"));
+	}
+
+	// A12: a restaurant's sky follows its day, morning when it opens and night once it closes.
+	[Fact]
+	public void ARestaurantsSkyTurnsFromMorningToNight()
+	{
+		StartFinishedTutorial(0, 100);
+		CityBuilder.Instance.BuyNextRestaurant();
+		Run(2);
+		SkyController l_Sky = CityBuilder.Instance.m_RestaurantRefs[0].m_Controller.m_SkyController;
+		SpriteResources.LandscapeTransition[] l_Day = SpriteResources.Instance.m_LandscapResources[0].m_LSTransitions;
+		Assert.Same(l_Day[(int)LandscapeState.EARLY].m_Sky, l_Sky.m_SkySpriteBase.sprite);
+		Run(250);
+		Assert.Same(l_Day[(int)LandscapeState.NIGHT].m_Sky, l_Sky.m_SkySpriteBase.sprite);
+	}
 }
