@@ -153,11 +153,6 @@ namespace UnityEngine
 		{
 			if (routine != null && routine.m_Owner == this) routine.Stop();
 		}
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in EngineHost.s_Coroutines.ToArray())
-				if (c.m_Owner == this) c.Stop();
-		}
 
 		public void Invoke(string methodName, float time)
 		{
@@ -165,7 +160,6 @@ namespace UnityEngine
 		}
 		public void CancelInvoke() { EngineHost.s_Invokes.RemoveAll(i => i.m_Owner == this); }
 		public void CancelInvoke(string methodName) { EngineHost.s_Invokes.RemoveAll(i => i.m_Owner == this && i.m_MethodName == methodName); }
-		public bool IsInvoking(string methodName) { return EngineHost.s_Invokes.Exists(i => i.m_Owner == this && i.m_MethodName == methodName); }
 	}
 
 	public static class Time

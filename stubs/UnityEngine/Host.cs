@@ -409,9 +409,3 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(int sceneBuildIndex) { EngineHost.RequestReload(); }
 	}
 }
-
-namespace UnityEngine.SocialPlatforms.Impl
-{
-	/// <summary>Only so that `using UnityEngine.SocialPlatforms.Impl;` resolves; the game uses no member.</summary>
-	public class UserProfile { }
-}

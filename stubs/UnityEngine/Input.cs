@@ -12,7 +12,6 @@ namespace UnityEngine
 		public static int touchCount { get { return s_Touches.Length; } }
 		public static Touch GetTouch(int index) { return s_Touches[index]; }
 		public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key); }
-		public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
 	}
 
 	public struct Touch

@@ -24,7 +24,6 @@ namespace UnityEngine
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 	}
 
 	public struct Vector2
@@ -122,7 +121,6 @@ namespace UnityEngine
 	public static class Random
 	{
 		private static System.Random s_Rng = new System.Random();
-		public static void InitState(int seed) { s_Rng = new System.Random(seed); }
 		/// <summary>min inclusive, max exclusive (returns min when max &lt;= min).</summary>
 		public static int Range(int min, int max) { return max <= min ? min : s_Rng.Next(min, max); }
 		/// <summary>min and max inclusive.</summary>

@@ -165,16 +165,5 @@ namespace UnityEngine
 		public void SetVector(string name, Vector4 value) { m_Vectors[name] = value; }
 		public void SetTextureOffset(string name, Vector2 value) { m_Offsets[name] = value; }
 		public void SetTextureScale(string name, Vector2 value) { m_Scales[name] = value; }
-		public float GetFloat(string name) { float v; return m_Floats.TryGetValue(name, out v) ? v : 0f; }
-		public Texture GetTexture(string name) { Texture v; return m_Textures.TryGetValue(name, out v) ? v : null; }
-		public Vector4 GetVector(string name) { Vector4 v; return m_Vectors.TryGetValue(name, out v) ? v : new Vector4(); }
-		public Vector2 GetTextureOffset(string name) { Vector2 v; return m_Offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
-		public Vector2 GetTextureScale(string name) { Vector2 v; return m_Scales.TryGetValue(name, out v) ? v : Vector2.one; }
 	}
-}
-
-namespace UnityEngine.Audio
-{
-	/// <summary>Only so that `using UnityEngine.Audio;` resolves; the game uses no member.</summary>
-	public class AudioMixer : Object { }
 }
