@@ -30,6 +30,12 @@ public class ClosePerksPopup : BasePopup {
 		PopUpManager.Instance.HidePopup( PopUpManager.PopUpLayer.Bot, UIDisplayController.Instance.IsTacoDisplayed() );
 	}
 
+	public void ContinueClick()
+	{
+		ForceQuit();
+		GameData.Instance.StartNewGameAfterReset();
+	}
+
 	public void ClosingPopupProcedure()
 	{
 		ShowHideClosePerks(false);

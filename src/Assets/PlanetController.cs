@@ -10,6 +10,7 @@ public class PlanetController : TacoBase
 	public Camera m_SpaceCamera;
 	public Canvas m_SpaceCanvas;
 	public TextMeshProUGUI m_SeedsText;
+	public ClosePerksPopup m_ClosePerksPopup;
 
 	public PerkBase[] m_AllPlanets { get { return PerkManager.Instance.m_Perks; } }
 
@@ -54,6 +55,12 @@ public class PlanetController : TacoBase
 		PerkManager.Instance.m_PerksUnlocked++;
 		PerkManager.Instance.BuyAPerk(_idx);
 		UpdateSeeds();
+	}
+
+	// Player taps the leave button of the perk space: back, or continue to the new game
+	public void LeaveClick()
+	{
+		m_ClosePerksPopup.DisplayClosePerksPopup(false);
 	}
 
 	void UpdateSeeds()

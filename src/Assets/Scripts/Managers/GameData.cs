@@ -165,6 +165,33 @@ public class GameData : TacoBase
 	{
 		return m_MinTicksForWelcomeScreen;
 	}
+
+	// after the ritual: the city, the recipes, the tacos and this reset's counters start again; the seeds, perks, medals, relics,
+	// prestige, chili coins, premium items, options and all-time counters stay; the next boot plays the intro after the reset
+	public void StartNewGameAfterReset()
+	{
+		SaveDataManager _save = SaveDataManager.Instance;
+		for (int i = 0; i < CityBuilder.Instance.m_RestaurantRefs.Length; i++)
+		{
+			PlayerPrefs.DeleteKey("V2_R" + i + "DATA");
+			for (int s = 0; s < 3; s++)
+				PlayerPrefs.DeleteKey("V2_R" + i + "SLOT" + s);
+		}
+		_save.SaveRestaurantCount(0);
+		_save.SaveTacoLevel("1");
+		m_TacosAmount = m_TacosThisReset = m_SwipesThisReset = 0d;
+		m_DropsCollectedThisReset = m_IngrUsedThisReset = 0;
+		_save.SaveTacosAmount(0d);
+		SaveStats();
+		TimeManager.Instance.UpdateTotalPlayedTime();
+		_save.SaveTotalPlayedTime(TimeManager.Instance.m_TotalPlayedTime.ToString());
+		_save.SavePlayedTime(TimeSpan.Zero.ToString());
+		_save.SaveGameResets(m_GameResets + 1);
+		_save.SaveResetStatus(0);
+		TutorialManager.Instance.ResetApplyed();
+		PlayerPrefs.Save();
+		UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+	}
 	#endregion
 
 	#region Hubs
