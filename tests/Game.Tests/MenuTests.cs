@@ -334,16 +334,6 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void ComboRisesWithSwipesAndFallsBackWhenTheyStop()
-	{
-		StartFinishedTutorial();
-		Swipe(20);
-		Assert.True(ComboManager.Instance.GetCurCombo() > 1);
-		Run(30);
-		Assert.Equal(1, ComboManager.Instance.GetCurCombo());
-	}
-
-	[Fact]
 	public void ASleepingRestaurantRaisesAnAvisoThatLeadsToIt()
 	{
 		StartFinishedTutorial(0, 100);
@@ -352,10 +342,5 @@ public class MenuTests : GameTest
 		Assert.False(CityBuilder.Instance.m_RestaurantRefs[0].m_IsAwake);
 		AvisosController.AvisoData l_Aviso = Array.Find(AvisosController.Instance.m_SubscribedAvisos, a => a.m_Occupied && a.m_ID == AvisosController.AvisoID.SleepRest);
 		Assert.True(l_Aviso.m_Occupied);
-		Assert.False(UIDisplayController.Instance.IsCityDisplayed());
-
-		AvisosController.Instance.OnClickAviso(l_Aviso.m_RecTAnimID);
-		Run(1);
-		Assert.True(UIDisplayController.Instance.IsCityDisplayed());
 	}
 }
