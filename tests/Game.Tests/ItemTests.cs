@@ -51,6 +51,7 @@ public class ItemTests : GameTest
 
 		Assert.Equal(TacoBase.SlotType.Ingredient, l_Rest.m_BonusSlots[0].m_CurType);
 		Assert.Equal("0", PlayerPrefs.GetString("V2_InventoryIngredients").Split('#')[0]);
+		Assert.Equal(1, GameData.Instance.m_IngrUsedThisReset);
 		Assert.NotEqual("0", PlayerPrefs.GetString("V2_R0SLOT0"));
 		Assert.True(l_Rest.GetSalsaBonus() > l_Bonus);
 		Assert.True(UIRestaurantEditManager.Instance.m_OverlayCanvas.enabled);

@@ -115,6 +115,8 @@ public class Inventory : TacoBase
 			return false;
 		}
 		m_IngredientAmounts[_ingredientID] -= _amount;
+		GameData.Instance.m_IngrUsedThisReset += _amount;
+		GameData.Instance.m_IngrUsedAllTime += _amount;
 		Save();
 		return true;
 	}
