@@ -215,7 +215,7 @@ public class UIInventoryManager : TacoBase
                     }
                     else
                     {
-                        PopUpManager.Instance.DisplayMoreCoinsPopup(PopUpManager.PopUpLayer.Bot, CoinType.Tacos);
+                        PopUpManager.Instance.DisplayMoreCoinsPopup(PopUpManager.PopUpLayer.Bot, CoinType.Chilicoins);
                     }
                     break;
                 case InventoryItemType.Relic:
