@@ -12,10 +12,9 @@ public class TacoPhrases : MonoBehaviour
 		TACO
 	}
 
-	// CrowdManager.MakeMessageEvent(0) when a restaurant is bought
+	// the events are ints in the game code (CrowdManager.MakeMessageEvent(0) when a restaurant is bought)
 	public enum RestaurantEvents
 	{
-		NEW_RESTAURANT = 0
 	}
 
 	private const int BARBACOATL_ID = 15;	// the person id TacoPeopleManager gives Barbacoatl

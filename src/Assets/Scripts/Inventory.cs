@@ -32,13 +32,13 @@ public class Inventory : TacoBase
 		m_RelicStatus		= Load(RELICS_KEY, InventoryData.Instance.m_Relics.Length);
 		for (int i = 0; i < m_RelicStatus.Length; i++)
 		{
-			if (m_RelicStatus[i] != RELIC_LOCKED) { m_RelicStatus[i] = RELIC_AVAILABLE; }
+			if (IsRelicAcquired(i)) { m_RelicStatus[i] = RELIC_AVAILABLE; }
 		}
 		foreach (Restaurant _restaurant in CityBuilder.Instance.m_RestaurantRefs)
 		{
 			foreach (Restaurant.BonusSlot _slot in _restaurant.m_BonusSlots)
 			{
-				if (_slot.m_CurType == SlotType.Relic && m_RelicStatus[_slot.m_ContentID] != RELIC_LOCKED) { m_RelicStatus[_slot.m_ContentID] = RELIC_IN_USE; }
+				if (_slot.m_CurType == SlotType.Relic && IsRelicAcquired(_slot.m_ContentID)) { m_RelicStatus[_slot.m_ContentID] = RELIC_IN_USE; }
 			}
 		}
 	}
@@ -116,7 +116,6 @@ public class Inventory : TacoBase
 		}
 		m_IngredientAmounts[_ingredientID] -= _amount;
 		GameData.Instance.m_IngrUsedThisReset += _amount;
-		GameData.Instance.m_IngrUsedAllTime += _amount;
 		Save();
 		return true;
 	}
@@ -209,7 +208,7 @@ public class Inventory : TacoBase
 		int _count = 0;
 		for (int i = 0; i < m_RelicStatus.Length; i++)
 		{
-			if (m_RelicStatus[i] != RELIC_LOCKED) { _count++; }
+			if (IsRelicAcquired(i)) { _count++; }
 		}
 		return _count;
 	}

@@ -179,6 +179,11 @@ public class GameData : TacoBase
 		}
 		_save.SaveRestaurantCount(0);
 		_save.SaveTacoLevel("1");
+		// this reset's counts join the all-time ones
+		m_TacosAllTime += m_TacosThisReset;
+		m_SwipesAllTime += m_SwipesThisReset;
+		m_DropsCollectedAllTime += m_DropsCollectedThisReset;
+		m_IngrUsedAllTime += m_IngrUsedThisReset;
 		m_TacosAmount = m_TacosThisReset = m_SwipesThisReset = 0d;
 		m_DropsCollectedThisReset = m_IngrUsedThisReset = 0;
 		_save.SaveTacosAmount(0d);
@@ -255,11 +260,8 @@ public class GameData : TacoBase
 	{
 		if (TacoClonerActive)
 			_amount *= 2d;
-		double _prev = m_TacosAmount;
-		m_TacosAmount += _amount;
 		m_TacosThisReset += _amount;
-		SaveDataManager.Instance.SaveTacosAmount(m_TacosAmount);
-		ScoreDisplay.Instance.UpdateValues(m_TacosAmount, _prev);
+		SetTacos(m_TacosAmount + _amount);
 		if (_showFX)
 			TPSTextManager.Instance.ActivateText(_amount, 2);
 	}
@@ -279,17 +281,19 @@ public class GameData : TacoBase
 	{
 		if (!CanAfford(_cost))
 			return false;
-		double _prev = m_TacosAmount;
-		m_TacosAmount -= _cost;
-		SaveDataManager.Instance.SaveTacosAmount(m_TacosAmount);
-		ScoreDisplay.Instance.UpdateValues(m_TacosAmount, _prev);
+		SetTacos(m_TacosAmount - _cost);
 		return true;
 	}
 
 	public void RemoveTacoPercentage(float _percentage)
 	{
+		SetTacos(Math.Floor(m_TacosAmount * (1d - _percentage)));
+	}
+
+	private void SetTacos(double _amount)
+	{
 		double _prev = m_TacosAmount;
-		m_TacosAmount = Math.Floor(m_TacosAmount * (1d - _percentage));
+		m_TacosAmount = _amount;
 		SaveDataManager.Instance.SaveTacosAmount(m_TacosAmount);
 		ScoreDisplay.Instance.UpdateValues(m_TacosAmount, _prev);
 	}

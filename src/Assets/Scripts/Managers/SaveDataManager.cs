@@ -12,10 +12,6 @@ public class SaveDataManager : MonoBehaviour
 	private static SaveDataManager _instance;
 	public static SaveDataManager Instance { get { return _instance; } }
 
-	// the keys that other classes write directly, with their type
-	private static readonly string[] m_OtherKeys = { "V2_VERSION:i", "V2_ExpeditionInfo:s", "V2_InventoryIngredients:s", "V2_InventoryRelics:s",
-		"V2_LoyaltyCoins:i", "V2_LoyaltySlots:i", "V2_LoyaltySlotsCoins:i", "V2_LoyaltyTacos:s", "V2_LoyaltyTacosCoins:i",
-		"V2_LoyaltyRestaurants:i", "V2_LoyaltyCarnes:i", "V2_LoyaltyEnabled:i", "V2_InstallDate:s" };
 	private static readonly string[] m_TutoParts = { "MainMecs", "Probs", "Pinata", "Edit", "Ingredients", "Choza", "Blocks", "PopupVideoAds",
 		"PopupCityInfoBtn", "ExtraCarne", "MuchaSuerte", "Menu", "Stats", "Achievements", "NotifPopup", "GameReset", "Chefs",
 		"ZeroEnergy", "Relics", "Prestige", "MapPieces", "GodStatue" };
@@ -43,18 +39,16 @@ public class SaveDataManager : MonoBehaviour
 	public void LoadSavedData()
 	{
 		if (!PlayerPrefs.HasKey("V2_InstallDate"))
-			PlayerPrefs.SetString("V2_InstallDate", DateTime.Today.ToShortDateString());
+			SetS("V2_InstallDate", DateTime.Today.ToShortDateString());
 		if (!PlayerPrefs.HasKey("V2_CheckoutTime"))
 			SaveCheckoutTime(UnbiasedTime.Instance.Now());
 		if (!PlayerPrefs.HasKey("V2_VERSION"))
-			PlayerPrefs.SetInt("V2_VERSION", 2);
+			SetI("V2_VERSION", 2);
 	}
 
 	private Dictionary<string, char> SavedKeys()
 	{
 		Dictionary<string, char> _keys = new Dictionary<string, char>();
-		foreach (string _k in m_OtherKeys)
-			_keys[_k.Substring(0, _k.Length - 2)] = _k[_k.Length - 1];
 		foreach (string _part in m_TutoParts)
 			_keys["V2_Tuto" + _part] = 'i';
 		foreach (string _k in new[] { "V2_Language", "V2_LastSavedTick", "V2_ThisDay", "V2_ThisYear", "V2_ChilicoinThisDay",
@@ -62,10 +56,15 @@ public class SaveDataManager : MonoBehaviour
 			"V2_MuchaSuertePlus", "V2_ForceMuchaSuerteCount", "V2_HasRated", "V2_IAPItemBought", "V2_IAPsSum", "V2_TierSum",
 			"V2_NotifPermission", "V2_NotifFirstRestaurant", "V2_NotifLastRestaurant", "V2_PinatasInStock", "V2_MultiPinataPending",
 			"V2_QuestStatus", "V2_QuestType", "V2_QuestCurAmount", "V2_QuestAmountNeeded", "V2_QuestIteration", "V2_QuestProgress",
-			"V2_UnmutedMusic", "V2_UnmutedSounds", "V2_WelcomePackExpired", "V2_WelcomePackTicks", "V2_PremiumCoins", "V2_Medals", "V2_GameResets" })
+			"V2_UnmutedMusic", "V2_UnmutedSounds", "V2_WelcomePackExpired", "V2_WelcomePackTicks", "V2_PremiumCoins", "V2_Medals", "V2_GameResets",
+			// written directly by other classes
+			"V2_VERSION", "V2_LoyaltyCoins", "V2_LoyaltySlots", "V2_LoyaltySlotsCoins", "V2_LoyaltyTacosCoins", "V2_LoyaltyRestaurants",
+			"V2_LoyaltyCarnes", "V2_LoyaltyEnabled" })
 			_keys[_k] = 'i';
 		foreach (string _k in new[] { "V2_CheckoutTime", "V2_PlayedTime", "V2_TotalPlayedTime", "V2_TacoLevel", "V2_BoostsTicks", "V2_Tacos",
-			"V2_CosmicSeeds", "V2_Stats", "V2_PremiumItems" })
+			"V2_CosmicSeeds", "V2_Stats", "V2_PremiumItems",
+			// written directly by other classes
+			"V2_ExpeditionInfo", "V2_InventoryIngredients", "V2_InventoryRelics", "V2_AchvLevels", "V2_LoyaltyTacos", "V2_InstallDate" })
 			_keys[_k] = 's';
 		_keys["V2_EventBonus"] = 'f';
 		_keys["V2_TimeToPinata"] = 'f';
@@ -133,7 +132,7 @@ public class SaveDataManager : MonoBehaviour
 	public void SavePlayedTime(string _time) { SetS("V2_PlayedTime", _time); }
 	public string GetTotalPlayedTime() { return GetS("V2_TotalPlayedTime", TimeSpan.Zero.ToString()); }
 	public void SaveTotalPlayedTime(string _time) { SetS("V2_TotalPlayedTime", _time); }
-	public string GetInstallDate() { return PlayerPrefs.GetString("V2_InstallDate", DateTime.Today.ToShortDateString()); }
+	public string GetInstallDate() { return GetS("V2_InstallDate", DateTime.Today.ToShortDateString()); }
 	#endregion
 
 	#region Economy
@@ -244,14 +243,14 @@ public class SaveDataManager : MonoBehaviour
 	#endregion
 
 	#region Loyalty (written by Conductor.ClearSaveNGiveLoyaltyBonuses)
-	public bool GetLoyaltyEnabled() { return PlayerPrefs.GetInt("V2_LoyaltyEnabled", 0) == 1; }
-	public int GetLoyaltyCoins() { return PlayerPrefs.GetInt("V2_LoyaltyCoins", 0); }
-	public int GetLoyaltySlots() { return PlayerPrefs.GetInt("V2_LoyaltySlots", 0); }
-	public int GetLoyaltySlotsCoins() { return PlayerPrefs.GetInt("V2_LoyaltySlotsCoins", 0); }
-	public double GetLoyaltyTacos() { double _tacos; double.TryParse(PlayerPrefs.GetString("V2_LoyaltyTacos", "0"), out _tacos); return _tacos; }
-	public int GetLoyaltyTacosCoins() { return PlayerPrefs.GetInt("V2_LoyaltyTacosCoins", 0); }
-	public int GetLoyaltyRestaurants() { return PlayerPrefs.GetInt("V2_LoyaltyRestaurants", 0); }
-	public int GetLoyaltyCarnes() { return PlayerPrefs.GetInt("V2_LoyaltyCarnes", 0); }
+	public bool GetLoyaltyEnabled() { return GetB("V2_LoyaltyEnabled", false); }
+	public int GetLoyaltyCoins() { return GetI("V2_LoyaltyCoins"); }
+	public int GetLoyaltySlots() { return GetI("V2_LoyaltySlots"); }
+	public int GetLoyaltySlotsCoins() { return GetI("V2_LoyaltySlotsCoins"); }
+	public double GetLoyaltyTacos() { double _tacos; double.TryParse(GetS("V2_LoyaltyTacos", "0"), out _tacos); return _tacos; }
+	public int GetLoyaltyTacosCoins() { return GetI("V2_LoyaltyTacosCoins"); }
+	public int GetLoyaltyRestaurants() { return GetI("V2_LoyaltyRestaurants"); }
+	public int GetLoyaltyCarnes() { return GetI("V2_LoyaltyCarnes"); }
 	#endregion
 
 	#region Tutorial parts
