@@ -34,11 +34,6 @@ public class TacoManager : TacoBase
 		return 0;
 	}
 
-	public void TacoSwiped()
-	{
-		TacoCompleted(true);
-	}
-
 	public void TacoTapped()
 	{
 		int _tier = GetTapTier();

@@ -30,16 +30,4 @@ public class BarrelManager : TacoBase
 	{
 		m_Barrels[_canvasIndex].UpdateBalloons(true);
 	}
-
-	public void HideAll()
-	{
-		for (int i = 0; i < m_Barrels.Length; i++)
-			m_Barrels[i].Show(false);
-	}
-
-	public void ShowAll()
-	{
-		for (int i = 0; i < m_Barrels.Length; i++)
-			m_Barrels[i].Show(true);
-	}
 }

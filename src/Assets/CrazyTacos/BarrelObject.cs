@@ -10,14 +10,7 @@ public class BarrelObject : MonoBehaviour
 	[HideInInspector] public Restaurant m_Restaurant;
 	[HideInInspector] public bool m_IsGhosting;
 
-	bool m_Hidden;
 	int[] m_Order = new int[] { 0, 1, 2 };
-
-	public void Show(bool _show)
-	{
-		m_Hidden = !_show;
-		UpdateBalloons();
-	}
 
 	// A balloon floats over the barrel for every slot holding an item while the restaurant is awake;
 	// _shuffle deals the slots to the balloons in a new random order
@@ -32,7 +25,7 @@ public class BarrelObject : MonoBehaviour
 			}
 		}
 
-		bool _visible = !m_Hidden && !m_IsGhosting && m_Restaurant != null && !m_Restaurant.m_ForSale;
+		bool _visible = !m_IsGhosting && m_Restaurant != null && !m_Restaurant.m_ForSale;
 		m_BarrelImage.enabled = _visible;
 		for (int i = 0; i < m_Balloons.Length; i++)
 		{

@@ -13,11 +13,6 @@ public class AlertNewDawnPopup : BasePopup
 	public TextMeshProUGUI m_TxtBtnAccept;
 	public TextMeshProUGUI m_TxtBtnCancel;
 
-	public override void ForceQuit()
-	{
-		SetCanvasVisible(false);
-	}
-
 	public void SetTexts(int _cost)
 	{
 		m_Description.text = LanguageData.Instance.GetInfo("BoostItems", "nuevo_dia");

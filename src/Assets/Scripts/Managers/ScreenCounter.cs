@@ -8,7 +8,6 @@ public class ScreenCounter : TacoBase
 	public TextMeshProUGUI m_Text;
 
 	InlineGraphID m_Icon;
-	public int m_Value;
 
 	public void Show(bool _show, InlineGraphID _icon)
 	{
@@ -18,7 +17,6 @@ public class ScreenCounter : TacoBase
 
 	public void UpdateValue(int _value, UnitType _unit)
 	{
-		m_Value = _value;
 		m_Text.text = GetInlineStr(m_Icon) + (_unit == UnitType.SECONDS ? ToTimeFormat(_value) : _value.ToString());
 	}
 }

@@ -42,7 +42,7 @@ public class InputManager : TacoBase
 				float _distance = Vector2.Distance(_touch.position, m_StartPos);
 				if (_distance >= m_MinSwipeDistance)
 				{
-					TacoManager.Instance.TacoSwiped();
+					TacoManager.Instance.TacoCompleted(true);
 				}
 				else if (_distance <= m_MaxTapDistance)
 				{

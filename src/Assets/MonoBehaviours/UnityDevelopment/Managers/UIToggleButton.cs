@@ -6,11 +6,9 @@ public class UIToggleButton : MonoBehaviour
 {
 	public Image m_OnImage;
 	public Image m_OffImage;
-	public bool m_IsOn;
 
 	public void DoToggle(bool _value)
 	{
-		m_IsOn = _value;
 		m_OnImage.enabled = _value;
 		m_OffImage.enabled = !_value;
 	}

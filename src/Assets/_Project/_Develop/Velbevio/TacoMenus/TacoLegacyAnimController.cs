@@ -6,11 +6,9 @@ public class TacoLegacyAnimController : MonoBehaviour
 	public enum AnimID { OverlayUp, OverlayDown }
 
 	public Animator m_Anim;
-	public AnimID m_CurAnim = AnimID.OverlayDown;
 
 	public void Play(AnimID _id)
 	{
-		m_CurAnim = _id;
 		m_Anim.Play(_id.ToString());
 	}
 }

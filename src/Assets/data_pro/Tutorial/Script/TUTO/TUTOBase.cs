@@ -49,6 +49,15 @@ public abstract class TUTOBase : TacoBase
 		return SaveDataManager.Instance.GetTutoMainMecs() >= TUTOMainMecs.FINISHED;
 	}
 
+	// A part whose part 0 waits for the end of the main tutorial: moves on to part 1 (which loads it again); true when it did
+	protected bool OpenAfterMainTutorial(int _part)
+	{
+		if (_part != 0 || !MainTutorialDone())
+			return false;
+		MoveToPart(1);
+		return true;
+	}
+
 	// _popupID is 1-based: m_PopupsData[_popupID - 1], and PopupFinished comes back with _popupID - 1
 	protected void DisplayPopup(int _popupID, bool _initialDelay, GiftType _gift = GiftType.none)
 	{

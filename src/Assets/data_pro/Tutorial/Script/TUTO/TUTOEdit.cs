@@ -6,11 +6,8 @@ public class TUTOEdit : TUTOBase
 	public override void LoadTutoPart(bool _cameFromOffline)
 	{
 		int _part = GetCurTutoPart();
-		if (_part == 0 && MainTutorialDone())
-		{
-			MoveToPart(1);
+		if (OpenAfterMainTutorial(_part))
 			return;
-		}
 		CityBuilder.Instance.m_ArrowsPermission = _part > 0;
 		CityBuilder.Instance.UpdateUpgradeArrows();
 	}

@@ -5,8 +5,7 @@ public class TUTOHELPBlocks : TUTOBase
 {
 	public override void LoadTutoPart(bool _cameFromOffline)
 	{
-		if (GetCurTutoPart() == 0 && MainTutorialDone())
-			MoveToPart(1);
+		OpenAfterMainTutorial(GetCurTutoPart());
 	}
 
 	public override void MoveToPart(int _part)

@@ -82,7 +82,7 @@ public class TUTOMainMecs : TUTOBase
 					MoveToPart(FINISHED);
 				break;
 			case Incident.PopupFinished:
-				if (_part == 1 || _part == 6 || _part == 8)
+				if (ItsAPopupPart())
 					MoveToPart(_part + 1);
 				break;
 			case Incident.OverlayOpened:
@@ -132,7 +132,7 @@ public class TUTOMainMecs : TUTOBase
 
 	public bool CanDisplayCarneAviso()
 	{
-		return GetCurTutoPart() >= FINISHED;
+		return MainTutorialDone();
 	}
 
 	public bool ItsAResetIntroPart(int _part)
@@ -142,7 +142,7 @@ public class TUTOMainMecs : TUTOBase
 
 	public bool ItsCactusUnlocked()
 	{
-		return GetCurTutoPart() >= FINISHED;
+		return MainTutorialDone();
 	}
 
 	void HideHands()

@@ -8,11 +8,8 @@ public class TUTOMenu : TUTOBase
 	public override void LoadTutoPart(bool _cameFromOffline)
 	{
 		int _part = GetCurTutoPart();
-		if (_part == 0 && MainTutorialDone())
-		{
-			MoveToPart(1);
+		if (OpenAfterMainTutorial(_part))
 			return;
-		}
 		UIMoreButtons _menu = TutorialManager.Instance.m_MenuButtons;
 		_menu.EnableMainButton(_part > 0);
 		_menu.EnableMainAlert(_part == 1 || TutorialManager.Instance.IsMenuAlertNeeded());

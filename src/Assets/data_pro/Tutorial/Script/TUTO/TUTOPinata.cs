@@ -9,11 +9,8 @@ public class TUTOPinata : TUTOBase
 	public override void LoadTutoPart(bool _cameFromOffline)
 	{
 		int _part = GetCurTutoPart();
-		if (_part == 0 && MainTutorialDone())
-		{
-			MoveToPart(1);
+		if (OpenAfterMainTutorial(_part))
 			return;
-		}
 		PinataManager.Instance.SetPinataPermissions(_part > 0);
 		TutorialManager.Instance.m_PinataBtn_ManoTap.gameObject.SetActive(_part == 2);
 		switch (_part)

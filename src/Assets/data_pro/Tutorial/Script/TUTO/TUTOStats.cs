@@ -6,11 +6,8 @@ public class TUTOStats : TUTOBase
 	public override void LoadTutoPart(bool _cameFromOffline)
 	{
 		int _part = GetCurTutoPart();
-		if (_part == 0 && MainTutorialDone())
-		{
-			MoveToPart(1);
+		if (OpenAfterMainTutorial(_part))
 			return;
-		}
 		TutorialManager.Instance.m_MenuButtons.EnableStatsButton(_part > 0);
 		TutorialManager.Instance.m_MenuButtons.EnableStatsAlert(NeedTheMenuAlert());
 	}
