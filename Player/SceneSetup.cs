@@ -80,8 +80,8 @@ public static class SceneSetup
 	static void Size(object _owner, string _field, int _size)
 	{
 		FieldInfo l_Field = FindField(_owner.GetType(), _field);
-		Array l_Array = Array.CreateInstance(l_Field.FieldType.GetElementType(), _size);
 		Type l_Element = l_Field.FieldType.GetElementType();
+		Array l_Array = Array.CreateInstance(l_Element, _size);
 		if (IsPlainData(l_Element))
 			for (int i = 0; i < _size; i++)
 				l_Array.SetValue(Activator.CreateInstance(l_Element), i);
@@ -113,8 +113,7 @@ public static class SceneSetup
 	}
 
 	// Wires the game's own references as the scene holds them: a field of a class the scene holds once points at
-	// that object; a field or array element of a per-item class gets an object of its own. Plain
-	// [Serializable] data is created, as Unity's deserialisation does.
+	// that object; a field or array element of a per-item class gets an object of its own.
 	static void Wire()
 	{
 		Queue<Component> l_Pending = new Queue<Component>(EngineHost.FindAll<MonoBehaviour>().Where(c => c.GetType().Assembly == Game));
@@ -125,9 +124,7 @@ public static class SceneSetup
 			{
 				Type l_Type = l_Field.FieldType;
 				object l_Value = l_Field.GetValue(l_Owner);
-				if (l_Value == null && IsPlainData(l_Type) && !l_Type.IsValueType)
-					l_Field.SetValue(l_Owner, Activator.CreateInstance(l_Type));
-				else if (l_Value == null && IsGameComponent(l_Type))
+				if (l_Value == null && IsGameComponent(l_Type))
 					l_Field.SetValue(l_Owner, Resolve(l_Type, l_Owner, l_Field.Name, l_Pending));
 				else if (l_Value is Array && IsGameComponent(l_Type.GetElementType()))
 				{
@@ -524,7 +521,6 @@ public static class SceneSetup
 			return l_Item;
 		}).ToArray();
 		Single<LoadingManager>().m_FadeReferences = new UnityEngine.UI.Image[2];
-		Single<CrowdManager>().m_MessageInterval = new Vector2(8, 15);
 	}
 
 	// Parts the code looks up with GetComponent on the objects it holds, and the blank art.
@@ -539,12 +535,8 @@ public static class SceneSetup
 
 		// Popups start hidden: their canvases are off until the game shows them.
 		foreach (MonoBehaviour l_Popup in EngineHost.FindAll<MonoBehaviour>().Where(c => c is BasePopup || c.GetType().Name.EndsWith("Popup")))
-			foreach (FieldInfo l_Field in SerializedFields(l_Popup.GetType()).Where(f => f.FieldType == typeof(Canvas) && f.GetValue(l_Popup) == null))
-			{
-				Canvas l_Canvas = Add<Canvas>(l_Field.Name, l_Popup.transform);
-				l_Canvas.enabled = false;
-				l_Field.SetValue(l_Popup, l_Canvas);
-			}
+			foreach (FieldInfo l_Field in SerializedFields(l_Popup.GetType()).Where(f => f.FieldType == typeof(Canvas)))
+				((Canvas)l_Field.GetValue(l_Popup)).enabled = false;
 
 		// Any other array of engine objects holds one.
 		foreach (MonoBehaviour l_Owner in EngineHost.FindAll<MonoBehaviour>().Where(c => c.GetType().Assembly == Game))

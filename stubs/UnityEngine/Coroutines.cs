@@ -127,7 +127,6 @@ namespace UnityEngine
 		{
 			object[] args = value == null ? new object[0] : new object[] { value };
 			MethodInfo m = EngineHost.FindMethod(GetType(), methodName, args.Length);
-			if (m == null && value == null) { m = EngineHost.FindMethod(GetType(), methodName, 1); args = new object[] { null }; }
 			if (m == null)
 			{
 				EngineHost.Report(new MissingMethodException("Coroutine '" + methodName + "' couldn't be started!"));
@@ -144,22 +143,11 @@ namespace UnityEngine
 			foreach (Coroutine c in EngineHost.s_Coroutines.ToArray())
 				if (c.m_Owner == this && c.m_MethodName == methodName) c.Stop();
 		}
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in EngineHost.s_Coroutines.ToArray())
-				if (c.m_Owner == this && c.m_Routine == routine) c.Stop();
-		}
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine.m_Owner == this) routine.Stop();
-		}
 
 		public void Invoke(string methodName, float time)
 		{
 			EngineHost.s_Invokes.Add(new PendingInvoke { m_Owner = this, m_MethodName = methodName, m_DueTime = EngineHost.s_Time + time });
 		}
-		public void CancelInvoke() { EngineHost.s_Invokes.RemoveAll(i => i.m_Owner == this); }
-		public void CancelInvoke(string methodName) { EngineHost.s_Invokes.RemoveAll(i => i.m_Owner == this && i.m_MethodName == methodName); }
 	}
 
 	public static class Time

@@ -32,8 +32,6 @@ namespace UnityEngine
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 		/// <summary>Game time one Frame() advances.</summary>
 		public static float FrameStep { get; set; } = 1f / 30f;
-		/// <summary>Live GameObjects in creation order.</summary>
-		public static IReadOnlyList<GameObject> Objects { get { return s_Objects; } }
 
 		public static void SetScene(Action _build) { s_Build = _build; }
 
@@ -43,8 +41,6 @@ namespace UnityEngine
 			s_ReloadRequested = false;
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if (mb.m_Live) { mb.m_Live = false; Send(mb, "OnDisable"); }
-			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-				if (mb.m_Awoken) Send(mb, "OnDestroy");
 			foreach (Component c in s_Components) c.m_Destroyed = true;
 			foreach (GameObject go in s_Objects) go.m_Destroyed = true;
 			s_Objects.Clear();
@@ -69,7 +65,7 @@ namespace UnityEngine
 			else LoadScene();
 		}
 
-		/// <summary>Runs one frame: Starts, Update, coroutines, Invokes, LateUpdate, end-of-frame coroutines, pending reload.</summary>
+		/// <summary>Runs one frame: Starts, Update, coroutines, Invokes, end-of-frame coroutines, pending reload.</summary>
 		public static void Frame()
 		{
 			s_FrameCount++;
@@ -88,8 +84,7 @@ namespace UnityEngine
 						mb.m_Started = true;
 						Send(mb, "Start");
 					}
-				MonoBehaviour[] all = s_Behaviours.ToArray();
-				foreach (MonoBehaviour mb in all)
+				foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 					if (mb.m_Update != null && mb.m_Started && mb.m_Live && !mb.m_Destroyed) Call(mb, mb.m_Update, null);
 				foreach (Coroutine c in s_Coroutines.ToArray())
 				{
@@ -104,8 +99,6 @@ namespace UnityEngine
 					if (m == null) Debug.LogError("Trying to Invoke method: " + inv.m_Owner.GetType().Name + "." + inv.m_MethodName + " couldn't be called.");
 					else Call(inv.m_Owner, m, null);
 				}
-				foreach (MonoBehaviour mb in all)
-					if (mb.m_LateUpdate != null && mb.m_Started && mb.m_Live && !mb.m_Destroyed) Call(mb, mb.m_LateUpdate, null);
 				s_InEndOfFrame = true;
 				foreach (Coroutine c in s_Coroutines.ToArray())
 					if (!c.m_Done && c.m_Wait == Coroutine.Wait.EndOfFrame && s_FrameCount >= c.m_ResumeFrame) c.Step();
@@ -168,7 +161,6 @@ namespace UnityEngine
 			s_Components.Add(_c);
 			if (!(_c is MonoBehaviour mb) || mb.GetType().Assembly == s_Engine) return;   // the engine's own UI behaviours get no messages
 			mb.m_Update = FindMethod(mb.GetType(), "Update", 0);
-			mb.m_LateUpdate = FindMethod(mb.GetType(), "LateUpdate", 0);
 			s_Behaviours.Add(mb);
 		}
 
@@ -230,15 +222,13 @@ namespace UnityEngine
 		internal static void Send(MonoBehaviour _mb, string _message, params object[] _args)
 		{
 			MethodInfo m = FindMethod(_mb.GetType(), _message, _args.Length);
-			if (m == null) return;
-			object result = Call(_mb, m, _args);
-			if (result is IEnumerator routine && _message == "Start") _mb.StartCoroutine(routine);
+			if (m != null) Call(_mb, m, _args);
 		}
 
-		private static object Call(MonoBehaviour _mb, MethodInfo _m, object[] _args)
+		private static void Call(MonoBehaviour _mb, MethodInfo _m, object[] _args)
 		{
-			try { return _m.Invoke(_mb, BindingFlags.DoNotWrapExceptions, null, _args, null); }
-			catch (Exception e) { Report(e); return null; }
+			try { _m.Invoke(_mb, BindingFlags.DoNotWrapExceptions, null, _args, null); }
+			catch (Exception e) { Report(e); }
 		}
 
 		internal static void Report(Exception _e)
@@ -342,10 +332,7 @@ namespace UnityEngine
 			go.transform.SetParent(_owner.transform, false);
 			if (_type == typeof(GameObject)) return go;
 			if (typeof(Transform).IsAssignableFrom(_type)) return go.transform;
-			Type concrete = _type == typeof(Renderer) ? typeof(SpriteRenderer)
-				: _type == typeof(UI.Graphic) ? typeof(UI.Image)
-				: _type == typeof(TMPro.TMP_Text) ? typeof(TMPro.TextMeshProUGUI) : _type;
-			Component part = go.AddComponent(concrete);
+			Component part = go.AddComponent(_type);
 			if (part is UI.Image) ((UI.Image)part).sprite = new Sprite { name = _name };
 			return part;
 		}
@@ -379,10 +366,8 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		public TextAsset() { text = ""; }
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; private set; }
-		public override string ToString() { return text; }
 	}
 
 	public static class Resources

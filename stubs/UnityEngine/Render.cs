@@ -1,7 +1,6 @@
 // Stands in for the Unity engine: animation, audio, particles, camera and rendering, kept as plain state that the
 // game reads back (nothing is drawn or heard).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -80,14 +79,13 @@ namespace UnityEngine
 		public bool enableEmission { get; set; } = true;
 		public float emissionRate { get; set; } = 10f;
 		public Color startColor { get; set; } = Color.white;
-		public int particleCount { get; private set; }
 
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { ForEach(withChildren, p => { p.isPlaying = true; }); }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { ForEach(withChildren, p => { p.isPlaying = false; }); }
-		public void Clear() { Clear(true); }
-		public void Clear(bool withChildren) { ForEach(withChildren, p => { p.particleCount = 0; }); }
+		public void Clear() { }
+		public void Clear(bool withChildren) { }
 
 		private void ForEach(bool _withChildren, Action<ParticleSystem> _act)
 		{
@@ -149,21 +147,16 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Rect rect { get; internal set; } = new Rect(0f, 0f, 100f, 100f);
+		public Rect rect { get; internal set; } = new Rect { width = 100f, height = 100f };
 	}
 
+	/// <summary>Nothing is drawn and the game reads no property back: the setters keep nothing.</summary>
 	public class Material : Object
 	{
-		private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-		private readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
-		private readonly Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
-		private readonly Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
-		private readonly Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
-
-		public void SetFloat(string name, float value) { m_Floats[name] = value; }
-		public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
-		public void SetVector(string name, Vector4 value) { m_Vectors[name] = value; }
-		public void SetTextureOffset(string name, Vector2 value) { m_Offsets[name] = value; }
-		public void SetTextureScale(string name, Vector2 value) { m_Scales[name] = value; }
+		public void SetFloat(string name, float value) { }
+		public void SetTexture(string name, Texture value) { }
+		public void SetVector(string name, Vector4 value) { }
+		public void SetTextureOffset(string name, Vector2 value) { }
+		public void SetTextureScale(string name, Vector2 value) { }
 	}
 }

@@ -22,14 +22,13 @@ namespace UnityEngine.UI
 		{
 			color = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, color.a);
 		}
-		public virtual void SetNativeSize() { }
 	}
 
 	public class Image : Graphic
 	{
 		public Sprite sprite { get; set; }
 		public float fillAmount { get; set; } = 1f;
-		public override void SetNativeSize()
+		public void SetNativeSize()
 		{
 			if (sprite != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
 		}

@@ -17,6 +17,7 @@ public class StartTests : GameTest
 		Assert.Equal(0, SaveDataManager.Instance.GetTutoMainMecs());
 		Assert.True(AudioManager.Instance.IS_IN_TUTORIAL);
 		Assert.True(Heyzap.HZIncentivizedAd.IsAvailable());
+		Assert.False(EngineHost.Find<WelcomePopup>().m_WelcomeCanvas.enabled);
 		int l_Tick = PlayerPrefs.GetInt("V2_LastSavedTick");
 		Run(3);
 		Assert.True(PlayerPrefs.GetInt("V2_LastSavedTick") >= l_Tick + 2);

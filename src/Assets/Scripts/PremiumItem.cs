@@ -10,14 +10,12 @@ public class PremiumItem : TacoBase
 	public TextMeshProUGUI m_ItemBtnLabel;
 	public TextMeshProUGUI m_PriceLabel;
 	public TextMeshProUGUI m_AmountLabel;
-	private bool m_Visible;
 
 	// Refreshes the texts and the state; returns whether the item is offered in the store
 	public bool FillData()
 	{
 		bool _owned = IsOwned();
-		m_Visible = !(_owned && (m_Type == PremiumItemType.WelcomePack || m_Type == PremiumItemType.TacoTap || m_Type == PremiumItemType.TacoTap2 || m_Type == PremiumItemType.TacoTap3));
-		gameObject.SetActive(m_Visible);
+		gameObject.SetActive(!(_owned && (m_Type == PremiumItemType.WelcomePack || m_Type == PremiumItemType.TacoTap || m_Type == PremiumItemType.TacoTap2 || m_Type == PremiumItemType.TacoTap3)));
 		m_Button.interactable = !_owned;
 		m_ItemBtnLabel.text = LanguageData.Instance.GetInfo("Button", "purchase");
 		switch (m_Type)
@@ -33,7 +31,7 @@ public class PremiumItem : TacoBase
 				m_AmountLabel.text = PremiumStoreManager.Instance.m_ChilicoinsValues[m_Type - PremiumItemType.ChiliCoin0].ToString();
 				break;
 		}
-		return m_Visible;
+		return IsVisible();
 	}
 
 	private bool IsOwned()
@@ -62,7 +60,7 @@ public class PremiumItem : TacoBase
 
 	public bool IsVisible()
 	{
-		return m_Visible;
+		return gameObject.activeSelf;
 	}
 
 	public void SetPrice(string _price)
