@@ -52,16 +52,10 @@ public abstract class GameTest : IDisposable
 		EngineHost.RunFor(_seconds);
 	}
 
-	// A finished swipe across the taco, as the player's finger makes it.
+	// Finished swipes across the taco, as the start hands in the player's finger.
 	protected static void Swipe(int _count = 1)
 	{
-		for (int i = 0; i < _count; i++)
-		{
-			EngineHost.QueueTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(300, 900) });
-			EngineHost.QueueTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(500, 900) });
-			EngineHost.QueueTouches(new Touch { phase = TouchPhase.Ended, position = new Vector2(700, 900) });
-			EngineHost.RunFor(EngineHost.FrameStep * 4);
-		}
+		Program.Run("swipe " + _count);
 	}
 
 	public void Dispose()
