@@ -39,6 +39,17 @@ public abstract class GameTest : IDisposable
 		Start();
 	}
 
+	// Starts again after _hours away, from the saved file alone.
+	protected void RestartAfter(double _hours)
+	{
+		PlayerPrefs.FilePath = m_PrefsFile + ".other";
+		PlayerPrefs.HasKey("V2_CheckoutTime");                 // what the store held is forgotten
+		PlayerPrefs.FilePath = m_PrefsFile;
+		PlayerPrefs.SetString("V2_CheckoutTime", DateTime.Now.AddHours(-_hours).ToString("o", System.Globalization.CultureInfo.InvariantCulture));
+		PlayerPrefs.Save();
+		Start(4);
+	}
+
 	protected static readonly string[] TutorialParts = { "MainMecs", "Pinata", "Edit", "Ingredients", "Choza", "Blocks", "PopupVideoAds", "PopupCityInfoBtn", "ExtraCarne",
 		"MuchaSuerte", "Menu", "Stats", "Achievements", "NotifPopup", "GameReset", "Chefs", "ZeroEnergy", "Relics", "Prestige", "MapPieces", "GodStatue" };
 

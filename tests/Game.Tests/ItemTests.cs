@@ -244,19 +244,21 @@ public class ItemTests : GameTest
 	public void ThirdQuestGivesTheSuperPinata()
 	{
 		SaveQuest(QuestManager.QuestType.DragTaco, 1, 2);
-		StartFinishedTutorial(1, 0);
+		StartFinishedTutorial(2, 0);
 		Swipe(1);
 		FireTheOven();                                       // the oven shows the super pinata, the overlay closes
 		Run(2);
 		Assert.True(PinataManager.Instance.m_SpecialPinataButton.enabled);
 		Assert.Equal(0, GameData.Instance.m_PremiumCoinAmout);
 
-		int l_Prize = BreakThePinata(true);
+		PinataManager.Instance.m_SpecialPrizeProbs = new[] { 0, 0, 0, 0, 0, 1 };  // the chef prize
+		for (int i = 0; i < 3; i++)
+			PinataManager.Instance.PinataClick(true);
+		Run(4);
 		PinataManager.Instance.AcceptButtonClick();
 		Run(1);
 
-		Assert.Equal(l_Prize, PlayerPrefs.GetInt("V2_PremiumCoins"));
-		Assert.True(l_Prize >= 5);
+		Assert.Equal(4, CityBuilder.Instance.GetLeveledChefs());   // two chefs at 1, one up the prize's 2 levels
 		Assert.Equal(0, PlayerPrefs.GetInt("V2_QuestIteration"));    // a new round of quests
 		Assert.Equal((int)QuestManager.QuestStatus.InProgress, PlayerPrefs.GetInt("V2_QuestStatus"));
 	}

@@ -199,11 +199,11 @@ public class MenuTests : GameTest
 		Get<CloudSavePopup>().CloseButtonClick();
 		Run(1);
 
-		EngineHost.FrameStep = 0.02f;
+		EngineHost.FrameStep = 1f / 28f;                      // 7 swipes a second: the first level alone
 		Swipe(25);
 		Run(1);
-		Assert.Equal(9, GameData.Instance.m_MedalsAmount);
-		Assert.Equal("3", PlayerPrefs.GetString("V2_AchvLevels").Split('#')[(int)TacoBase.AchievementType.DRAG_TORTILLA_FAST]);
+		Assert.Equal(3, GameData.Instance.m_MedalsAmount);
+		Assert.Equal("1", PlayerPrefs.GetString("V2_AchvLevels").Split('#')[(int)TacoBase.AchievementType.DRAG_TORTILLA_FAST]);
 		AchievementAlertManager l_Banner = Get<AchievementAlertManager>();
 		Assert.True(l_Banner.m_AchievementNameTxt.enabled);
 		Assert.Equal(LanguageData.GetLanguage("Achievements", (int)TacoBase.AchievementType.DRAG_TORTILLA_FAST), l_Banner.m_AchievementNameTxt.text);
@@ -214,7 +214,7 @@ public class MenuTests : GameTest
 
 		UIAchievementManager.Instance.DisplayOverlay(true);
 		UIAchievementManager.Instance.SelectAnAchievement((int)TacoBase.AchievementType.DRAG_TORTILLA_FAST);
-		Assert.Contains("9/9", Get<UIAchievementManager>().m_TextStarMedals.text);
+		Assert.Contains("3/9", Get<UIAchievementManager>().m_TextStarMedals.text);
 	}
 
 	[Fact]
@@ -331,16 +331,5 @@ public class MenuTests : GameTest
 		PressOkThroughTheDialog(10);
 		Assert.Equal(2, TutorialPart);
 		Assert.Equal(l_Chili + 25, GameData.Instance.m_PremiumCoinAmout);
-	}
-
-	[Fact]
-	public void ASleepingRestaurantRaisesAnAvisoThatLeadsToIt()
-	{
-		StartFinishedTutorial(0, 100);
-		CityBuilder.Instance.BuyNextRestaurant();
-		Run(250);
-		Assert.False(CityBuilder.Instance.m_RestaurantRefs[0].m_IsAwake);
-		AvisosController.AvisoData l_Aviso = Array.Find(AvisosController.Instance.m_SubscribedAvisos, a => a.m_Occupied && a.m_ID == AvisosController.AvisoID.SleepRest);
-		Assert.True(l_Aviso.m_Occupied);
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -61,11 +60,7 @@ public class StartTests : GameTest
 		EngineHost.SendApplicationQuit();
 
 		// Two hours away: the restaurant worked until it closed.
-		PlayerPrefs.FilePath = m_PrefsFile + ".other";
-		PlayerPrefs.FilePath = m_PrefsFile;
-		PlayerPrefs.SetString("V2_CheckoutTime", DateTime.Now.AddHours(-2).ToString("o", CultureInfo.InvariantCulture));
-		PlayerPrefs.Save();
-		Start(4);
+		RestartAfter(2);
 
 		Assert.True(CityBuilder.Instance.m_OfflineCityProfits > 0);
 		Assert.True(EngineHost.Find<WelcomePopup>().m_WelcomeCanvas.enabled);

@@ -532,7 +532,7 @@ public class EventManager : TacoBase
 	{
 		switch (_type)
 		{
-			case TacoEventType.MUCHOTACO: 		return GetInlineStr(InlineGraphID.TPSTACO) + "x" + m_RandomMuchoTacoMult.ToString("F0");
+			case TacoEventType.MUCHOTACO: 		return GetInlineStr(InlineGraphID.TPSTACO) + "x" + m_CurBonusValue.ToString("F0");
 			case TacoEventType.CHILI_COINS: 	return GetInlineStr(InlineGraphID.CHILICOIN) + GetStringColorized(m_CurBonusValue.ToString("F0"), NorberiaColor.YELLOW);
 			case TacoEventType.FIESTA: 			return GetInlineStr(InlineGraphID.SUNTACO) + "x" + FiestaManager.Instance.GetFiestaMultiplier(FiestaType.Fiesta3);
             case TacoEventType.GOURMET: 		return GetInlineStr(InlineGraphID.HAPPY_2) + GetStringColorized("+" + m_CurBonusValue.ToString("F0"), NorberiaColor.PINK);

@@ -22,7 +22,7 @@ public class GameData : TacoBase
 	public int		m_ResetQuestCost			= 5;
 	public int		MaxChilicoinPerDay			= 20;
 	public double	m_ExpeditionMult			= 10d;
-	public int		m_QuickDrawValue			= 10;		//swipes in one second for the quick-draw achievement
+	public int		m_QuickDrawValue			= 6;		//swipes in one second for the quick-draw achievement
 	public int		m_NewDawnMinRestForAviso	= 2;
 	public int		m_MinTicksForWelcomeScreen	= 60;
 	public double	m_SeedTacosUnit				= 1e9d;		//planet seeds = floor(sqrt(tacos this reset / unit))
@@ -287,7 +287,7 @@ public class GameData : TacoBase
 
 	public void RemoveTacoPercentage(float _percentage)
 	{
-		SetTacos(Math.Floor(m_TacosAmount * (1d - _percentage)));
+		SetTacos(m_TacosAmount - Math.Floor(m_TacosAmount * _percentage));
 	}
 
 	private void SetTacos(double _amount)

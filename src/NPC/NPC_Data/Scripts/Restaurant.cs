@@ -830,6 +830,7 @@ public class Restaurant : TacoBase
     public void AddHappiness(int _amout) {
 		QuestManager.Instance.UpdateQuestStatus( QuestManager.QuestType.IncreaseHappy , 1 );
         CurHappiness += _amout;
+        SaveDataManager.Instance.SaveRestaurantData(m_ID, m_RestaurantSave.ToString(m_IsAwake));
     }
 
     public void ApplyItemToSlot(int _slotID)

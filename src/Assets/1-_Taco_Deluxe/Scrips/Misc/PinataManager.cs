@@ -953,6 +953,17 @@ public class PinataManager : TacoBase
 			ManagerFX.Instance.PlayFX(TacoBase.SpecialFX.MUCHO_TIP, 0);
 			AudioManager.Instance.PlaySFXSpecific(TacoBase.SFXID.PositiveEvent0);
 			break;
+		case PinataManager.SPinataPrize.SChefUpgrade:
+			if (_doubled)
+			{
+				this.m_PrizeAmount *= 2f;
+			}
+			CityBuilder.Instance.m_RestaurantRefs[this.m_RestChefPrize].LevelUpChef((int)this.m_PrizeAmount);
+			UIMapManager.Instance.m_CityCenterOnChild.LockAndGoTo(this.m_RestChefPrize);
+			UIDisplayController.Instance.DisplayCity(false);
+			ManagerFX.Instance.PlayFX(TacoBase.SpecialFX.LEVELUP_CHEF, this.m_RestChefPrize);
+			AudioManager.Instance.PlaySFXSpecific(TacoBase.SFXID.PositiveEvent0);
+			break;
 		}
 	}
 
