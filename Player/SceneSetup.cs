@@ -470,6 +470,7 @@ public static class SceneSetup
 		l_Reset.m_EnergyTrails = new ParticleSystem[3];
 		l_Reset.m_Rotators = new ParticleRotator[3];
 		l_Reset.m_Raycasters = new UnityEngine.UI.GraphicRaycaster[3];
+		GiveResetEvents(l_Reset);
 
 		TacoStatueManager l_Statue = Single<TacoStatueManager>();
 		l_Statue.m_MapLines = new UnityEngine.UI.Image[4];
@@ -521,6 +522,38 @@ public static class SceneSetup
 			return l_Item;
 		}).ToArray();
 		Single<LoadingManager>().m_FadeReferences = new UnityEngine.UI.Image[2];
+	}
+
+	// The ritual's cinematic: the animation events its clips carry (state, seconds into it, method). An animator with
+	// events sits under its scene's object beside the relay that hands its calls to the manager; each lightning bolt
+	// beside its LightningToAnimManager, bolt 0 telling the manager when the lightning ends.
+	static void GiveResetEvents(ResetAnimManager _reset)
+	{
+		Animator l_Jade = ResetAnimator(_reset, 0, 0);
+		l_Jade.AddEvent("0_Intro", 3f, "Scene01IntroFinished");
+		for (int i = 0; i < 4; i++)
+			l_Jade.AddEvent("0_Shake" + i, 0.5f, "Scene01BackToTapping");
+		l_Jade.AddEvent("0_Beam", 0.5f, "Scene01BeamUp");
+		l_Jade.AddEvent("0_Beam", 2f, "EndScene01");
+		ResetAnimator(_reset, 0, 2).AddEvent("2_Intro", 1f, "Scene01PlayLid");
+		ResetAnimator(_reset, 0, 3).AddEvent("3_WaitForLightning", 1f, "Scene01ToLightning");
+		ResetAnimator(_reset, 1, 0).AddEvent("0_Loop", 3f, "EndScene02");
+		ResetAnimator(_reset, 2, 0).AddEvent("0_Comet", 4f, "EndScene03");
+		for (int b = 0; b < _reset.m_LightningManagers.Length; b++)
+		{
+			LightningToAnimManager l_Bolt = _reset.m_LightningManagers[b] = Add<LightningToAnimManager>("Lightning" + b, _reset.m_Scene1GO.transform);
+			l_Bolt.m_Animator = _reset.m_LightningAnimators[b] = l_Bolt.gameObject.AddComponent<Animator>();
+			l_Bolt.m_IsCommunicator = b == 0;
+			l_Bolt.m_Animator.AddEvent("LightningIdle", 0.3f, "DoLightningLoop");
+			for (int i = 0; i < 4; i++)
+				l_Bolt.m_Animator.AddEvent("3_Lightning" + i, 1f, "AnimFinished");
+		}
+	}
+
+	static Animator ResetAnimator(ResetAnimManager _reset, int _scene, int _id)
+	{
+		GameObject l_Scene = new[] { _reset.m_Scene1GO, _reset.m_Scene2GO, _reset.m_Scene3GO }[_scene];
+		return _reset.m_Scenes[_scene].m_Animator[_id] = Add<ResetObjectsToAnimManager>(_id + "_Animator", l_Scene.transform).gameObject.AddComponent<Animator>();
 	}
 
 	// Parts the code looks up with GetComponent on the objects it holds, and the blank art.

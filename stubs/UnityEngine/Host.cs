@@ -86,6 +86,7 @@ namespace UnityEngine
 					}
 				foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 					if (mb.m_Update != null && mb.m_Started && mb.m_Live && !mb.m_Destroyed) Call(mb, mb.m_Update, null);
+				Animator.FireEvents();
 				foreach (Coroutine c in s_Coroutines.ToArray())
 				{
 					if (c.m_Done || s_FrameCount < c.m_ResumeFrame) continue;

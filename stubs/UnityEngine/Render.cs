@@ -1,14 +1,50 @@
-// Stands in for the Unity engine: animation, audio, particles, camera and rendering, kept as plain state that the
+// Stands in for the Unity engine: animation (whose clips call their events), audio, particles, camera and rendering, kept as plain state that the
 // game reads back (nothing is drawn or heard).
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
 	public class Animator : Behaviour
 	{
+		// Animators whose state has clip events still to come; the frame loop fires them.
+		private static readonly List<Animator> s_Playing = new List<Animator>();
+		private readonly List<(string m_State, float m_Time, string m_Method)> m_Events = new List<(string, float, string)>();
+		private readonly List<(string m_State, float m_Time, string m_Method)> m_Due = new List<(string, float, string)>();
 		private string m_State = "";
+		private double m_PlayTime;
 		public float speed { get; set; } = 1f;
-		public void Play(string stateName) { m_State = stateName; }
+
+		/// <summary>The stand-in's own hook for the scene (Unity keeps these in the state's clip): when _state plays,
+		/// _time seconds in, _method is called on every script of the animator's object, as an animation event is.</summary>
+		public void AddEvent(string _state, float _time, string _method) { m_Events.Add((_state, _time, _method)); }
+
+		public void Play(string stateName)
+		{
+			m_State = stateName;
+			m_PlayTime = EngineHost.s_Time;
+			m_Due.Clear();
+			m_Due.AddRange(m_Events.Where(e => e.m_State == stateName).OrderBy(e => e.m_Time));
+			if (m_Due.Count > 0 && !s_Playing.Contains(this)) s_Playing.Add(this);
+		}
+
+		/// <summary>Each frame: the events whose time has come in the state an enabled animator on an active object plays.</summary>
+		internal static void FireEvents()
+		{
+			foreach (Animator a in s_Playing.ToArray())
+			{
+				while (a.m_Due.Count > 0 && !a.m_Destroyed && a.enabled && a.gameObject.activeInHierarchy && EngineHost.s_Time >= a.m_PlayTime + a.m_Due[0].m_Time - 1e-5)
+				{
+					string l_Method = a.m_Due[0].m_Method;
+					a.m_Due.RemoveAt(0);
+					List<MonoBehaviour> l_Receivers = a.gameObject.m_Components.OfType<MonoBehaviour>().Where(mb => EngineHost.FindMethod(mb.GetType(), l_Method, 0) != null).ToList();
+					if (l_Receivers.Count == 0) Debug.LogError("'" + a.name + "' AnimationEvent '" + l_Method + "' has no receiver!");
+					foreach (MonoBehaviour mb in l_Receivers) EngineHost.Send(mb, l_Method);
+				}
+				if (a.m_Due.Count == 0 || a.m_Destroyed) s_Playing.Remove(a);
+			}
+		}
 		public void StopPlayback() { }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(m_State); }
 	}
