@@ -130,6 +130,7 @@ public class ItemTests : GameTest
 		Assert.Equal(15, GameData.Instance.m_TacosAmount, 3);
 
 		UIOverlayManager.Instance.ButtonClicked(2);
+		UICarneManager.Instance.UpdateCarneIcons();
 		Run(1);
 		UICarneManager.Instance.m_ButtonsData[1].Upgrade();  // 106 tacos: refused
 		Assert.Equal(2, CarneManager.Instance.GetCarneLevel(1));

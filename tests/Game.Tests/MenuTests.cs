@@ -291,7 +291,8 @@ public class MenuTests : GameTest
 		Assert.Equal(1, TutorialPart);
 		PressOkThroughTheDialog();
 		Assert.Equal(2, TutorialPart);
-		UIOverlayManager.Instance.ButtonClicked(2);
+		UIOverlayManager.Instance.ButtonClicked(2);      // the recipes button, as the BuyCarne aviso presses it
+		UICarneManager.Instance.UpdateCarneIcons();
 		Run(1);
 		UICarneManager.Instance.Upgrade(1);
 		Assert.Equal(1, CarneManager.Instance.m_Carnes[1].m_Level);

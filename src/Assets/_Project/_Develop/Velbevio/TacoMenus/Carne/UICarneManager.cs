@@ -43,7 +43,7 @@ public class UICarneManager : TacoBase
 	public Color m_UnselectedColor = Color.cyan;
 	public Color m_LockedColor = Color.black;
 
-	private bool m_UpgradingCarne = false;
+	private bool m_UpgradingCarne = true;
 
 	public ParticleSystem m_UpgradeParticles;
 	public ParticleSystem m_TacoUpgradeParticles;
