@@ -2,6 +2,7 @@
 // sends the phone's pause/quit messages and hands the player's input in, one line of standard input each.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
@@ -11,6 +12,9 @@ using UnityEngine;
 
 public static class Program
 {
+	// A paused phone runs no frames; the start's clock moves on while it is paused.
+	static bool s_Paused;
+
 	public static void Main()
 	{
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
@@ -39,6 +43,12 @@ public static class Program
 				if (!Run(l_Command.Trim()))
 					return;
 			}
+			if (s_Paused)
+			{
+				Thread.Sleep(10);
+				l_GameTime = l_Clock.Elapsed.TotalSeconds;
+				continue;
+			}
 			EngineHost.Frame();
 			l_GameTime += EngineHost.FrameStep;
 			int l_Ahead = (int)((l_GameTime - l_Clock.Elapsed.TotalSeconds) * 1000);
@@ -59,9 +69,10 @@ public static class Program
 				EngineHost.SendApplicationPause(true);
 				EngineHost.SendApplicationQuit();
 				return false;
-			case "pause": EngineHost.SendApplicationPause(true); return true;
-			case "resume": EngineHost.SendApplicationPause(false); return true;
-			case "wait": EngineHost.RunFor(float.Parse(l_Words[1])); return true;
+			case "pause": s_Paused = true; EngineHost.SendApplicationPause(true); return true;
+			case "resume": s_Paused = false; EngineHost.SendApplicationPause(false); return true;
+			case "wait": Wait(float.Parse(l_Words[1])); return true;
+			case "screen": Console.Write(ShowScreen()); return true;
 			case "tap": Touch(l_Words, false); return true;
 			case "swipe": Touch(l_Words, true); return true;
 		}
@@ -76,17 +87,26 @@ public static class Program
 		return true;
 	}
 
-	// "Class.Method args" presses a button wired to that method; "Class.field" reads a value.
+	// "Class.Method args" presses a button wired to that public method; "Class.field" reads a value;
+	// "Class[i]." reaches the i-th object of that class in the scene's order.
 	public static string Call(string _target, string[] _args)
 	{
 		int l_Dot = _target.LastIndexOf('.');
 		string l_Class = _target.Substring(0, l_Dot), l_Member = _target.Substring(l_Dot + 1);
-		Component l_Object = EngineHost.FindAll<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == l_Class);
+		int l_Index = 0, l_Bracket = l_Class.IndexOf('[');
+		if (l_Bracket >= 0)
+		{
+			l_Index = int.Parse(l_Class.Substring(l_Bracket + 1).TrimEnd(']'));
+			l_Class = l_Class.Substring(0, l_Bracket);
+		}
+		if (l_Class == "PremiumStoreManager" && l_Member == "PurchaseSuccess")
+			return "refused: PurchaseSuccess is the store's answer to a purchase, not a button";
+		Component l_Object = EngineHost.FindAll<MonoBehaviour>().Where(c => c.GetType().Name == l_Class).ElementAtOrDefault(l_Index);
 		if (l_Object == null)
 			return "no " + l_Class + " in the scene";
 		Type l_Type = l_Object.GetType();
 		const BindingFlags l_Flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-		MethodInfo l_Method = l_Type.GetMethods(l_Flags).FirstOrDefault(m => m.Name == l_Member && m.GetParameters().Length >= _args.Length
+		MethodInfo l_Method = l_Type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).FirstOrDefault(m => !m.IsSpecialName && m.Name == l_Member && m.GetParameters().Length >= _args.Length
 			&& m.GetParameters().Skip(_args.Length).All(p => p.HasDefaultValue));
 		if (l_Method != null)
 		{
@@ -113,16 +133,69 @@ public static class Program
 
 	static string Show(object _value)
 	{
-		if (_value is TMPro.TMP_Text)
-			return ((TMPro.TMP_Text)_value).text;
+		PropertyInfo l_Text = _value == null ? null : _value.GetType().GetProperty("text", typeof(string));
+		if (l_Text != null)
+			return (string)l_Text.GetValue(_value);
 		if (_value is Array)
 			return string.Join(", ", ((Array)_value).Cast<object>().Select(Show));
 		return _value == null ? "null" : Convert.ToString(_value, CultureInfo.InvariantCulture);
 	}
 
+	// "wait N": N seconds of frames, or while paused N seconds of the clock that the game finds away on resume.
+	static void Wait(float _seconds)
+	{
+		if (s_Paused)
+			UnbiasedTime.s_Away += TimeSpan.FromSeconds(_seconds);
+		else
+			EngineHost.RunFor(_seconds);
+	}
+
+	// What the phone shows: the open canvases of each owner with its texts, the cameras on, the tutorial's hands.
+	static string ShowScreen()
+	{
+		string l_Screen = "";
+		foreach (IGrouping<Component, (string, Component)> l_Open in EngineHost.FindAll<Canvas>().Where(c => c.enabled && c.gameObject.activeInHierarchy).Select(Named).GroupBy(n => n.Item2))
+		{
+			l_Screen += string.Join(", ", l_Open.Select(n => n.Item1)) + "\n";
+			foreach (TMPro.TMP_Text l_Text in EngineHost.FindAll<TMPro.TMP_Text>().Where(t => t.enabled && t.gameObject.activeInHierarchy && t.text != "" && Under(t.transform, l_Open.Key)))
+				l_Screen += "  " + l_Text.name + ": " + l_Text.text.Replace("\n", " ") + "\n";
+		}
+		l_Screen += "cameras: " + string.Join(", ", EngineHost.FindAll<Camera>().Where(c => c.enabled && c.gameObject.activeInHierarchy).Select(c => Named(c).Item1)) + "\n";
+		return l_Screen + "hands: " + string.Join(", ", EngineHost.FindAll<ManoTap>().Where(h => h.gameObject.activeInHierarchy).Select(h => Named(h).Item1)) + "\n";
+	}
+
+	// "Owner.field" (Owner[i] past the first of its class) and the owner: the game's object whose field or array holds _part.
+	static (string, Component) Named(Component _part)
+	{
+		List<MonoBehaviour> l_Game = EngineHost.FindAll<MonoBehaviour>().Where(c => c.GetType().Assembly == typeof(ManoTap).Assembly).ToList();
+		foreach (MonoBehaviour l_Owner in l_Game)
+			for (Type t = l_Owner.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo l_Field in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+				{
+					object l_Value = l_Field.GetValue(l_Owner);
+					int l_Index = l_Value is object[] ? Array.IndexOf((object[])l_Value, _part) : -1;
+					if (l_Value == (object)_part || l_Index >= 0)
+					{
+						int l_Nth = l_Game.Where(c => c.GetType() == l_Owner.GetType()).ToList().IndexOf(l_Owner);
+						return (l_Owner.GetType().Name + (l_Nth > 0 ? "[" + l_Nth + "]" : "") + "." + l_Field.Name + (l_Index >= 0 ? "[" + l_Index + "]" : ""), l_Owner);
+					}
+				}
+		return (_part.name, null);
+	}
+
+	static bool Under(Transform _part, Component _owner)
+	{
+		for (Transform t = _part; _owner != null && t != null; t = t.parent)
+			if (t == _owner.transform)
+				return true;
+		return false;
+	}
+
 	// A touch at the screen's centre: "tap", or "swipe" across the taco.
 	static void Touch(string[] _words, bool _swipe)
 	{
+		if (s_Paused)
+			return;
 		int l_Count = _words.Length > 1 ? int.Parse(_words[1]) : 1;
 		for (int i = 0; i < l_Count; i++)
 		{
