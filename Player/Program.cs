@@ -64,6 +64,7 @@ public static class Program
 			case "wait": EngineHost.RunFor(float.Parse(l_Words[1])); return true;
 			case "tap": Touch(l_Words, false); return true;
 			case "swipe": Touch(l_Words, true); return true;
+			case "slide": Console.WriteLine(Slide(l_Words[1], float.Parse(l_Words[2], CultureInfo.InvariantCulture))); return true;
 		}
 		try
 		{
@@ -133,5 +134,27 @@ public static class Program
 			EngineHost.QueueTouches(new Touch { phase = TouchPhase.Ended, position = l_To });
 			EngineHost.RunFor(EngineHost.FrameStep * 4);
 		}
+	}
+
+	// A finger's drag of a slider or scrollbar ("Class.field value", value 0..1): its value moves there and it raises
+	// onValueChanged. The finger's down and up are the handlers the slider's own object wires (e.g. BarrelPressed/BarrelReleased).
+	static string Slide(string _target, float _value)
+	{
+		int l_Dot = _target.LastIndexOf('.');
+		Component l_Object = EngineHost.FindAll<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == _target.Substring(0, Math.Max(l_Dot, 0)));
+		object l_Bar = l_Object == null ? null : l_Object.GetType().GetField(_target.Substring(l_Dot + 1))?.GetValue(l_Object);
+		if (!(l_Bar is UnityEngine.UI.Slider || l_Bar is UnityEngine.UI.Scrollbar))
+			return "no slider " + _target;
+		if (!((UnityEngine.UI.Selectable)l_Bar).interactable)
+			return "the slider does not move";
+		try
+		{
+			l_Bar.GetType().GetProperty("value").SetValue(l_Bar, _value);
+		}
+		catch (Exception e)
+		{
+			return "error: " + (e.InnerException ?? e).Message;
+		}
+		return "ok";
 	}
 }

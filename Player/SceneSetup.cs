@@ -288,6 +288,8 @@ public static class SceneSetup
 			l_Perk.m_PerkCost = 1 + i / 3;
 			return l_Perk;
 		}).ToArray();
+		// The inventory's perk page: one entry per perk of the perk space, its icon by its type.
+		Single<InventoryData>().m_Perks = l_PerkManager.m_Perks.Select(p => new InventoryData.PerkData(p.m_TypeOfPerk)).ToArray();
 	}
 
 	// The arrays the code indexes, at their sizes, and the inspector numbers the jobs need.
@@ -306,6 +308,16 @@ public static class SceneSetup
 		UIMapManager l_Map = Single<UIMapManager>();
 		l_Map.m_ButtonsData = new MapButtonData[31];
 		l_Map.m_StepWidth = 100;
+		// The map's icons in the restaurants' order, the temple last.
+		for (int i = 0; i < l_Map.m_ButtonsData.Length; i++)
+			l_Map.m_ButtonsData[i] = Add<MapButtonData>("m_ButtonsData" + i, l_Map.transform);
+		// The restaurants that bring a piece of the temple's map (TUTOMapPieces: the 10th, 20th and 30th) show it as a gift.
+		for (int i = 0; i < 3; i++)
+			l_Map.m_ButtonsData[9 + 10 * i].m_Gift = TacoBase.GiftType.map1 + i;
+		// Sliders: dragging the city tells the map which restaurant is centred; lifting the barrel checks its height.
+		Single<UICenterOnChild>().m_Bar.onValueChanged.AddListener(v => l_Map.UpdateMapIconsByDrag());
+		PrestigeBarrelPopup l_Barrel = Single<PrestigeBarrelPopup>();
+		l_Barrel.m_BarrelSlider.onValueChanged.AddListener(v => l_Barrel.CheckValue());
 
 		TacoDropManager l_Drops = Single<TacoDropManager>();
 		l_Drops.m_TacoDropCanvases = new Canvas[30];
@@ -344,12 +356,15 @@ public static class SceneSetup
 		l_Store.m_ButtonCooldownTicks = new[] { 3600, 1800, 3600, 3600 };
 		l_Store.m_MuchoTacoBoostMult = 3600;
 		l_Store.m_CarnavalHappiness = 5;
-		l_Store.m_BasicPackMult = 2;
+		l_Store.m_BasicPackMult = 3600;	// swipes' worth of tacos, or a sixth of it in seconds of the city's production
 
 		AudioManager l_Audio = Single<AudioManager>();
 		l_Audio.m_MusicSources = Enumerable.Range(0, 12).Select(i => Add<AudioSource>("Music" + i, l_Audio.transform)).ToArray();
 		foreach (AudioSource l_Source in l_Audio.m_MusicSources)
 			l_Source.clip = new AudioClip();
+		// The themes loop (AudioManager counts their loops); the intros play once.
+		for (int i = 0; i < l_Audio.m_MusicSources.Length; i++)
+			l_Audio.m_MusicSources[i].loop = !((AudioManager.MusicID)i).ToString().Contains("Intro");
 		l_Audio.m_SFXSources = new AudioSource[6];
 		l_Audio.m_MusicMaxVolume = 1;
 		l_Audio.m_SFXMaxVolume = 1;
@@ -498,11 +513,27 @@ public static class SceneSetup
 		l_More.m_ButtonsBtns = new UnityEngine.UI.Button[5];
 		l_More.m_ImagesArray = new UnityEngine.UI.Image[5];
 
+		// The all-time rows, which StatsManager fills after a ritual only, show from the first ritual on; each stat has the
+		// icon of what it counts (tacos by default).
+		string[] l_AllTime = { "TotalPlayedTime", "TacosSinceAlways", "SwipesSinceAlways", "IngrUsedSinceAlways", "DropsCollectedSinceAlways", "GameResets", "CosmicSeedsSinceAlways", "RelicUnlocked", "PerksUnlocked" };
+		Dictionary<string, TacoBase.InlineGraphID> l_Icons = new Dictionary<string, TacoBase.InlineGraphID>
+		{
+			{ "CoinsFound", TacoBase.InlineGraphID.CHILICOIN }, { "TimeToNextDay", TacoBase.InlineGraphID.COUNTDOWN }, { "CityBaseTPS", TacoBase.InlineGraphID.TPSTACO },
+			{ "PlayedTimeSinceReset", TacoBase.InlineGraphID.OPENTIME }, { "TotalPlayedTime", TacoBase.InlineGraphID.OPENTIME }, { "SwipesSinceReset", TacoBase.InlineGraphID.SWIPE },
+			{ "SwipesSinceAlways", TacoBase.InlineGraphID.SWIPE }, { "IngrUsedSinceReset", TacoBase.InlineGraphID.SALSABONUS }, { "IngrUsedSinceAlways", TacoBase.InlineGraphID.SALSABONUS },
+			{ "DropsCollectedSinceReset", TacoBase.InlineGraphID.TACODROP }, { "DropsCollectedSinceAlways", TacoBase.InlineGraphID.TACODROP }, { "LeveledChefsSinceReset", TacoBase.InlineGraphID.LEVELUP },
+			{ "PrestigeLevels", TacoBase.InlineGraphID.PRESTIGE }, { "PinatasOpened", TacoBase.InlineGraphID.PINATA_1 }, { "SuperPinatasOpened", TacoBase.InlineGraphID.PINATA_2 },
+			{ "MaxBonusSalsa", TacoBase.InlineGraphID.SALSABONUS }, { "QuestCompleted", TacoBase.InlineGraphID.CHILICOIN }, { "MuchaSuertesDone", TacoBase.InlineGraphID.LUCKY },
+			{ "GameResets", TacoBase.InlineGraphID.RITUAL }, { "CosmicSeedsSinceAlways", TacoBase.InlineGraphID.PLANETSEED }, { "RelicUnlocked", TacoBase.InlineGraphID.MEDAL },
+			{ "PerksUnlocked", TacoBase.InlineGraphID.PLANETSEED_ACTIVE }, { "LuckyChanceTriggered", TacoBase.InlineGraphID.LUCKY },
+		};
 		// Each stat's text is the "Stats" string named after its field.
 		foreach (FieldInfo l_Field in SerializedFields(typeof(StatsManager)).Where(f => f.FieldType == typeof(StatsManager.Stat)))
 		{
 			StatsManager.Stat l_Stat = new StatsManager.Stat { m_Subgroup = l_Field.Name.Substring(2) };
 			l_Stat.m_PrintType = l_Field.Name.Contains("Time") ? PrintType.TimeFormat : l_Field.Name == "m_CoinsFound" || l_Field.Name == "m_PrestigeLevels" ? PrintType.Limited : PrintType.To4Digits;
+			l_Stat.m_AfterResetOnly = l_AllTime.Contains(l_Stat.m_Subgroup);
+			l_Stat.m_Inline = l_Icons.TryGetValue(l_Stat.m_Subgroup, out TacoBase.InlineGraphID l_Icon) ? l_Icon : TacoBase.InlineGraphID.TACO;
 			l_Field.SetValue(Single<StatsManager>(), l_Stat);
 		}
 		IntroAnimManager l_Intro = Single<IntroAnimManager>();

@@ -1,6 +1,19 @@
-// Stands in for the Unity engine: the uGUI components (UnityEngine.UI), kept as plain state.
+// Stands in for the Unity engine: the uGUI components (UnityEngine.UI), kept as plain state, and the event a slider raises.
 using System;
 using UnityEngine;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	public class UnityEvent<T0>
+	{
+		private UnityAction<T0> m_Calls;
+		public void AddListener(UnityAction<T0> call) { m_Calls += call; }
+		public void Invoke(T0 arg0) { if (m_Calls != null) m_Calls(arg0); }
+	}
+}
 
 namespace UnityEngine.UI
 {
@@ -52,16 +65,19 @@ namespace UnityEngine.UI
 
 	public class Button : Selectable { }
 
+	/// <summary>A change of value raises onValueChanged, as Unity's does.</summary>
 	public class Slider : Selectable
 	{
 		private float m_Value;
-		public float value { get { return m_Value; } set { m_Value = Mathf.Clamp01(value); } }
+		public UnityEvent<float> onValueChanged { get; } = new UnityEvent<float>();
+		public float value { get { return m_Value; } set { float v = Mathf.Clamp01(value); if (v == m_Value) return; m_Value = v; onValueChanged.Invoke(v); } }
 	}
 
 	public class Scrollbar : Selectable
 	{
 		private float m_Value;
-		public float value { get { return m_Value; } set { m_Value = Mathf.Clamp01(value); } }
+		public UnityEvent<float> onValueChanged { get; } = new UnityEvent<float>();
+		public float value { get { return m_Value; } set { float v = Mathf.Clamp01(value); if (v == m_Value) return; m_Value = v; onValueChanged.Invoke(v); } }
 	}
 
 	public class GraphicRaycaster : MonoBehaviour { }

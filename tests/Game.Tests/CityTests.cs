@@ -186,6 +186,13 @@ public class CityTests : GameTest
 		UIMapManager.Instance.MapButtonPressed(10);
 		Run(2);
 		Assert.Equal(1, l_Slider.GetGoalIndex());
+
+		// The city slides to the restaurant for sale, and the map follows the slider.
+		UIMapManager.Instance.GoToForSaleRestaurant();
+		Run(2);
+		Assert.Equal(3, UIMapManager.Instance.GetCenteredObject());
+		// The 10th restaurant brings the first piece of the temple's map: its icon shows the gift.
+		Assert.Same(SpriteResources.Instance.m_MapIcon_Gift, UIMapManager.Instance.m_ButtonsData[9].m_StatusImage.sprite);
 	}
 
 	[Fact]

@@ -12,6 +12,8 @@ public class MenuTests : GameTest
 	{
 		PlayerPrefs.SetInt("V2_NotifPermission", 1);
 		StartFinishedTutorial();
+		Run(65);	// the flutes theme loops twice, then the main theme comes
+		Assert.Equal(AudioManager.MusicID.MainTheme, AudioManager.Instance.m_CurState);
 		UIOverlayManager.Instance.ButtonClicked(7);
 		Run(1);
 		UIOptionsManager l_Options = Get<UIOptionsManager>();
@@ -184,6 +186,10 @@ public class MenuTests : GameTest
 		Assert.Equal(LanguageData.Instance.GetInfo("Stats", "SwipesSinceReset"), l_Stats.m_StatLabels[3].text);
 		Assert.Equal(StatsManager.Instance.m_SwipesSinceReset.GetText(), l_Stats.m_StatValues[3].text);
 		Assert.EndsWith(">3", l_Stats.m_StatValues[3].text);
+		Assert.StartsWith(StatsManager.Instance.GetInlineStr(TacoBase.InlineGraphID.CHILICOIN), l_Stats.m_StatValues[0].text);
+		// The all-time rows wait for the first ritual.
+		Assert.False(l_Stats.m_StatLabels[17].enabled);
+		Assert.Equal(string.Empty, l_Stats.m_StatValues[17].text);
 		UIOverlayManager.Instance.ButtonClicked(10);
 		Run(1);
 		Assert.False(Get<UIStatsOverlayManager>().m_OverlayCanvas.enabled);
