@@ -272,11 +272,11 @@ public static class SceneSetup
 		// Perks of the perk space, each with its type (its text and label) and amount.
 		Dictionary<Type, float[]> l_Perks = new Dictionary<Type, float[]>
 		{
-			{ typeof(PerkFiestaPlus), new[] { 0f, 0.5f } }, { typeof(PerkHappyChefs), new[] { 1f, 2f } }, { typeof(PerkBiggerPantry), new[] { 3f, 1f } },
-			{ typeof(PerkChiliCoinDrop), new[] { 4f, 1f } }, { typeof(PerkCosmicGenerator), new[] { 5f, 0.5f } }, { typeof(PerkFasterCombos), new[] { 6f, 1f } },
-			{ typeof(PerkChiliQuest), new[] { 7f, 2f } }, { typeof(PerkChefManager), new[] { 8f, 1f } }, { typeof(PerkFreeRecipe), new[] { 9f, 1f } },
-			{ typeof(PerkEmpireBonus), new[] { 10f, 0.1f } }, { typeof(PerkFreeRestaurant), new[] { 11f, 1f } }, { typeof(PerkAfterHoursBonus), new[] { 12f, 600f } },
-			{ typeof(PerkCheaperRestaurants), new[] { 13f, 0.1f } }, { typeof(PerkGourmetPlus), new[] { 16f, 2f } }, { typeof(PerkLuckytopia), new[] { 17f, 0.1f } },
+			{ typeof(PerkFiestaPlus), new[] { 0f, 0.5f } }, { typeof(PerkHappyChefs), new[] { 16f, 2f } }, { typeof(PerkBiggerPantry), new[] { 4f, 1f } },
+			{ typeof(PerkChiliCoinDrop), new[] { 15f, 1f } }, { typeof(PerkCosmicGenerator), new[] { 5f, 0.5f } }, { typeof(PerkFasterCombos), new[] { 18f, 1f } },
+			{ typeof(PerkChiliQuest), new[] { 7f, 2f } }, { typeof(PerkChefManager), new[] { 8f, 1f } }, { typeof(PerkFreeRecipe), new[] { 6f, 1f } },
+			{ typeof(PerkEmpireBonus), new[] { 10f, 0.1f } }, { typeof(PerkFreeRestaurant), new[] { 9f, 1f } }, { typeof(PerkAfterHoursBonus), new[] { 12f, 600f } },
+			{ typeof(PerkCheaperRestaurants), new[] { 13f, 0.1f } }, { typeof(PerkGourmetPlus), new[] { 1f, 2f } }, { typeof(PerkLuckytopia), new[] { 17f, 0.1f } },
 			{ typeof(PerkAchieverBonus), new[] { 20f, 0.01f } }, { typeof(PerkCheaperRecipes), new[] { 21f, 0.1f } },
 		};
 		PerkManager l_PerkManager = Single<PerkManager>();
@@ -607,6 +607,22 @@ public static class SceneSetup
 			foreach (FieldInfo l_Field in SerializedFields(l_Owner.GetType()))
 				if (l_Field.FieldType.IsArray && l_Field.FieldType.GetElementType().Assembly == typeof(GameObject).Assembly && l_Field.GetValue(l_Owner) == null)
 					l_Field.SetValue(l_Owner, Array.CreateInstance(l_Field.FieldType.GetElementType(), 1));
+
+		// Overlays, the space, the ritual and the counters start hidden too: their managers switch these canvases and cameras on.
+		Type[] l_Shown = { typeof(UIOverlayManager), typeof(UIAchievementManager), typeof(UIInventoryManager), typeof(UIMenuManager), typeof(UIOptionsManager),
+			typeof(UIRestaurantEditManager), typeof(UIStatsOverlayManager), typeof(UIStoreManager), typeof(QuestManager), typeof(UICarneManager),
+			typeof(UICreditsManager), typeof(UIMapManager), typeof(PlanetController), typeof(ResetAnimManager), typeof(ScreenCounter), typeof(BarbacoatlAnimController), typeof(PopUpManager) };
+		foreach (MonoBehaviour l_Owner in EngineHost.FindAll<MonoBehaviour>().Where(c => l_Shown.Contains(c.GetType())))
+			foreach (FieldInfo l_Field in SerializedFields(l_Owner.GetType()).Where(f => new[] { typeof(Canvas), typeof(Camera), typeof(Canvas[]), typeof(Camera[]) }.Contains(f.FieldType)))
+			{
+				Array l_Parts = l_Field.GetValue(l_Owner) as Array ?? new[] { l_Field.GetValue(l_Owner) };
+				for (int i = 0; i < l_Parts.Length; i++)
+				{
+					Behaviour l_Part = (Behaviour)l_Parts.GetValue(i) ?? (Behaviour)Add(l_Field.FieldType.GetElementType(), new GameObject(l_Field.Name + i));
+					l_Part.enabled = false;
+					l_Parts.SetValue(l_Part, i);
+				}
+			}
 
 		SpriteResources l_Sprites = Single<SpriteResources>();
 		foreach (FieldInfo l_Field in SerializedFields(typeof(SpriteResources)).Where(f => f.FieldType == typeof(Sprite[])))
