@@ -75,11 +75,10 @@ public static class Program
 			case "screen": Console.Write(ShowScreen()); return true;
 			case "tap": Touch(l_Words, false); return true;
 			case "swipe": Touch(l_Words, true); return true;
-			case "slide": Console.WriteLine(Slide(l_Words[1], float.Parse(l_Words[2], CultureInfo.InvariantCulture))); return true;
 		}
 		try
 		{
-			Console.WriteLine(Call(l_Words[0], l_Words.Skip(1).ToArray()));
+			Console.WriteLine(l_Words[0] == "slide" ? Slide(l_Words[1], float.Parse(l_Words[2], CultureInfo.InvariantCulture)) : Call(l_Words[0], l_Words.Skip(1).ToArray()));
 		}
 		catch (Exception e)
 		{
@@ -94,15 +93,9 @@ public static class Program
 	{
 		int l_Dot = _target.LastIndexOf('.');
 		string l_Class = _target.Substring(0, l_Dot), l_Member = _target.Substring(l_Dot + 1);
-		int l_Index = 0, l_Bracket = l_Class.IndexOf('[');
-		if (l_Bracket >= 0)
-		{
-			l_Index = int.Parse(l_Class.Substring(l_Bracket + 1).TrimEnd(']'));
-			l_Class = l_Class.Substring(0, l_Bracket);
-		}
 		if (l_Class == "PremiumStoreManager" && l_Member == "PurchaseSuccess")
 			return "refused: PurchaseSuccess is the store's answer to a purchase, not a button";
-		Component l_Object = EngineHost.FindAll<MonoBehaviour>().Where(c => c.GetType().Name == l_Class).ElementAtOrDefault(l_Index);
+		Component l_Object = Find(l_Class);
 		if (l_Object == null)
 			return "no " + l_Class + " in the scene";
 		Type l_Type = l_Object.GetType();
@@ -123,6 +116,18 @@ public static class Program
 		if (l_Property != null)
 			return Show(l_Property.GetValue(l_Object));
 		return "no " + l_Member + " on " + l_Class;
+	}
+
+	// "Class" or "Class[i]": the first, or the i-th, object of that class in the scene's order.
+	static Component Find(string _class)
+	{
+		int l_Index = 0, l_Bracket = _class.IndexOf('[');
+		if (l_Bracket >= 0)
+		{
+			l_Index = int.Parse(_class.Substring(l_Bracket + 1).TrimEnd(']'));
+			_class = _class.Substring(0, l_Bracket);
+		}
+		return EngineHost.FindAll<MonoBehaviour>().Where(c => c.GetType().Name == _class).ElementAtOrDefault(l_Index);
 	}
 
 	static object Parse(string _text, Type _type)
@@ -214,20 +219,13 @@ public static class Program
 	static string Slide(string _target, float _value)
 	{
 		int l_Dot = _target.LastIndexOf('.');
-		Component l_Object = EngineHost.FindAll<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == _target.Substring(0, Math.Max(l_Dot, 0)));
+		Component l_Object = Find(_target.Substring(0, Math.Max(l_Dot, 0)));
 		object l_Bar = l_Object == null ? null : l_Object.GetType().GetField(_target.Substring(l_Dot + 1))?.GetValue(l_Object);
 		if (!(l_Bar is UnityEngine.UI.Slider || l_Bar is UnityEngine.UI.Scrollbar))
 			return "no slider " + _target;
 		if (!((UnityEngine.UI.Selectable)l_Bar).interactable)
 			return "the slider does not move";
-		try
-		{
-			l_Bar.GetType().GetProperty("value").SetValue(l_Bar, _value);
-		}
-		catch (Exception e)
-		{
-			return "error: " + (e.InnerException ?? e).Message;
-		}
+		l_Bar.GetType().GetProperty("value").SetValue(l_Bar, _value);
 		return "ok";
 	}
 }
