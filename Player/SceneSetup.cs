@@ -304,6 +304,7 @@ public static class SceneSetup
 		Size(l_Display, "m_InfoBlocks", 31);
 		Size(l_Display, "m_CityBlocks", 30);
 		Size(l_Display, "m_MiddleSigns", 30);
+		Single<UIStatsManager>().transform.SetParent(Single<UIStatsOverlayManager>().transform);	// the stats rows sit in their overlay
 
 		UIMapManager l_Map = Single<UIMapManager>();
 		l_Map.m_ButtonsData = new MapButtonData[31];
