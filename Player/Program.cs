@@ -160,21 +160,22 @@ public static class Program
 	static string ShowScreen()
 	{
 		string l_Screen = "";
-		foreach (IGrouping<Component, (string, Component)> l_Open in EngineHost.FindAll<Canvas>().Where(c => c.enabled && c.gameObject.activeInHierarchy).Select(Named).GroupBy(n => n.Item2))
+		List<MonoBehaviour> l_Game = EngineHost.FindAll<MonoBehaviour>().Where(c => c.GetType().Assembly == typeof(ManoTap).Assembly).ToList();
+		Func<Component, (string, Component)> l_Named = _part => NamedIn(l_Game, _part);
+		foreach (IGrouping<Component, (string, Component)> l_Open in EngineHost.FindAll<Canvas>().Where(c => c.enabled && c.gameObject.activeInHierarchy).Select(l_Named).GroupBy(n => n.Item2))
 		{
 			l_Screen += string.Join(", ", l_Open.Select(n => n.Item1)) + "\n";
 			foreach (TMPro.TMP_Text l_Text in EngineHost.FindAll<TMPro.TMP_Text>().Where(t => t.enabled && t.gameObject.activeInHierarchy && t.text != "" && Under(t.transform, l_Open.Key)))
 				l_Screen += "  " + l_Text.name + ": " + l_Text.text.Replace("\n", " ") + "\n";
 		}
-		l_Screen += "cameras: " + string.Join(", ", EngineHost.FindAll<Camera>().Where(c => c.enabled && c.gameObject.activeInHierarchy).Select(c => Named(c).Item1)) + "\n";
-		return l_Screen + "hands: " + string.Join(", ", EngineHost.FindAll<ManoTap>().Where(h => h.gameObject.activeInHierarchy).Select(h => Named(h).Item1)) + "\n";
+		l_Screen += "cameras: " + string.Join(", ", EngineHost.FindAll<Camera>().Where(c => c.enabled && c.gameObject.activeInHierarchy).Select(c => l_Named(c).Item1)) + "\n";
+		return l_Screen + "hands: " + string.Join(", ", EngineHost.FindAll<ManoTap>().Where(h => h.gameObject.activeInHierarchy).Select(h => l_Named(h).Item1)) + "\n";
 	}
 
 	// "Owner.field" (Owner[i] past the first of its class) and the owner: the game's object whose field or array holds _part.
-	static (string, Component) Named(Component _part)
+	static (string, Component) NamedIn(List<MonoBehaviour> _game, Component _part)
 	{
-		List<MonoBehaviour> l_Game = EngineHost.FindAll<MonoBehaviour>().Where(c => c.GetType().Assembly == typeof(ManoTap).Assembly).ToList();
-		foreach (MonoBehaviour l_Owner in l_Game)
+		foreach (MonoBehaviour l_Owner in _game)
 			for (Type t = l_Owner.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo l_Field in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 				{
@@ -182,7 +183,7 @@ public static class Program
 					int l_Index = l_Value is object[] ? Array.IndexOf((object[])l_Value, _part) : -1;
 					if (l_Value == (object)_part || l_Index >= 0)
 					{
-						int l_Nth = l_Game.Where(c => c.GetType() == l_Owner.GetType()).ToList().IndexOf(l_Owner);
+						int l_Nth = _game.Where(c => c.GetType() == l_Owner.GetType()).ToList().IndexOf(l_Owner);
 						return (l_Owner.GetType().Name + (l_Nth > 0 ? "[" + l_Nth + "]" : "") + "." + l_Field.Name + (l_Index >= 0 ? "[" + l_Index + "]" : ""), l_Owner);
 					}
 				}

@@ -598,32 +598,24 @@ public static class SceneSetup
 			Set(l_Globe, "m_GlobeText", Add<TMPro.TextMeshProUGUI>("GlobeText", l_Globe.transform).gameObject);
 		}
 
-		// Popups start hidden: their canvases are off until the game shows them.
-		foreach (MonoBehaviour l_Popup in EngineHost.FindAll<MonoBehaviour>().Where(c => c is BasePopup || c.GetType().Name.EndsWith("Popup")))
-			foreach (FieldInfo l_Field in SerializedFields(l_Popup.GetType()).Where(f => f.FieldType == typeof(Canvas)))
-				((Canvas)l_Field.GetValue(l_Popup)).enabled = false;
-
 		// Any other array of engine objects holds one.
 		foreach (MonoBehaviour l_Owner in EngineHost.FindAll<MonoBehaviour>().Where(c => c.GetType().Assembly == Game))
 			foreach (FieldInfo l_Field in SerializedFields(l_Owner.GetType()))
 				if (l_Field.FieldType.IsArray && l_Field.FieldType.GetElementType().Assembly == typeof(GameObject).Assembly && l_Field.GetValue(l_Owner) == null)
 					l_Field.SetValue(l_Owner, Array.CreateInstance(l_Field.FieldType.GetElementType(), 1));
 
-		// Overlays, the space, the ritual and the counters start hidden too: their managers switch these canvases and cameras on.
+		// Popups, overlays, the space, the ritual and the counters start hidden: the game switches their canvases and cameras on.
 		Type[] l_Shown = { typeof(UIOverlayManager), typeof(UIAchievementManager), typeof(UIInventoryManager), typeof(UIMenuManager), typeof(UIOptionsManager),
 			typeof(UIRestaurantEditManager), typeof(UIStatsOverlayManager), typeof(UIStoreManager), typeof(QuestManager), typeof(UICarneManager),
 			typeof(UICreditsManager), typeof(UIMapManager), typeof(PlanetController), typeof(ResetAnimManager), typeof(ScreenCounter), typeof(BarbacoatlAnimController), typeof(PopUpManager) };
-		foreach (MonoBehaviour l_Owner in EngineHost.FindAll<MonoBehaviour>().Where(c => l_Shown.Contains(c.GetType())))
-			foreach (FieldInfo l_Field in SerializedFields(l_Owner.GetType()).Where(f => new[] { typeof(Canvas), typeof(Camera), typeof(Canvas[]), typeof(Camera[]) }.Contains(f.FieldType)))
-			{
-				Array l_Parts = l_Field.GetValue(l_Owner) as Array ?? new[] { l_Field.GetValue(l_Owner) };
-				for (int i = 0; i < l_Parts.Length; i++)
-				{
-					Behaviour l_Part = (Behaviour)l_Parts.GetValue(i) ?? (Behaviour)Add(l_Field.FieldType.GetElementType(), new GameObject(l_Field.Name + i));
+		Type[] l_Hidden = { typeof(Canvas), typeof(Camera), typeof(Canvas[]), typeof(Camera[]) };
+		foreach (MonoBehaviour l_Owner in EngineHost.FindAll<MonoBehaviour>().Where(c => c is BasePopup || c.GetType().Name.EndsWith("Popup") || l_Shown.Contains(c.GetType())))
+		{
+			EngineHost.FillPlaceholders(l_Owner);	// the blanks of the arrays sized above, made now so that they can start hidden
+			foreach (FieldInfo l_Field in SerializedFields(l_Owner.GetType()).Where(f => l_Hidden.Contains(f.FieldType)))
+				foreach (Behaviour l_Part in (l_Field.GetValue(l_Owner) as Array ?? new[] { l_Field.GetValue(l_Owner) }).OfType<Behaviour>())
 					l_Part.enabled = false;
-					l_Parts.SetValue(l_Part, i);
-				}
-			}
+		}
 
 		SpriteResources l_Sprites = Single<SpriteResources>();
 		foreach (FieldInfo l_Field in SerializedFields(typeof(SpriteResources)).Where(f => f.FieldType == typeof(Sprite[])))

@@ -243,8 +243,9 @@ namespace UnityEngine
 		private static readonly Assembly s_Engine = typeof(Object).Assembly;
 		private static readonly Dictionary<Type, List<FieldInfo>> s_SerializedFields = new Dictionary<Type, List<FieldInfo>>();
 
-		/// <summary>Gives each null engine-object reference Unity would serialize on _c a blank object.</summary>
-		internal static void FillPlaceholders(Component _c)
+		/// <summary>Gives each null engine-object reference Unity would serialize on _c a blank object (after a scene's build,
+		/// or earlier for the scene set-up that sets the state of those blanks).</summary>
+		public static void FillPlaceholders(Component _c)
 		{
 			if (_c.GetType().Assembly == s_Engine) return;
 			FillFields(_c, _c, 0);
