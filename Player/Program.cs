@@ -63,21 +63,21 @@ public static class Program
 		string[] l_Words = _line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (l_Words.Length == 0)
 			return true;
-		switch (l_Words[0])
-		{
-			case "quit":
-				EngineHost.SendApplicationPause(true);
-				EngineHost.SendApplicationQuit();
-				return false;
-			case "pause": s_Paused = true; EngineHost.SendApplicationPause(true); return true;
-			case "resume": s_Paused = false; EngineHost.SendApplicationPause(false); return true;
-			case "wait": Wait(float.Parse(l_Words[1])); return true;
-			case "screen": Console.Write(ShowScreen()); return true;
-			case "tap": Touch(l_Words, false); return true;
-			case "swipe": Touch(l_Words, true); return true;
-		}
 		try
 		{
+			switch (l_Words[0])
+			{
+				case "quit":
+					EngineHost.SendApplicationPause(true);
+					EngineHost.SendApplicationQuit();
+					return false;
+				case "pause": s_Paused = true; EngineHost.SendApplicationPause(true); return true;
+				case "resume": s_Paused = false; EngineHost.SendApplicationPause(false); return true;
+				case "wait": Wait(float.Parse(l_Words[1])); return true;
+				case "screen": Console.Write(ShowScreen()); return true;
+				case "tap": Touch(l_Words, false); return true;
+				case "swipe": Touch(l_Words, true); return true;
+			}
 			Console.WriteLine(l_Words[0] == "slide" ? Slide(l_Words[1], float.Parse(l_Words[2], CultureInfo.InvariantCulture)) : Call(l_Words[0], l_Words.Skip(1).ToArray()));
 		}
 		catch (Exception e)
@@ -221,7 +221,7 @@ public static class Program
 	{
 		int l_Dot = _target.LastIndexOf('.');
 		Component l_Object = Find(_target.Substring(0, Math.Max(l_Dot, 0)));
-		object l_Bar = l_Object == null ? null : l_Object.GetType().GetField(_target.Substring(l_Dot + 1))?.GetValue(l_Object);
+		object l_Bar = l_Object == null ? null : l_Object.GetType().GetField(_target.Substring(l_Dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(l_Object);
 		if (!(l_Bar is UnityEngine.UI.Slider || l_Bar is UnityEngine.UI.Scrollbar))
 			return "no slider " + _target;
 		if (!((UnityEngine.UI.Selectable)l_Bar).interactable)

@@ -278,29 +278,43 @@ public class CityTests : GameTest
 	[Fact]
 	public void APinataChefPrizeLevelsUpAChefAndAHappinessDropCheersItsRestaurant()
 	{
-		PlayerPrefs.SetInt("V2_PinatasInStock", 1);
+		PlayerPrefs.SetInt("V2_PinatasInStock", 2);
 		PlayerPrefs.SetString("V2_R0DATA", "1#-1#0#1#2");
 		PlayerPrefs.SetString("V2_R1DATA", "1#-1#0#1#2");
-		StartFinishedTutorial(2);
-		PinataManager.Instance.m_NormalPrizeProbs = new[] { 0, 0, 0, 0, 0, 1 };	// a pinata whose prize is a chef level
-
-		for (int i = 0; i < 3; i++)
+		PlayerPrefs.SetString("V2_R2DATA", "1#-1#0#3#4");
+		StartFinishedTutorial(3);
+		PinataManager.Instance.m_NormalPrizeProbs = new[] { 0, 0, 0, 0, 1, 1000000 };	// a chef level whenever the city may still have one
+		Action l_BreakPinata = () =>
 		{
-			PinataManager.Instance.PinataClick(false);
-			Run(2.5f);
-		}
-		Run(3);
-		PinataManager.Instance.AcceptButtonClick();
+			for (int i = 0; i < 3; i++)
+			{
+				PinataManager.Instance.PinataClick(false);
+				Run(2.5f);
+			}
+			Run(3);
+			PinataManager.Instance.AcceptButtonClick();
+		};
 
-		Assert.Equal(3, CityBuilder.Instance.GetLeveledChefs());
-		Restaurant l_Chef = Rest(0).ChefLevel == 2 ? Rest(0) : Rest(1);
-		Assert.Equal(3, l_Chef.CurHappiness);
-		Assert.EndsWith("#2#3", PlayerPrefs.GetString("V2_R" + l_Chef.m_ID + "DATA"));
+		l_BreakPinata();
+		Assert.Equal(6, CityBuilder.Instance.GetLeveledChefs());
+		int[] l_Before = { 1, 1, 3 };
+		Restaurant l_Chef = Enumerable.Range(0, 3).Select(Rest).First(r => r.ChefLevel > l_Before[r.m_ID]);
+		Assert.Equal(l_Chef.ChefLevel + 1, l_Chef.CurHappiness);
+		Assert.EndsWith("#" + l_Chef.ChefLevel + "#" + l_Chef.CurHappiness, PlayerPrefs.GetString("V2_R" + l_Chef.m_ID + "DATA"));
 
 		TacoDropManager.Instance.DropHappiness(l_Chef.m_ID);
 		Run(1.5f);
 		EngineHost.FindAll<TacoDrop>().First(d => d.ALIVE).ClickTaco();
-		Assert.Equal(4, l_Chef.CurHappiness);
+		Assert.Equal(l_Chef.ChefLevel + 2, l_Chef.CurHappiness);
+
+		// Three restaurants hold at most 2 x 3 chef levels between them: the next pinata pays no chef.
+		EngineHost.SendApplicationPause(true);
+		EngineHost.SendApplicationQuit();
+		RestartAfter(0);
+		PinataManager.Instance.m_NormalPrizeProbs = new[] { 0, 0, 0, 0, 1, 1000000 };
+		l_BreakPinata();
+		Assert.Equal(0, PlayerPrefs.GetInt("V2_PinatasInStock"));
+		Assert.Equal(6, CityBuilder.Instance.GetLeveledChefs());
 	}
 
 	// A7: the crowd in front of an open restaurant says the phrases of its state.

@@ -11,6 +11,8 @@ public class StartTests : GameTest
 	public void NewGameBootsIntoTheTutorialTicksAndSavesOnQuit()
 	{
 		Start(4);
+		Assert.True(Program.Run("wait soon"));          // a line the start can't read is an error, not the end
+		Assert.True(Program.Run("swipe two"));
 
 		Assert.False(GameData.Instance.m_IsLoading);
 		Assert.Equal(0, SaveDataManager.Instance.GetTutoMainMecs());

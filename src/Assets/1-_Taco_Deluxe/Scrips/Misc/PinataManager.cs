@@ -628,7 +628,7 @@ public class PinataManager : TacoBase
 		int num2 = 0;
 		for (int j = 0; j < CityBuilder.Instance.m_RestaurantCount; j++)
 		{
-			num2 = CityBuilder.Instance.m_RestaurantRefs[j].ChefLevel;
+			num2 += CityBuilder.Instance.m_RestaurantRefs[j].ChefLevel;
 		}
 		return num2 < Mathf.CeilToInt((float)CityBuilder.Instance.m_RestaurantCount / 2f) * CityBuilder.Instance.m_RestaurantCount;
 	}
