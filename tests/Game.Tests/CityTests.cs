@@ -266,13 +266,21 @@ public class CityTests : GameTest
 		EngineHost.SendApplicationQuit();
 
 		PlayerPrefs.SetString("V2_CheckoutTime", DateTime.Now.AddSeconds(-100).ToString("o", CultureInfo.InvariantCulture));
+		int l_Tick = PlayerPrefs.GetInt("V2_LastSavedTick");		// more coins in two slots: the first ends while away, the second later
+		PlayerPrefs.SetString("V2_R0SLOT0", "1#2#1#8#1.00#1#" + (l_Tick + 50));
+		PlayerPrefs.SetString("V2_R0SLOT1", "1#2#1#8#1.00#1#" + (l_Tick + 500));
 		Start(3);
 
 		Restaurant l_Rest = Rest(0);
+		Assert.Equal(SlotStatus.Inactive, l_Rest.m_BonusSlots[0].m_UseStatus);
+		Assert.Equal(SlotStatus.Active, l_Rest.m_BonusSlots[1].m_UseStatus);
 		Assert.True(l_Rest.m_IsAwake);
 		Assert.InRange(l_Rest.GetRemainingTicks(), l_OpenTicks - 105, l_OpenTicks - 95);
 		Assert.InRange(l_Rest.m_OfflineProduction, 24, 26);	// 100 ticks x 1 taco a tick x happiness 5 x 5%
 		Assert.True(l_Rest.m_TacoStorage >= l_Rest.m_OfflineProduction);
+		Run(5);
+		Assert.Equal(SlotStatus.Active, l_Rest.m_BonusSlots[1].m_UseStatus);
+		Assert.InRange(l_Rest.m_RemainingTicksPerSlot[1], 390, 400);
 	}
 
 	[Fact]

@@ -531,7 +531,7 @@ public class Restaurant : TacoBase
     #region Functions regarding Level
     public bool LevelUpRestaurant()
     {
-        if (m_RestaurantLevel > MAX_RESTAURANT_LEVEL) { return false; }
+        if (m_RestaurantLevel >= MAX_RESTAURANT_LEVEL) { return false; }
         m_RestaurantLevel = m_RestaurantSave.UpdateRestaurantLevel(true);
         AchievementManager.Instance.TryUnlockAchievement((AchievementType)m_ID, m_RestaurantLevel);
         UIOverlayManager.Instance.m_isLevelUp = true;
@@ -1327,6 +1327,7 @@ public class Restaurant : TacoBase
         {
             m_IngredientOfflineTimes[i] = 0;
             m_IngredientBonuses[i] = 0;
+            finishedCheck = false;
             if (m_BonusSlots[i].m_UseStatus == SlotStatus.Active && m_BonusSlots[i].m_CurType == SlotType.Ingredient)
             {
                 if (Inventory.Instance.IsAnItemWithDuration(m_BonusSlots[i].m_ContentID, SlotType.Ingredient))
@@ -1499,12 +1500,12 @@ public class Restaurant : TacoBase
         m_RestaurantSave.restaurantLevel = 1;
         m_RestaurantSave.storage = 0;
 
+        ReadPrestigeData();
+
         //Chefs guardados
         m_RestaurantSave.chefLevel = Mathf.Max( 1 , PrestigeMinChefLevel);
         m_ChefLevel = m_RestaurantSave.chefLevel;
         m_RestaurantSave.chefHappiness = MaxHappiness;
-
-        ReadPrestigeData();
 
         CurHappiness = MaxHappiness;
 
