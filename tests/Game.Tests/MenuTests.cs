@@ -98,6 +98,14 @@ public class MenuTests : GameTest
 		Assert.NotSame(l_Popup, Get<CloudSavePopup>());
 		Assert.Equal(1, CityBuilder.Instance.m_RestaurantCount);
 		Assert.True(CityBuilder.Instance.m_RestaurantRefs[1].m_ForSale);
+
+		// A saved game cut short is not loaded: the game stays as it is.
+		double l_Tacos = GameData.Instance.m_TacosAmount;
+		PlayerPrefs.SetString("V2_GAMESAVE", SaveDataManager.Instance.PackSavedGame().Substring(0, 400));
+		Start();
+		Assert.False(PlayerPrefs.HasKey("V2_GAMESAVE"));
+		Assert.Equal(l_Tacos, GameData.Instance.m_TacosAmount);
+		Assert.Equal(1, CityBuilder.Instance.m_RestaurantCount);
 	}
 
 	[Fact]

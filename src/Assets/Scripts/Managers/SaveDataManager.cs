@@ -99,22 +99,47 @@ public class SaveDataManager : MonoBehaviour
 		return Convert.ToBase64String(Encoding.UTF8.GetBytes(_sb.ToString()));
 	}
 
-	// the saved game replaces the current one
+	// the saved game replaces the current one; a packed save that is cut short or can't be read leaves the current one as it is
 	public void DecriptSavedGame()
 	{
 		string _packed = PlayerPrefs.GetString("V2_GAMESAVE");
-		PlayerPrefs.DeleteAll();
-		foreach (string _line in Encoding.UTF8.GetString(Convert.FromBase64String(_packed)).Split('\n'))
+		List<KeyValuePair<string, object>> _values = new List<KeyValuePair<string, object>>();
+		try
 		{
-			string[] _parts = _line.Split(new[] { '\t' }, 3);
-			if (_parts.Length < 3)
-				continue;
-			switch (_parts[1])
+			string _text = Encoding.UTF8.GetString(Convert.FromBase64String(_packed));
+			foreach (string _line in _text.Split('\n'))
 			{
-				case "i": PlayerPrefs.SetInt(_parts[0], int.Parse(_parts[2], CultureInfo.InvariantCulture)); break;
-				case "f": PlayerPrefs.SetFloat(_parts[0], float.Parse(_parts[2], CultureInfo.InvariantCulture)); break;
-				default: PlayerPrefs.SetString(_parts[0], _parts[2]); break;
+				string[] _parts = _line.Split(new[] { '\t' }, 3);
+				if (_parts.Length < 3)
+					continue;
+				switch (_parts[1])
+				{
+					case "i": _values.Add(new KeyValuePair<string, object>(_parts[0], int.Parse(_parts[2], CultureInfo.InvariantCulture))); break;
+					case "f": _values.Add(new KeyValuePair<string, object>(_parts[0], float.Parse(_parts[2], CultureInfo.InvariantCulture))); break;
+					default: _values.Add(new KeyValuePair<string, object>(_parts[0], _parts[2])); break;
+				}
 			}
+			if (!_text.EndsWith("\n"))		// each line ends with one: the save was cut short
+				_values.Clear();
+		}
+		catch (Exception _e) when (_e is FormatException || _e is OverflowException)
+		{
+			_values.Clear();
+		}
+		if (_values.Count == 0)
+		{
+			PlayerPrefs.DeleteKey("V2_GAMESAVE");
+			return;
+		}
+		PlayerPrefs.DeleteAll();
+		foreach (KeyValuePair<string, object> _value in _values)
+		{
+			if (_value.Value is int)
+				PlayerPrefs.SetInt(_value.Key, (int)_value.Value);
+			else if (_value.Value is float)
+				PlayerPrefs.SetFloat(_value.Key, (float)_value.Value);
+			else
+				PlayerPrefs.SetString(_value.Key, (string)_value.Value);
 		}
 		PlayerPrefs.Save();
 	}
