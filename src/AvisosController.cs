@@ -220,9 +220,9 @@ public class AvisosController : TacoBase
 
         }
 
-        for (int i = _avisoToHide; i < m_SubscribedAvisos.Length - 1; i++)
+        for (int i = _avisoToHide; i < m_SubscribedAvisos.Length; i++)
         {
-            if (m_SubscribedAvisos[i + 1].m_Occupied == true)
+            if (i + 1 < m_SubscribedAvisos.Length && m_SubscribedAvisos[i + 1].m_Occupied == true)
             {
                 m_SubscribedAvisos[i].m_Occupied             = true;
                 m_SubscribedAvisos[i].m_Type                 = m_SubscribedAvisos[i + 1].m_Type;

@@ -209,6 +209,16 @@ public class CityTests : GameTest
 
 		Assert.True(UIDisplayController.Instance.IsCityDisplayed());
 		Assert.Equal(0, UIMapManager.Instance.m_CityCenterOnChild.GetGoalIndex());
+
+		// An aviso that runs out in the last slot frees it, and its animator once.
+		AvisosController l_Avisos = AvisosController.Instance;
+		foreach (AvisosController.AvisoID l_ID in new[] { AvisosController.AvisoID.QuestFinished, AvisosController.AvisoID.OfferNewDawn, AvisosController.AvisoID.FinishedIngredient })
+			l_Avisos.TrySubscribeAviso(l_ID);
+		Assert.All(l_Avisos.m_SubscribedAvisos, a => Assert.True(a.m_Occupied));	// with the sleeping restaurant's and the recipe's
+		Assert.Equal(AvisosController.AvisoID.FinishedIngredient, l_Avisos.m_SubscribedAvisos[4].m_ID);
+		Run(23);
+		Assert.False(l_Avisos.m_SubscribedAvisos[4].m_Occupied);
+		Assert.Single(l_Avisos.m_AvailableAnimators);
 	}
 
 	[Fact]
