@@ -356,6 +356,9 @@ public class CityTests : GameTest
 		SkyController l_Sky = CityBuilder.Instance.m_RestaurantRefs[0].m_Controller.m_SkyController;
 		SpriteResources.LandscapeTransition[] l_Day = SpriteResources.Instance.m_LandscapResources[0].m_LSTransitions;
 		Assert.Same(l_Day[(int)LandscapeState.EARLY].m_Sky, l_Sky.m_SkySpriteBase.sprite);
+		GameObject l_Block = CityBuilder.Instance.m_RestaurantRefs[0].m_Controller.gameObject;	// hidden and shown again, as the map's blocks are
+		l_Block.SetActive(false);
+		l_Block.SetActive(true);
 		Run(250);
 		Assert.Same(l_Day[(int)LandscapeState.NIGHT].m_Sky, l_Sky.m_SkySpriteBase.sprite);
 	}

@@ -27,7 +27,7 @@ public class VisualRestaurantController : TacoBase
 
     private LandscapeState m_CurState;
 
-	private void Awake()
+	private void OnEnable()
 	{
 		if (m_Restaurant == null || m_SkyController == null)
 		{
