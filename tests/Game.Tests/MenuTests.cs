@@ -149,6 +149,15 @@ public class MenuTests : GameTest
 		Run(1);
 		Assert.False(l_Rate.m_RateCanvas.enabled);
 		Assert.False(PopUpManager.Instance.IsPopupActive());
+
+		// In a new game whose fifth restaurant comes while another popup is open, the rate dialog is not shown over it.
+		PlayerPrefs.DeleteAll();
+		StartFinishedTutorial(4, 1e9);
+		PopUpManager.Instance.DisplayExternalLinkPopup();
+		Run(1);
+		CityBuilder.Instance.BuyNextRestaurant();
+		Run(2);
+		Assert.False(Get<RatePopup>().m_RateCanvas.enabled);
 	}
 
 	[Fact]

@@ -74,7 +74,8 @@ public class RatePopup : BasePopup
             PopUpManager.PopUpColor.Color0, PopUpManager.PopUpLayer.Bot, _forced);
 
         // Character appear from the bottom
-        StartCoroutine(ShowRateDelay(displayWait));
+        if (displayWait != -1f)
+            StartCoroutine(ShowRateDelay(displayWait));
     }
 
     IEnumerator ShowRateDelay(float _delay)
@@ -195,6 +196,7 @@ public class RatePopup : BasePopup
 
                 // Mark the game as rated
                 SaveDataManager.Instance.SaveHasRated(1);
+                m_HasRated = true;
 
                 // Pull out the prize bribe
                 GameData.Instance.AddPremiumCoins(m_CoinBribe);
@@ -235,8 +237,9 @@ public class RatePopup : BasePopup
                 NoLabel("Label", "good_luck");
                 break;
 
-            // After asking one time: Want to earn Premium coins
+            // After asking one time: Want to earn Premium coins; or after Yes one time: You got me
             case (int)RateState.LAST_CHANCE:
+            case (int)RateState.TEXT_1:
                 SetCanvasVisible(false);
                 PopUpManager.Instance.HidePopup(PopUpManager.PopUpLayer.Bot, UIDisplayController.Instance.IsTacoDisplayed());
                 break;
