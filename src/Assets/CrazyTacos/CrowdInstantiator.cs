@@ -290,7 +290,7 @@ public class CrowdInstantiator : MonoBehaviour
 
 					if(messageToDisplay == "E: IOR" || messageToDisplay == "E: SOR" || messageToDisplay == "E: NSP"){
 						Debug.Log(messageToDisplay);
-						break;
+						return false;
 					}
 
 					cgt_Ref.AssignMessage(crowdPerson[i], crowdRekts[i], minMaxWidth);
