@@ -131,6 +131,7 @@ public class BarbacoatlAnimController : TacoBase
         SetEnable(true);
 
         m_NextAnim = _ID;
+        m_OnceIndexPos = -1;
 
         m_EntranceSpriteIDx     = m_Animations[(int)(m_NextAnim)].m_FrameIntro;
         UpdateSprite(m_EntranceSpriteIDx);

@@ -76,6 +76,7 @@ public class Conductor : MonoBehaviour
 		PlayerPrefs.SetInt("V2_LoyaltyCarnes",			tCarnes);
 		PlayerPrefs.SetInt("V2_LoyaltyEnabled",			1);
 		PlayerPrefs.SetString("V2_InstallDate",			DateTime.Today.ToShortDateString());
+		SaveDataManager.Instance.SaveLanguage(tLanguage);
 	}
 
 	private	int		TacosToChilicoins(string _tacos)

@@ -171,7 +171,7 @@ public class UIStoreManager : TacoBase
 
 	public double GetBasicPackTacoAmount()
 	{
-		return System.Math.Max(TacoManager.Instance.GetSlideBaseProduction() * m_BasicPackMult, CityBuilder.Instance.GetCityBaseProduction() * (m_BasicPackMult / 6));
+		return System.Math.Max(TacoManager.Instance.GetSlideBaseProduction() * m_BasicPackMult, CityBuilder.Instance.GetCityBaseProduction() * (m_BasicPackMult / 6.0));
 	}
 
 	public void BuyBoostClick(int _idx)

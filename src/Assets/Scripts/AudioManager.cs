@@ -491,8 +491,7 @@ public class AudioManager : TacoBase
 
 	public void LoopSFXFromGroup(SFXGroups group) {
 		if(m_UsingSFXLoop) return;
-		TryPlaySfx (Random.Range (0, m_SFXClips [(int)group].m_SFX.Length), (int)group, true);
-		m_UsingSFXLoop = true;
+		m_UsingSFXLoop = TryPlaySfx (Random.Range (0, m_SFXClips [(int)group].m_SFX.Length), (int)group, true);
 	}
 
 	public void LoopSFXSpecific(SFXID idx){
@@ -500,8 +499,7 @@ public class AudioManager : TacoBase
 
 		int g = GetSFXGroupID((int)idx);
 		int local_idx = (int)idx - GetMinIdxFromGroup(g);
-		TryPlaySfx(local_idx, g, true);
-		m_UsingSFXLoop = true;
+		m_UsingSFXLoop = TryPlaySfx(local_idx, g, true);
 	}
 
 	public void StopSFXLoop() {
@@ -523,8 +521,7 @@ public class AudioManager : TacoBase
 			return;
 		}
 
-		TryPlaySfx(Random.Range (0, m_SFXClips [(int)group].m_SFX.Length), (int)group, false, true);
-		m_UsingSFXStoppable = true;
+		m_UsingSFXStoppable = TryPlaySfx(Random.Range (0, m_SFXClips [(int)group].m_SFX.Length), (int)group, false, true);
 	}
 
 	public void  StoppableSFXSpecific(SFXID idx){
@@ -538,8 +535,7 @@ public class AudioManager : TacoBase
 
 		int g = GetSFXGroupID ((int)idx);
 		int local_idx = (int)idx - GetMinIdxFromGroup (g);
-		TryPlaySfx (local_idx, g, false, true);
-		m_UsingSFXStoppable = true;
+		m_UsingSFXStoppable = TryPlaySfx (local_idx, g, false, true);
 	}
 
 	public void StopSFXStoppable() {
@@ -602,7 +598,7 @@ public class AudioManager : TacoBase
 	}
 
 	// local idx represents the index for the clip being played, global id is the SFX group from which the clip is taken
-	private void TryPlaySfx(int idx, int group, bool _loop=false, bool _stoppable=false)
+	private bool TryPlaySfx(int idx, int group, bool _loop=false, bool _stoppable=false)
 	{
 		for (int i = 0; i < m_SFXSources.Length; ++i)
 		{
@@ -617,9 +613,10 @@ public class AudioManager : TacoBase
 				if (_stoppable) m_SFXStoppableIdx = i;
 
 				m_SFXSources[i].Play();
-				return;
+				return true;
 			}
 		}
+		return false;
 	}
 
 	/// <summary>

@@ -57,6 +57,7 @@ public class InventoryButton : TacoBase
 		if (m_ItemIdx < 0)
 			return;
 		m_AmountText.text = "x" + Inventory.Instance.GetIngredientAmount(m_ItemIdx).ToString();
+		m_ButtonImage.color = Color.white;
 	}
 
 	public void UpdateRelicStatus()

@@ -86,7 +86,7 @@ public class ScoreDisplay : TacoBase
 		"U",
 		"V",
 		"W",
-		"F,",
+		"F",
 		"G"
 	};
 
@@ -352,7 +352,7 @@ public class ScoreDisplay : TacoBase
 	{
 		if (_value < 9999) return _value.ToString("F0");
 
-		string value = Mathf.FloorToInt(_value).ToString();
+		string value = System.Math.Floor(_value).ToString("F0");
 
 		int scaleNameIndex = (value.Length - 1) / 3;
 		int substringID = value.Length - (scaleNameIndex * 3 );

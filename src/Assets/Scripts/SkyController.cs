@@ -49,7 +49,8 @@ public class SkyController : TacoBase
 		m_CitySpriteTrans.sprite = m_TransitionTargetCity;
 		m_SkySpriteTrans.enabled = true;
 		m_CitySpriteTrans.enabled = true;
-		StartCoroutine(TransitionOnCourse(_typeOfRestaurant));
+		StopCoroutine("TransitionOnCourse");
+		StartCoroutine("TransitionOnCourse", _typeOfRestaurant);
 	}
 
 	IEnumerator TransitionOnCourse( int _type )

@@ -327,12 +327,12 @@ public class UIInventoryManager : TacoBase
 
         m_MaxPossiblePages = m_MaxButtonsToDisplay / m_MaxButtonsPerPage;
 
-        PageNum = 0;
-
         if (m_MaxButtonsToDisplay % m_MaxButtonsPerPage == 0)
         {
             m_MaxPossiblePages--;
         }
+
+        PageNum = 0;
 
         RefreshVisualButtons();
         RefreshSelectedStatus();

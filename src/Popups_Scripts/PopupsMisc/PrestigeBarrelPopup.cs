@@ -103,6 +103,9 @@ public class PrestigeBarrelPopup : BasePopup
     // responding to shit loosing user
     public override void ForceQuit()
     {
+        m_FreeFall = false;
+        m_MaxHeight = false;
+        m_BarrelSlider.value = 0;
         ClosingPopupProcedure();
         SetCanvasVisible(false);
         PopUpManager.Instance.HidePopup(PopUpManager.PopUpLayer.Bot, UIDisplayController.Instance.IsTacoDisplayed());

@@ -103,7 +103,7 @@ public class BlockData : TacoBase
 
 	public void UpdateHappiness(int _value, TacoBase.InlineGraphID _inlineID)
 	{
-		if (this.m_HeadersDisplayed && TutorialManager.Instance.ChefsUnlocked())
+		if (TutorialManager.Instance.ChefsUnlocked())
 		{
 			this.m_StrCurHappiness = this.GetInlineStr(_inlineID) + this.GetStringColorized(_value.ToString(), TacoBase.SergeColor.PINK);
 		}
@@ -111,7 +111,7 @@ public class BlockData : TacoBase
 		{
 			this.m_StrCurHappiness = string.Empty;
 		}
-		this.m_CurHappiness.text = this.m_StrCurHappiness;
+		this.m_CurHappiness.text = this.m_HeadersDisplayed ? this.m_StrCurHappiness : string.Empty;
 	}
 
 	public void RestaurantIconClick()

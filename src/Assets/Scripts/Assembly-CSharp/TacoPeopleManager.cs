@@ -12,7 +12,7 @@ public class TacoPeopleManager : MonoBehaviour
 	{
 		this.init = true;
 		this.m_curSpeed = 0f;
-		this.m_trueMaxSpeed = this.m_MaxSpeed * Time.deltaTime;
+		this.m_trueMaxSpeed = this.m_MaxSpeed;
 		this.Initialize();
 	}
 
@@ -362,7 +362,7 @@ public class TacoPeopleManager : MonoBehaviour
 		this.m_curSpeed -= Time.deltaTime * this.m_trueMaxSpeed * 2f;
 		this.m_curSpeed = ((Mathf.Abs(this.m_curSpeed) < this.m_trueMaxSpeed) ? this.m_curSpeed : (-this.m_trueMaxSpeed));
 		this.m_Pos = this.m_Persons[this.m_leftOrRight].anchoredPosition;
-		this.m_Pos.y = this.m_Pos.y + this.m_curSpeed;
+		this.m_Pos.y = this.m_Pos.y + this.m_curSpeed * Time.deltaTime;
 		this.m_Persons[this.m_leftOrRight].anchoredPosition = this.m_Pos;
 		if (this.m_Pos.y > this.m_HeightZero)
 		{

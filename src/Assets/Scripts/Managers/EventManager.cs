@@ -132,6 +132,7 @@ public class EventManager : TacoBase
 								else
 								{
 									GameData.Instance.AlteredInput = false;
+									m_TacoTapperScreenCounter.Show(false, InlineGraphID.CHILICOIN);
 									TransitionTo(EventManagerState.LOADINGDATA);
 								}
 							}
@@ -903,6 +904,9 @@ public class EventManager : TacoBase
 								break;
 							case 2:
 								m_TacoTapperScreenCounter.Show(true, InlineGraphID.TAPPER_3);
+								break;
+							case 3:
+								m_TacoTapperScreenCounter.Show(true, InlineGraphID.TAPPER_4);
 								break;
 						}
 						break;

@@ -451,7 +451,7 @@ public class TacoStatueManager : TacoBase
 
     private void UpdateTimer()
     {
-        m_ExpeditionTimeCounter.text = GetInlineStr(InlineGraphID.COUNTDOWN) + GetStringColorized(ToTimeFormat(m_RemainingTicks), SergeColor.REDPASTEL);             //23:47:01
+        m_ExpeditionTimeCounter.text = (m_TimeIsPassing) ? GetInlineStr(InlineGraphID.COUNTDOWN) + GetStringColorized(ToTimeFormat(m_RemainingTicks), SergeColor.REDPASTEL) : string.Empty;             //23:47:01
     }
 
     public void DEBUGACCELERATOR()

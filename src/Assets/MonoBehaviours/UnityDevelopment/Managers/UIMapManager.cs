@@ -235,7 +235,6 @@ public class UIMapManager : TacoBase
                     m_ButtonsData[_id].m_IconRestImage.color = Color.white;
                     break;
                 case TacoBase.MapIconStatus.FORSALE:
-                    m_ButtonsData[_id].m_StatusImage.SetNativeSize();
                     m_ButtonsData[_id].m_StatusImage.enabled = true;
                     m_ButtonsData[_id].m_ButtonImage.color = Color.grey;
                     m_ButtonsData[_id].m_IconRestImage.color = Color.grey;
@@ -250,6 +249,7 @@ public class UIMapManager : TacoBase
                             m_ButtonsData[_id].DisplayGift(false);
                         m_ButtonsData[_id].m_StatusImage.sprite = SpriteResources.Instance.m_MapIcon_OnSale;
                     }
+                    m_ButtonsData[_id].m_StatusImage.SetNativeSize();
                     break;
                 case TacoBase.MapIconStatus.UNKNOWN:
                     if (m_ButtonsData[_id].HasAGift)

@@ -177,7 +177,7 @@ public class TacoDrop : TacoBase
         m_Origin = _spawn;
         m_Destination.x = m_Origin.x + Random.Range(-m_ParabolaHorizontalDisplacement, m_ParabolaHorizontalDisplacement);
         m_Destination.y = Random.Range(m_MinMaxBottom.x, m_MinMaxBottom.y);
-        m_Speed = (m_Destination.y - m_Origin.y) / m_ParabolaDuration - 0.5f * m_Gravity * 1.5f;
+        m_Speed = (m_Destination.y - m_Origin.y) / m_ParabolaDuration - m_Gravity * m_ParabolaDuration;
         m_Rekt.SetParent(_parent);
         m_Rekt.anchoredPosition = m_Pos;
         m_ETA = 0f;

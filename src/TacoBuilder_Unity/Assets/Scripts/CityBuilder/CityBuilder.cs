@@ -865,7 +865,8 @@ public class CityBuilder : TacoBase
                 if(m_RestaurantRefs[i].m_IsAwake)
                     CompareWithLast(i);
             }
-        }else if(_idx == m_FirstRestToGoSleep)
+        }
+        if(_idx == m_FirstRestToGoSleep)
         {
             m_FirstRestToGoSleep = -1;
             for(int i = 0; i < m_RestaurantRefs.Length; i++)

@@ -111,7 +111,8 @@ public class MuchaSuertePopup : BasePopup {
         if (m_DisplayingExtraButton)
         {
             m_AcceptBtnRectT.anchoredPosition = new Vector2(m_AcceptBtnPos_ExtraMS, m_AcceptBtnRectT.anchoredPosition.y);
-            StartCoroutine(ShowExtraMuchaSuerteAnimation());
+            StopCoroutine("ShowExtraMuchaSuerteAnimation");
+            StartCoroutine("ShowExtraMuchaSuerteAnimation");
             m_ExtraMuchaSuerteText.text = LanguageData.Instance.GetInfo("Button", "retry");
         }
         else
