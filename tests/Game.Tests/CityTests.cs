@@ -301,7 +301,8 @@ public class CityTests : GameTest
 		PlayerPrefs.SetString("V2_R1DATA", "1#-1#0#1#2");
 		PlayerPrefs.SetString("V2_R2DATA", "1#-1#0#3#4");
 		StartFinishedTutorial(3);
-		PinataManager.Instance.m_NormalPrizeProbs = new[] { 0, 0, 0, 0, 1, 1000000 };	// a chef level whenever the city may still have one
+		int[] l_ChefWhenAllowed = { 0, 0, 0, 0, 1, 1000000 };	// a chef level whenever the city may still have one
+		PinataManager.Instance.m_NormalPrizeProbs = l_ChefWhenAllowed;
 		Action l_BreakPinata = () =>
 		{
 			for (int i = 0; i < 3; i++)
@@ -329,7 +330,7 @@ public class CityTests : GameTest
 		EngineHost.SendApplicationPause(true);
 		EngineHost.SendApplicationQuit();
 		RestartAfter(0);
-		PinataManager.Instance.m_NormalPrizeProbs = new[] { 0, 0, 0, 0, 1, 1000000 };
+		PinataManager.Instance.m_NormalPrizeProbs = l_ChefWhenAllowed;
 		l_BreakPinata();
 		Assert.Equal(0, PlayerPrefs.GetInt("V2_PinatasInStock"));
 		Assert.Equal(6, CityBuilder.Instance.GetLeveledChefs());
