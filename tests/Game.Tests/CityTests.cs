@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The taco and the city (J1, J2, J3, J4, J5, J6, J12, J13, J20, J21, J32, A3, A4): swipes and combos, the two screens,
+// The taco and the city: swipes and combos, the two screens,
 // buying, waking and levelling restaurants, chefs, drops, the map, avisos, the HUD, production by day and while away.
 public class CityTests : GameTest
 {
@@ -336,7 +336,7 @@ public class CityTests : GameTest
 		Assert.Equal(6, CityBuilder.Instance.GetLeveledChefs());
 	}
 
-	// A7: the crowd in front of an open restaurant says the phrases of its state.
+	// The crowd in front of an open restaurant says the phrases of its state.
 	[Fact]
 	public void TheCrowdOfAnOpenRestaurantSpeaksItsPhrases()
 	{
@@ -347,7 +347,7 @@ public class CityTests : GameTest
 		Assert.Contains(EngineHost.FindAll<CrowdInstantiator>(), c => !string.IsNullOrEmpty(c.messageToDisplay) && !c.messageToDisplay.StartsWith("#") && !c.messageToDisplay.StartsWith("E:"));
 	}
 
-	// A12: a restaurant's sky follows its day, morning when it opens and night once it closes.
+	// A restaurant's sky follows its day, morning when it opens and night once it closes.
 	[Fact]
 	public void ARestaurantsSkyTurnsFromMorningToNight()
 	{

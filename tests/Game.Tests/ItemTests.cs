@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// The items (J7 inventory, J8 recipes, J9/J10 pinatas, J11 quests, A5 pinata refill).
+// The items: inventory, recipes, pinatas and their refill, quests.
 public class ItemTests : GameTest
 {
 	// Opens the edit overlay of the first restaurant as its city block's icon does.

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The menus and screens around the game (J23..J31, J33, J34): options, notifications, language, cloud save, rating,
+// The menus and screens around the game: options, notifications, language, cloud save, rating,
 // links and credits, stats, achievements, overlay navigation, the tutorial and the debug commands.
 public class MenuTests : GameTest
 {

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The start (A1, A2, A13, A14, J22): a new game boots into the intro tutorial, ticks, saves on quit,
+// The start: a new game boots into the intro tutorial, ticks, saves on quit,
 // and comes back as a returning game with its offline earnings.
 public class StartTests : GameTest
 {
