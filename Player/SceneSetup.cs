@@ -1,6 +1,6 @@
 // The scene the Unity player loads (the scene file is not in the repository): one object for each manager,
 // popup and singleton, the 30 restaurants and the other per-item objects, the array sizes and inspector
-// numbers the jobs need, and the game's own references wired as the scene holds them. Engine references are
+// numbers the game needs, and the game's own references wired as the scene holds them. Engine references are
 // the engine's blank placeholders. Registered with the engine, so a scene reload builds it again.
 using System;
 using System.Collections.Generic;
@@ -292,7 +292,7 @@ public static class SceneSetup
 		Single<InventoryData>().m_Perks = l_PerkManager.m_Perks.Select(p => new InventoryData.PerkData(p.m_TypeOfPerk)).ToArray();
 	}
 
-	// The arrays the code indexes, at their sizes, and the inspector numbers the jobs need.
+	// The arrays the code indexes, at their sizes, and the inspector numbers the game needs.
 	static void Configure()
 	{
 		UIDisplayController l_Display = Single<UIDisplayController>();
