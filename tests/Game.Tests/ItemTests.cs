@@ -110,7 +110,7 @@ public class ItemTests : GameTest
 	public void RecipeLevelsUpForTacosAndSwipesMakeMore()
 	{
 		StartFinishedTutorial(1, 100);
-		UIOverlayManager.Instance.ButtonClicked(2);      // the recipes button, as the BuyCarne aviso presses it
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Carne);      // the recipes button, as the BuyCarne aviso presses it
 		UICarneManager.Instance.UpdateCarneIcons();
 		Run(1);
 
@@ -124,12 +124,12 @@ public class ItemTests : GameTest
 		Assert.Equal(8, GameData.Instance.m_TacosAmount, 3);
 		Assert.StartsWith("1#2#0", PlayerPrefs.GetString("V2_TacoLevel"));
 
-		UIOverlayManager.Instance.ButtonClicked(10);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Close);
 		Run(1);
 		Swipe();                                            // 1 (first recipe) + 2 x 3 (second)
 		Assert.Equal(15, GameData.Instance.m_TacosAmount, 3);
 
-		UIOverlayManager.Instance.ButtonClicked(2);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Carne);
 		UICarneManager.Instance.UpdateCarneIcons();
 		Run(1);
 		UICarneManager.Instance.m_ButtonsData[1].Upgrade();  // 106 tacos: refused
@@ -207,7 +207,7 @@ public class ItemTests : GameTest
 	// The player opens the quest overlay and taps the oven until it animates; the animation then finishes.
 	static void FireTheOven()
 	{
-		UIOverlayManager.Instance.ButtonClicked(6);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Missions);
 		QuestManager.Instance.QuestButtonClick();
 		Run(1);
 		for (int i = 0; i < 15; i++)

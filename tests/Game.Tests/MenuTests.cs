@@ -14,7 +14,7 @@ public class MenuTests : GameTest
 		StartFinishedTutorial();
 		Run(65);	// the flutes theme loops twice, then the main theme comes
 		Assert.Equal(AudioManager.MusicID.MainTheme, AudioManager.Instance.m_CurState);
-		UIOverlayManager.Instance.ButtonClicked(7);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Options);
 		Run(1);
 		UIOptionsManager l_Options = Get<UIOptionsManager>();
 		Assert.True(l_Options.m_OverlayCanvas.enabled);
@@ -29,7 +29,7 @@ public class MenuTests : GameTest
 
 		l_Options.FirstNotifClick();
 		Assert.False(PlayerPrefs.HasKey("V2_NotifFirstRestaurant"));
-		UIOverlayManager.Instance.ButtonClicked(10);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Close);
 		Run(1);
 		Assert.Equal(1, PlayerPrefs.GetInt("V2_NotifFirstRestaurant"));
 		Assert.False(l_Options.m_OverlayCanvas.enabled);
@@ -50,7 +50,7 @@ public class MenuTests : GameTest
 		Assert.False(PopUpManager.Instance.IsPopupActive());
 		Assert.Equal(1, PlayerPrefs.GetInt("V2_NotifPermission"));
 		Assert.Equal(1, PlayerPrefs.GetInt("V2_NotifLastRestaurant"));
-		UIOverlayManager.Instance.ButtonClicked(7);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Options);
 		Run(1);
 		Assert.True(Get<UIOptionsManager>().m_NotificationBelt.enabled);
 	}
@@ -68,7 +68,7 @@ public class MenuTests : GameTest
 		Run(4);
 		Assert.NotSame(l_Popup, Get<LanguageChangePopup>());
 		Assert.Equal(1, PlayerPrefs.GetInt("V2_Language"));
-		UIOverlayManager.Instance.ButtonClicked(7);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Options);
 		Run(1);
 		Assert.Equal("Guardar en la nube", Get<UIOptionsManager>().m_CloudSaveBtnTxt.text);
 	}
@@ -181,9 +181,9 @@ public class MenuTests : GameTest
 		Get<RedditAdvicePopup>().CancelButtonClick();
 		Run(1);
 
-		UIOverlayManager.Instance.ButtonClicked(7);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Options);
 		Run(1);
-		UIOverlayManager.Instance.ButtonClicked(8);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Credits);
 		Run(1);
 		Assert.True(Get<UICreditsManager>().m_OverlayCanvases[0].enabled);
 		Assert.Equal(1, GameData.Instance.m_MedalsAmount);
@@ -196,7 +196,7 @@ public class MenuTests : GameTest
 		StartFinishedTutorial(1, 0);
 		Swipe(3);
 		Run(2);
-		UIOverlayManager.Instance.ButtonClicked(9);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Stats);
 		Run(1);
 		Assert.True(Get<UIStatsOverlayManager>().m_OverlayCanvas.enabled);
 		UIStatsManager l_Stats = Get<UIStatsManager>();
@@ -207,7 +207,7 @@ public class MenuTests : GameTest
 		// The all-time rows wait for the first ritual.
 		Assert.False(l_Stats.m_StatLabels[17].enabled);
 		Assert.Equal(string.Empty, l_Stats.m_StatValues[17].text);
-		UIOverlayManager.Instance.ButtonClicked(10);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Close);
 		Run(1);
 		Assert.False(Get<UIStatsOverlayManager>().m_OverlayCanvas.enabled);
 	}
@@ -250,10 +250,10 @@ public class MenuTests : GameTest
 		Assert.True(GameData.Instance.m_MoreButtonsDisplayed);
 		Assert.True(l_More.m_ButtonImgs[0].enabled);
 
-		UIOverlayManager.Instance.ButtonClicked(0);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Menu);
 		Run(1);
 		Assert.True(Get<UIMenuManager>().m_OverlayCanvas.enabled);
-		UIOverlayManager.Instance.ButtonClicked(7);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Options);
 		Run(1.5f);
 		Assert.False(Get<UIMenuManager>().m_OverlayCanvas.enabled);
 		Assert.True(Get<UIOptionsManager>().m_OverlayCanvas.enabled);
@@ -314,13 +314,13 @@ public class MenuTests : GameTest
 		Assert.Equal(1, TutorialPart);
 		PressOkThroughTheDialog();
 		Assert.Equal(2, TutorialPart);
-		UIOverlayManager.Instance.ButtonClicked(2);      // the recipes button, as the BuyCarne aviso presses it
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Carne);      // the recipes button, as the BuyCarne aviso presses it
 		UICarneManager.Instance.UpdateCarneIcons();
 		Run(1);
 		UICarneManager.Instance.Upgrade(1);
 		Assert.Equal(1, CarneManager.Instance.m_Carnes[1].m_Level);
 		Assert.Equal(4, TutorialPart);
-		UIOverlayManager.Instance.ButtonClicked(10);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Close);
 		Run(1);
 		UIDisplayController.Instance.DisplayCity(false);
 		PressOkThroughTheDialog();
