@@ -373,7 +373,7 @@ public class AvisosController : TacoBase
                         {
                             UIMapManager.Instance.m_CityCenterOnChild.LockAndGoTo(m_SubscribedAvisos[i].m_AdditionalData);
                             UIDisplayController.Instance.DisplayCity(false);
-                            UIOverlayManager.Instance.ButtonClicked(4);
+                            UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.RestaurantEdit);
                             UIRestaurantEditManager.Instance.RestaurantClick(m_SubscribedAvisos[i].m_AdditionalData);
                             m_SubscribedAvisos[i].m_RemainingTicks = 0;
 
@@ -382,7 +382,7 @@ public class AvisosController : TacoBase
                     case AvisoID.QuestFinished:
                         {
                             QuestManager.Instance.QuestButtonClick();
-                            UIOverlayManager.Instance.ButtonClicked(6);
+                            UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Missions);
 
                         }
                         break;
@@ -436,7 +436,7 @@ public class AvisosController : TacoBase
                     case AvisoID.OfferLimited:
                         {
 
-                            UIOverlayManager.Instance.ButtonClicked(3);
+                            UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Store);
                             UIStoreManager.Instance.DisplayPremiumStore(true);
                             TryUnsuscribeAviso(AvisoID.OfferLimited);
                         }
@@ -445,7 +445,7 @@ public class AvisosController : TacoBase
                         {
                             //carne logic
                             UIDisplayController.Instance.DisplayTaco(false);
-                            UIOverlayManager.Instance.ButtonClicked(2);
+                            UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Carne);
                             UICarneManager.Instance.UpdateCarneIcons();
 
                         }

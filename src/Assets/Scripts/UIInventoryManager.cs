@@ -290,7 +290,7 @@ public class UIInventoryManager : TacoBase
         UpdateVisualStatus();
         m_ItemsAssigned = 0;
         UpdateAmountButtons();
-        UIOverlayManager.Instance.ButtonClicked(4);
+        UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.RestaurantEdit);
         UIRestaurantEditManager.Instance.RestaurantClick(m_RestaurantSelected);
     }
 
