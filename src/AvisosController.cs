@@ -187,8 +187,8 @@ public class AvisosController : TacoBase
         {
             if (m_SubscribedAvisos[i].m_Occupied == true)
             {
-                bool _id = DecreaseTimer(i);
-                if (_id == true)
+                bool _expired = DecreaseTimer(i);
+                if (_expired == true)
                 {
                     m_IsBusy = true;
                     StartCoroutine(NewOrderAvisos(i));
@@ -274,11 +274,11 @@ public class AvisosController : TacoBase
     }
 
     //retrieves the index of the current aviso
-    int GetIndexOfAvisoType(AvisoID _idx)
+    int GetIndexOfAvisoType(AvisoID _id)
     {
         for (int i = 0; i < m_SubscribedAvisos.Length; i++)
         {
-            if (m_SubscribedAvisos[i].m_Type == GetAvisoType(_idx))
+            if (m_SubscribedAvisos[i].m_Type == GetAvisoType(_id))
             {
                 return i;
 
