@@ -59,11 +59,11 @@ public class UIDisplayController : MonoBehaviour
 
 	#region public Functions
 
-	public void DisplayTaco(bool m_IgnoreIfMenuDisplayed)
+	public void DisplayTaco(bool _ignoreIfMenuDisplayed)
 	{
-		if (m_Toggling || (m_IgnoreIfMenuDisplayed && GameData.Instance.m_MenuDisplayed)) { return; }
+		if (m_Toggling || (_ignoreIfMenuDisplayed && GameData.Instance.m_MenuDisplayed)) { return; }
 
-		if(!m_IgnoreIfMenuDisplayed) { GameData.Instance.LockInput(false); }
+		if(!_ignoreIfMenuDisplayed) { GameData.Instance.LockInput(false); }
 		UITacoStatueFire.Instance.PlayFireAnimation(false);
 
 		m_Toggling = true;
@@ -109,11 +109,11 @@ public class UIDisplayController : MonoBehaviour
 		m_Toggling = false;
 	}
 
-	public void DisplayCity(bool m_IgnoreIfMenuDisplayed)
+	public void DisplayCity(bool _ignoreIfMenuDisplayed)
 	{
-		if (m_Toggling || (m_IgnoreIfMenuDisplayed && GameData.Instance.m_MenuDisplayed)) { return; }
+		if (m_Toggling || (_ignoreIfMenuDisplayed && GameData.Instance.m_MenuDisplayed)) { return; }
 
-		if (!m_IgnoreIfMenuDisplayed) { GameData.Instance.LockInput(true); }
+		if (!_ignoreIfMenuDisplayed) { GameData.Instance.LockInput(true); }
 		UITacoStatueFire.Instance.PlayFireAnimation(true);
 
 		TacoPeopleManager.Instance.KillParticles();

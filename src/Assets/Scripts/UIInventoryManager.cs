@@ -154,12 +154,12 @@ public class UIInventoryManager : TacoBase
 
     #region -- ACTIONS - BUTTON CLICK
 
-    public void ItemClick(int m_Idx)
+    public void ItemClick(int _btnIdx)
     {
-        if (m_ItemButtons[m_Idx].GetCurItemIdx() != m_SelectedItemIdx)
+        if (m_ItemButtons[_btnIdx].GetCurItemIdx() != m_SelectedItemIdx)
         {
-            m_SelectedItemIdx = m_ItemButtons[m_Idx].GetCurItemIdx();
-            m_BtnSelectedIdx = m_Idx;
+            m_SelectedItemIdx = m_ItemButtons[_btnIdx].GetCurItemIdx();
+            m_BtnSelectedIdx = _btnIdx;
 
             RefreshSelectedStatus();
             RefreshItemAssigned();
