@@ -25,7 +25,7 @@ public class LoadingManager : TacoBase
     private float m_CurTime;
     private Color m_FadeColor;
     public Image[] m_FadeReferences;
-    private FadeType m_FateType;
+    private FadeType m_FadeType;
     private bool m_IsWhite;
     private bool m_FirstFadeToBlack = false;
     private float m_FadeToBlackETA = 0f;
@@ -100,7 +100,7 @@ public class LoadingManager : TacoBase
         }
         else
         {
-            switch (m_FateType)
+            switch (m_FadeType)
             {
                 case FadeType.WhiteFadeIn:
                     m_CurAlpha = Mathf.Min(m_CurAlpha + Time.deltaTime, 1f);
@@ -108,7 +108,7 @@ public class LoadingManager : TacoBase
                     m_HelperFade.color = m_FadeColor;
                     if (m_CurAlpha == 1f)
                     {
-                        m_FateType = FadeType.MAX;
+                        m_FadeType = FadeType.MAX;
                     }
                     break;
                 case FadeType.WhiteFadeOut:
@@ -122,7 +122,7 @@ public class LoadingManager : TacoBase
                             TutorialManager.Instance.m_StarParticles.Stop();
                         }
                         m_HelperFade.enabled = false;
-                        m_FateType = FadeType.MAX;
+                        m_FadeType = FadeType.MAX;
                         SetLoadingEnabled(false);
                     }
                     break;
@@ -143,7 +143,7 @@ public class LoadingManager : TacoBase
                     }
                     if (m_CurAlpha == 1f)
                     {
-                        m_FateType = FadeType.MAX;
+                        m_FadeType = FadeType.MAX;
                         Invoke("HidePotsFade", m_FadeDelay);
                     }
                     break;
@@ -165,7 +165,7 @@ public class LoadingManager : TacoBase
                     if (m_CurAlpha == 0f)
                     {
                         m_HelperFade.enabled = false;
-                        m_FateType = FadeType.MAX;
+                        m_FadeType = FadeType.MAX;
                         SetLoadingEnabled(false);
                     }
                     break;
@@ -207,7 +207,7 @@ public class LoadingManager : TacoBase
         m_FadeColor.a = 0f;
         m_HelperFade.color = m_FadeColor;
         SetLoadingEnabled(true);
-        m_FateType = FadeType.WhiteFadeIn;
+        m_FadeType = FadeType.WhiteFadeIn;
         
     }
 
@@ -219,7 +219,7 @@ public class LoadingManager : TacoBase
         m_CurAlpha = 1f;
         m_FadeColor = (c_white) ? Color.white : Color.black;
         SetLoadingEnabled(true);
-        m_FateType = FadeType.WhiteFadeOut;
+        m_FadeType = FadeType.WhiteFadeOut;
         
     }
 
@@ -241,7 +241,7 @@ public class LoadingManager : TacoBase
         m_FadeDelay = _delayBeforeHide;
         m_FadeColor = Color.white;
         SetLoadingEnabled(true);
-        m_FateType = FadeType.PotsFadeIn;
+        m_FadeType = FadeType.PotsFadeIn;
         if (_displayPotMessage)
         {
             TutorialManager.Instance.m_StarParticles.Play(true);
@@ -259,7 +259,7 @@ public class LoadingManager : TacoBase
             m_FadeReferences[i].color = new Color(m_FadeReferences[i].color.r, m_FadeReferences[i].color.g, m_FadeReferences[i].color.b, 0f);
         }
         m_CurAlpha = 1f;
-        m_FateType = FadeType.PotsFadeOut;
+        m_FadeType = FadeType.PotsFadeOut;
     }
 
 }
