@@ -255,21 +255,21 @@ public class IntroAnimManager : MonoBehaviour
 	public void PlayScene03()
 	{
         bool has_reset = (m_ResetCount > 0);
-        bool can_count_to_9 = (m_ResetCount < 100);
+        bool can_count_to_99 = (m_ResetCount < 100);
         
         if (has_reset)
             m_TacoMat.SetTexture("_MainTex", m_TacoReset);
         else
             m_TacoMat.SetTexture("_MainTex", m_TacoBase);
 
-        m_TacoSymbolLeft1.enabled = (has_reset && can_count_to_9);
-        m_TacoSymbolLeft2.enabled = (has_reset && can_count_to_9);
-        m_TacoSymbolRight1.enabled = (has_reset && can_count_to_9);
-        m_TacoSymbolRight2.enabled = (has_reset && can_count_to_9);
-        m_TacoSymbolCenter1.enabled = !can_count_to_9;
-        m_TacoSymbolCenter2.enabled = !can_count_to_9;
+        m_TacoSymbolLeft1.enabled = (has_reset && can_count_to_99);
+        m_TacoSymbolLeft2.enabled = (has_reset && can_count_to_99);
+        m_TacoSymbolRight1.enabled = (has_reset && can_count_to_99);
+        m_TacoSymbolRight2.enabled = (has_reset && can_count_to_99);
+        m_TacoSymbolCenter1.enabled = !can_count_to_99;
+        m_TacoSymbolCenter2.enabled = !can_count_to_99;
 
-        if (can_count_to_9)
+        if (can_count_to_99)
         {
             m_TacoSymbolLeft1.sprite = m_ResetSymbols[m_ResetCount/10];
             m_TacoSymbolLeft2.sprite = m_ResetSymbols[m_ResetCount/10];
