@@ -154,12 +154,12 @@ public class UIInventoryManager : TacoBase
 
     #region -- ACTIONS - BUTTON CLICK
 
-    public void ItemClick(int m_Idx)
+    public void ItemClick(int _btnIdx)
     {
-        if (m_ItemButtons[m_Idx].GetCurItemIdx() != m_SelectedItemIdx)
+        if (m_ItemButtons[_btnIdx].GetCurItemIdx() != m_SelectedItemIdx)
         {
-            m_SelectedItemIdx = m_ItemButtons[m_Idx].GetCurItemIdx();
-            m_BtnSelectedIdx = m_Idx;
+            m_SelectedItemIdx = m_ItemButtons[_btnIdx].GetCurItemIdx();
+            m_BtnSelectedIdx = _btnIdx;
 
             RefreshSelectedStatus();
             RefreshItemAssigned();
@@ -290,7 +290,7 @@ public class UIInventoryManager : TacoBase
         UpdateVisualStatus();
         m_ItemsAssigned = 0;
         UpdateAmountButtons();
-        UIOverlayManager.Instance.ButtonClicked(4);
+        UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.RestaurantEdit);
         UIRestaurantEditManager.Instance.RestaurantClick(m_RestaurantSelected);
     }
 
