@@ -35,10 +35,10 @@ public class CrowdGlobeText : MonoBehaviour {
     string messageToSend;
     Color messageColor;
 
-    private RectTransform rektBody;
-    private RectTransform rektPointer;
-    private RectTransform rektText;
-    private RectTransform mainRekt;
+    private RectTransform m_BodyRect;
+    private RectTransform m_PointerRect;
+    private RectTransform m_TextRect;
+    private RectTransform m_MainRect;
     private TextMeshProUGUI messageText;
 
     private bool m_calculatingMessage = false;
@@ -68,10 +68,10 @@ public class CrowdGlobeText : MonoBehaviour {
     bool assigned = false;
 
     public void FakeStart () {
-        rektBody = m_GlobeBody.GetComponent<RectTransform>();
-        rektPointer = m_GlobePointer.GetComponent<RectTransform>();
-        rektText = m_GlobeText.GetComponent <RectTransform>();
-        mainRekt = this.gameObject.GetComponent<RectTransform>();
+        m_BodyRect = m_GlobeBody.GetComponent<RectTransform>();
+        m_PointerRect = m_GlobePointer.GetComponent<RectTransform>();
+        m_TextRect = m_GlobeText.GetComponent <RectTransform>();
+        m_MainRect = this.gameObject.GetComponent<RectTransform>();
         img_Body = m_GlobeBody.GetComponent<Image>();
         img_Pointer = m_GlobePointer.GetComponent<Image>();
         messageText = m_GlobeText.GetComponent<TextMeshProUGUI>();
@@ -128,7 +128,7 @@ public class CrowdGlobeText : MonoBehaviour {
         messageHeight += messageHeight * 0.25f;
         v2.y += messageHeight;
 
-        Vector3 newSc = rektPointer.localScale;
+        Vector3 newSc = m_PointerRect.localScale;
         newSc.x = (peep.GetDirection) ? 2 : -2;
         if (v2.x < minMaxAdjustedWidth.x)
         { 
@@ -140,9 +140,9 @@ public class CrowdGlobeText : MonoBehaviour {
             v2.x = minMaxAdjustedWidth.y;
             newSc.x = -2f;
         }
-        mainRekt.anchoredPosition = v2;
+        m_MainRect.anchoredPosition = v2;
 
-        v2 = rektPointer.anchoredPosition;
+        v2 = m_PointerRect.anchoredPosition;
         v2.x = 0;
         if (target.anchoredPosition.x < minMaxAdjustedWidth.x)
         { 
@@ -152,8 +152,8 @@ public class CrowdGlobeText : MonoBehaviour {
         {
             v2.x = Mathf.Min(target.anchoredPosition.x, minMaxPointerWidth.y)+minMaxAdjustedWidth.x;
         }
-        rektPointer.anchoredPosition = v2;
-        rektPointer.localScale = newSc;
+        m_PointerRect.anchoredPosition = v2;
+        m_PointerRect.localScale = newSc;
     }
 
     public void AssignMessage(CrowdPeople person, RectTransform t, Vector2 limits)
@@ -299,7 +299,7 @@ public class CrowdGlobeText : MonoBehaviour {
 
         minMaxAdjustedWidth = new Vector2(minMaxWidth.x + width_calculated, minMaxWidth.y - width_calculated);
 
-        float poiSizeX = rektPointer.sizeDelta.x*2+1;
+        float poiSizeX = m_PointerRect.sizeDelta.x*2+1;
         minMaxPointerWidth = new Vector2(minMaxWidth.x + poiSizeX, minMaxWidth.y - poiSizeX);
 				
 		living = true;
@@ -310,8 +310,8 @@ public class CrowdGlobeText : MonoBehaviour {
 
         Vector2 zero = new Vector2(0f, 0f);
 
-        rektBody.sizeDelta = zero;
-        rektText.sizeDelta = zero;
+        m_BodyRect.sizeDelta = zero;
+        m_TextRect.sizeDelta = zero;
         PositionMessage();
     }
 
@@ -329,16 +329,16 @@ public class CrowdGlobeText : MonoBehaviour {
         if (ETA_Globe <= globeTimeToAppear)
         {
             Vector2 new_size = Vector2.Lerp(new Vector2(0f, 0f), GlobeSize, ETA_Globe / globeTimeToAppear);
-            rektBody.sizeDelta = new_size*0.5f;
-            rektText.sizeDelta = new_size;
+            m_BodyRect.sizeDelta = new_size*0.5f;
+            m_TextRect.sizeDelta = new_size;
         }
         else if (!globe)
         {
-            rektBody.sizeDelta = GlobeSize*0.5f;
-            rektText.sizeDelta = GlobeSize;
-            Vector2 newPos = rektPointer.anchoredPosition;
+            m_BodyRect.sizeDelta = GlobeSize*0.5f;
+            m_TextRect.sizeDelta = GlobeSize;
+            Vector2 newPos = m_PointerRect.anchoredPosition;
             newPos.y = 0f;
-            rektPointer.anchoredPosition = newPos;
+            m_PointerRect.anchoredPosition = newPos;
             globe = true;
         }
 
@@ -379,8 +379,8 @@ public class CrowdGlobeText : MonoBehaviour {
         if (ETA_Globe <= globeTimeToAppear)
         {
             Vector2 new_size = Vector2.Lerp(GlobeSize, new Vector2(0f, 0f), ETA_Globe / globeTimeToAppear);
-            rektBody.sizeDelta = new_size*0.5f;
-            rektText.sizeDelta = new_size;
+            m_BodyRect.sizeDelta = new_size*0.5f;
+            m_TextRect.sizeDelta = new_size;
         }
         else
         {
