@@ -40,14 +40,14 @@ public class Restaurant : TacoBase
         {
             strData = value;
             string[] parsedInfo = strData.Split(new char[] { '#' });
-            int a = 0;
-            float b = 0;
+            int _intValue = 0;
+            float _floatValue = 0;
             if (parsedInfo.Length != 7)
             {
                 if (parsedInfo.Length > 0)
                 {
-                    int.TryParse(parsedInfo[0], out a);
-                    m_IsUnlocked = a == 1 ? true : false;
+                    int.TryParse(parsedInfo[0], out _intValue);
+                    m_IsUnlocked = _intValue == 1 ? true : false;
                 }
                 else
                 {
@@ -63,20 +63,20 @@ public class Restaurant : TacoBase
             }
             else
             {
-                int.TryParse(parsedInfo[0], out a);
-                m_IsUnlocked = a == 1 ? true : false;
-                int.TryParse(parsedInfo[1], out a);
-                m_UseStatus = (SlotStatus)a;
-                int.TryParse(parsedInfo[2], out a);
-                m_CurType = (SlotType)a;
-                int.TryParse(parsedInfo[3], out a);
-                m_ContentID = a;
-                float.TryParse(parsedInfo[4], out b);
-                m_Bonus = b;
-                int.TryParse(parsedInfo[5], out a);
-                m_Amount = a;
-                int.TryParse(parsedInfo[6], out a);
-                globalTickEndTime = a;
+                int.TryParse(parsedInfo[0], out _intValue);
+                m_IsUnlocked = _intValue == 1 ? true : false;
+                int.TryParse(parsedInfo[1], out _intValue);
+                m_UseStatus = (SlotStatus)_intValue;
+                int.TryParse(parsedInfo[2], out _intValue);
+                m_CurType = (SlotType)_intValue;
+                int.TryParse(parsedInfo[3], out _intValue);
+                m_ContentID = _intValue;
+                float.TryParse(parsedInfo[4], out _floatValue);
+                m_Bonus = _floatValue;
+                int.TryParse(parsedInfo[5], out _intValue);
+                m_Amount = _intValue;
+                int.TryParse(parsedInfo[6], out _intValue);
+                globalTickEndTime = _intValue;
             }
         }
 
