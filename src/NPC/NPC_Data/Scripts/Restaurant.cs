@@ -1167,7 +1167,7 @@ public class Restaurant : TacoBase
     {
         if (m_ID < SaveDataManager.Instance.GetLoyaltyRestaurants() && m_RestaurantLevel == 0 && GameData.Instance.m_GameResets == 0) { return 0.0d; }
         if (m_ID < PerkManager.Instance.GetRestaurantsOnStart && m_RestaurantLevel == 0) { return 0.0d; }
-        return Math.Ceiling(m_BasePrice * Math.Pow(m_CostFactor, (double)m_RestaurantLevel) * PerkManager.Instance.GetRestaurantCostMultiplier);
+        return Math.Ceiling(m_BasePrice * Math.Pow(m_CostFactor, m_RestaurantLevel) * PerkManager.Instance.GetRestaurantCostMultiplier);
     }
 
     public double GetPurchasePrice()
