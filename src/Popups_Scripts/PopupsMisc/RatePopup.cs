@@ -101,7 +101,7 @@ public class RatePopup : BasePopup
 
     private void SetupRatePopup()
     {
-        m_State = 0;
+        m_State = (int)RateState.INTRO;
 
         // Enable buyons
         EnableFacebookIcon(false);
