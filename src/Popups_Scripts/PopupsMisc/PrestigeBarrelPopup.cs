@@ -303,7 +303,7 @@ public class PrestigeBarrelPopup : BasePopup
             ManagerFX.Instance.DoFadeToWhite();
 
             // Changes the title according the fact the user has unlocked a new restaurant
-            UIOverlayManager.Instance.ButtonClicked(10);
+            UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Close);
 
             // Goes the camera to the new unlocked restaurant, camera will not be able to move for 1 sec
             UIMapManager.Instance.m_CityCenterOnChild.LockAndGoTo(m_WinnerRest);
