@@ -264,8 +264,7 @@ public class TutorialManager : TacoBase
     }
     private int GetTutoStatus()
     {
-        int l_LastPart = SaveDataManager.Instance.GetTutoMainMecs();
-        return l_LastPart;
+        return SaveDataManager.Instance.GetTutoMainMecs();
     }
     public void DisplaySpace(bool _displayTaco = false)
     {
