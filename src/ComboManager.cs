@@ -187,7 +187,7 @@ public class ComboManager : MonoBehaviour {
 								}
 								else if (m_CurStack < GetFullRequirement(m_ComboLevel - 1))
 								{
-									DowngradeLevel2();
+									DowngradeLevelKeepStack();
 								}
 							}
 							break;				
@@ -243,7 +243,7 @@ public class ComboManager : MonoBehaviour {
 		TryToDisplayCombo();
 	}
 	//--------------------
-	private void DowngradeLevel2()
+	private void DowngradeLevelKeepStack()
 	{			
 		m_ComboLevel --;
 
