@@ -615,22 +615,22 @@ public class PinataManager : TacoBase
 		}
 		if (CityBuilder.Instance.m_RestaurantCount > 15)
 		{
-			int num = 0;
+			int _maxedChefs = 0;
 			for (int i = 0; i < CityBuilder.Instance.m_RestaurantCount; i++)
 			{
 				if (CityBuilder.Instance.m_RestaurantRefs[i].ChefLevel >= 16)
 				{
-					num++;
+					_maxedChefs++;
 				}
 			}
-			return num < CityBuilder.Instance.m_RestaurantCount;
+			return _maxedChefs < CityBuilder.Instance.m_RestaurantCount;
 		}
-		int num2 = 0;
+		int _chefLevels = 0;
 		for (int j = 0; j < CityBuilder.Instance.m_RestaurantCount; j++)
 		{
-			num2 += CityBuilder.Instance.m_RestaurantRefs[j].ChefLevel;
+			_chefLevels += CityBuilder.Instance.m_RestaurantRefs[j].ChefLevel;
 		}
-		return num2 < Mathf.CeilToInt((float)CityBuilder.Instance.m_RestaurantCount / 2f) * CityBuilder.Instance.m_RestaurantCount;
+		return _chefLevels < Mathf.CeilToInt((float)CityBuilder.Instance.m_RestaurantCount / 2f) * CityBuilder.Instance.m_RestaurantCount;
 	}
 
 	public void TryDisplayNormalPinata()
@@ -765,42 +765,42 @@ public class PinataManager : TacoBase
 
 	private void SendFlurryEvent(bool _doubled, bool _withAds, string _type, bool _superPinata)
 	{
-		Dictionary<string, string> dictionary = new Dictionary<string, string>();
-		dictionary.Add(TacoBase.AnalyticParam.REWARD_TYPE.ToString(), _type);
+		Dictionary<string, string> _parameters = new Dictionary<string, string>();
+		_parameters.Add(TacoBase.AnalyticParam.REWARD_TYPE.ToString(), _type);
 		if (_superPinata)
 		{
 			if (_doubled)
 			{
 				if (_withAds)
 				{
-					dictionary.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "SUPER_AD");
+					_parameters.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "SUPER_AD");
 				}
 				else
 				{
-					dictionary.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "SUPER_COIN");
+					_parameters.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "SUPER_COIN");
 				}
 			}
 			else
 			{
-				dictionary.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "SUPER");
+				_parameters.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "SUPER");
 			}
 		}
 		else if (_doubled)
 		{
 			if (_withAds)
 			{
-				dictionary.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "NORMAL_AD");
+				_parameters.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "NORMAL_AD");
 			}
 			else
 			{
-				dictionary.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "NORMAL_COIN");
+				_parameters.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "NORMAL_COIN");
 			}
 		}
 		else
 		{
-			dictionary.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "NORMAL");
+			_parameters.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "NORMAL");
 		}
-		FlurryManager.logEventWithExtraParameters("_V2_PINATA_OPENED", dictionary);
+		FlurryManager.logEventWithExtraParameters("_V2_PINATA_OPENED", _parameters);
 	}
 
 	private void ApplyNormalPrize(bool _doubled)
@@ -902,9 +902,9 @@ public class PinataManager : TacoBase
 			break;
 		}
 		AudioManager.Instance.PlaySFXSpecific(TacoBase.SFXID.PremiumPurchase0);
-		Dictionary<string, string> dictionary = new Dictionary<string, string>();
-		dictionary.Add(TacoBase.AnalyticParam.TYPE.ToString(), this.m_BoostPrize.ToString());
-		FlurryManager.logEventWithExtraParameters("_V2_PURCHASED_BOOST", dictionary);
+		Dictionary<string, string> _parameters = new Dictionary<string, string>();
+		_parameters.Add(TacoBase.AnalyticParam.TYPE.ToString(), this.m_BoostPrize.ToString());
+		FlurryManager.logEventWithExtraParameters("_V2_PURCHASED_BOOST", _parameters);
 	}
 
 	private void ApplyChozaPrize(bool _doubled)
