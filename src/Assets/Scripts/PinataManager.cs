@@ -253,19 +253,19 @@ public class PinataManager : TacoBase
 				break;
 			case PinataManager.NPinataPrize.MuchoTaco:
 				this.m_PrizeIndex = (short)this.Choose(this.m_TacosProbs);
-				this.m_PrizeAmount = (float)this.m_TacosMultipliers[(int)this.m_PrizeIndex];
-				this.m_Popup.FillPopupMuchoTacoData(1, TacoBase.InlineGraphID.SUNTACO, this.m_TacosMultipliers[(int)this.m_PrizeIndex], this.m_CurPinataType);
+				this.m_PrizeAmount = this.m_TacosMultipliers[this.m_PrizeIndex];
+				this.m_Popup.FillPopupMuchoTacoData(1, TacoBase.InlineGraphID.SUNTACO, this.m_TacosMultipliers[this.m_PrizeIndex], this.m_CurPinataType);
 				break;
 			case PinataManager.NPinataPrize.Fiesta:
 				this.m_Popup.FillPopupFiestaData(2, TacoBase.InlineGraphID.SUNTACO, FiestaManager.Instance.GetFiestaMultiplier(TacoBase.FiestaType.Fiesta1), this.m_CurPinataType);
 				break;
 			case PinataManager.NPinataPrize.Chilicoins:
 				this.m_PrizeIndex = (short)this.Choose(this.m_ChiliCoinProbs);
-				this.m_PrizeAmount = (float)this.m_ChiliCoinValues[(int)this.m_PrizeIndex];
+				this.m_PrizeAmount = this.m_ChiliCoinValues[this.m_PrizeIndex];
 				this.m_Popup.FillPopupChilicoinData(3, TacoBase.InlineGraphID.CHILICOIN, this.m_PrizeAmount, this.m_CurPinataType);
 				break;
 			case PinataManager.NPinataPrize.MuchoTip:
-				this.m_PrizeAmount = (float)this.m_MuchoTipMultipliers[this.Choose(this.m_MuchoTipProbs)];
+				this.m_PrizeAmount = this.m_MuchoTipMultipliers[this.Choose(this.m_MuchoTipProbs)];
 				this.m_Popup.FillPopupMuchoTipData(4, TacoBase.InlineGraphID.TPSTACO, this.m_PrizeAmount, this.m_CurPinataType);
 				break;
 			case PinataManager.NPinataPrize.ChefUpgrade:
@@ -319,19 +319,19 @@ public class PinataManager : TacoBase
 			break;
 		case PinataManager.SPinataPrize.SMuchoTaco:
 			this.m_PrizeIndex = (short)this.Choose(this.m_SpTacosProbs);
-			this.m_PrizeAmount = (float)this.m_SpTacosMultiplier[(int)this.m_PrizeIndex];
-			this.m_Popup.FillPopupMuchoTacoData(1, TacoBase.InlineGraphID.SUNTACO, this.m_SpTacosMultiplier[(int)this.m_PrizeIndex], this.m_CurPinataType);
+			this.m_PrizeAmount = this.m_SpTacosMultiplier[this.m_PrizeIndex];
+			this.m_Popup.FillPopupMuchoTacoData(1, TacoBase.InlineGraphID.SUNTACO, this.m_SpTacosMultiplier[this.m_PrizeIndex], this.m_CurPinataType);
 			break;
 		case PinataManager.SPinataPrize.SFiesta:
 			this.m_Popup.FillPopupFiestaData(2, TacoBase.InlineGraphID.SUNTACO, FiestaManager.Instance.GetFiestaMultiplier(TacoBase.FiestaType.Fiesta2), this.m_CurPinataType);
 			break;
 		case PinataManager.SPinataPrize.SChilicoins:
 			this.m_PrizeIndex = (short)this.Choose(this.m_SpChiliCoinProbs);
-			this.m_PrizeAmount = (float)this.m_SpChiliCoinValues[(int)this.m_PrizeIndex];
+			this.m_PrizeAmount = this.m_SpChiliCoinValues[this.m_PrizeIndex];
 			this.m_Popup.FillPopupChilicoinData(3, TacoBase.InlineGraphID.CHILICOIN, this.m_PrizeAmount, this.m_CurPinataType);
 			break;
 		case PinataManager.SPinataPrize.SMuchoTip:
-			this.m_PrizeAmount = (float)this.m_SpMuchoTipMultipliers[this.Choose(this.m_SpMuchoTipProbs)];
+			this.m_PrizeAmount = this.m_SpMuchoTipMultipliers[this.Choose(this.m_SpMuchoTipProbs)];
 			this.m_Popup.FillPopupMuchoTipData(4, TacoBase.InlineGraphID.TPSTACO, this.m_PrizeAmount, this.m_CurPinataType);
 			break;
 		case PinataManager.SPinataPrize.SChefUpgrade:
@@ -630,7 +630,7 @@ public class PinataManager : TacoBase
 		{
 			_chefLevels += CityBuilder.Instance.m_RestaurantRefs[j].ChefLevel;
 		}
-		return _chefLevels < Mathf.CeilToInt((float)CityBuilder.Instance.m_RestaurantCount / 2f) * CityBuilder.Instance.m_RestaurantCount;
+		return _chefLevels < Mathf.CeilToInt(CityBuilder.Instance.m_RestaurantCount / 2f) * CityBuilder.Instance.m_RestaurantCount;
 	}
 
 	public void TryDisplayNormalPinata()
@@ -820,7 +820,7 @@ public class PinataManager : TacoBase
 			{
 				this.m_PrizeAmount *= 2f;
 			}
-			GameData.Instance.AddTacos(Math.Max(TacoManager.Instance.GetSlideBaseProduction(), 1d) * (double)this.m_PrizeAmount, true);
+			GameData.Instance.AddTacos(Math.Max(TacoManager.Instance.GetSlideBaseProduction(), 1d) * this.m_PrizeAmount, true);
 			ManagerFX.Instance.PlayFX(TacoBase.SpecialFX.MUCHO_TACO, 0);
 			AudioManager.Instance.PlaySFXSpecific(TacoBase.SFXID.PositiveEvent0);
 			break;
@@ -847,7 +847,7 @@ public class PinataManager : TacoBase
 			{
 				this.m_PrizeAmount *= 2f;
 			}
-			GameData.Instance.AddTacos(Math.Max(CityBuilder.Instance.GetCityBaseProduction(), 1d) * (double)this.m_PrizeAmount, true);
+			GameData.Instance.AddTacos(Math.Max(CityBuilder.Instance.GetCityBaseProduction(), 1d) * this.m_PrizeAmount, true);
 			ManagerFX.Instance.PlayFX(TacoBase.SpecialFX.MUCHO_TIP, 0);
 			AudioManager.Instance.PlaySFXSpecific(TacoBase.SFXID.PositiveEvent0);
 			break;
@@ -923,7 +923,7 @@ public class PinataManager : TacoBase
 			{
 				this.m_PrizeAmount *= 2f;
 			}
-			GameData.Instance.AddTacos(Math.Max(TacoManager.Instance.GetSlideBaseProduction(), 1d) * (double)this.m_PrizeAmount, true);
+			GameData.Instance.AddTacos(Math.Max(TacoManager.Instance.GetSlideBaseProduction(), 1d) * this.m_PrizeAmount, true);
 			ManagerFX.Instance.PlayFX(TacoBase.SpecialFX.MUCHO_TACO, 0);
 			AudioManager.Instance.PlaySFXSpecific(TacoBase.SFXID.PositiveEvent0);
 			break;
@@ -949,7 +949,7 @@ public class PinataManager : TacoBase
 			{
 				this.m_PrizeAmount *= 2f;
 			}
-			GameData.Instance.AddTacos(Math.Max(CityBuilder.Instance.GetCityBaseProduction(), 1d) * (double)this.m_PrizeAmount, true);
+			GameData.Instance.AddTacos(Math.Max(CityBuilder.Instance.GetCityBaseProduction(), 1d) * this.m_PrizeAmount, true);
 			ManagerFX.Instance.PlayFX(TacoBase.SpecialFX.MUCHO_TIP, 0);
 			AudioManager.Instance.PlaySFXSpecific(TacoBase.SFXID.PositiveEvent0);
 			break;
