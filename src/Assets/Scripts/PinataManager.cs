@@ -564,8 +564,7 @@ public class PinataManager : TacoBase
 		}
 		else
 		{
-			int index = this.Choose(this.m_SPrizeProbs);
-			this.m_SPinataPrizeType = (PinataManager.SPinataPrize)index;
+			this.m_SPinataPrizeType = (PinataManager.SPinataPrize)this.Choose(this.m_SPrizeProbs);
 		}
 	}
 
@@ -581,8 +580,7 @@ public class PinataManager : TacoBase
 		}
 		else
 		{
-			int index = this.Choose(this.m_NPrizeProbs);
-			this.m_NPinataPrizeType = (PinataManager.NPinataPrize)index;
+			this.m_NPinataPrizeType = (PinataManager.NPinataPrize)this.Choose(this.m_NPrizeProbs);
 		}
 	}
 
