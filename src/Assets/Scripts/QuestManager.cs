@@ -200,8 +200,7 @@ public class QuestManager : TacoBase
 	
 	void ReadData()
 	{
-		int _savedValue = SaveDataManager.Instance.GetQuestStatus();
-		m_ReadStatus = (QuestStatus)_savedValue;
+		m_ReadStatus = (QuestStatus)SaveDataManager.Instance.GetQuestStatus();
 		if(m_ReadStatus == QuestStatus.Disabled)
 		{
 			m_CurAmount = 0;
