@@ -421,7 +421,7 @@ public class QuestManager : TacoBase
 		} 
 		else 
 		{
-			m_QuestProbs[0] = 0;
+			m_QuestProbs[(int)QuestType.LevelUpRestaurant] = 0;
 		}
 		
 		if (m_IngredientPermission) 
