@@ -179,7 +179,7 @@ public class TPSTextManager : TacoBase
         if (m_TextETA[idx] >= 1.0f)
         {
             m_ActiveText[idx] = false;
-            m_activity = CheckNoActivity();
+            m_activity = AnyTextActive();
             m_TextArrayTransforms[idx].localPosition = Vector3.zero;
             return;
         }
@@ -337,7 +337,7 @@ public class TPSTextManager : TacoBase
         m_activity = true;
     }
 
-    bool CheckNoActivity()
+    bool AnyTextActive()
     {
         for (int i = 0; i < m_TextArray.Length; ++i)
             if (m_ActiveText[i]) return true;
