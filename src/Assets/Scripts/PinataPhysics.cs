@@ -102,8 +102,8 @@ public class PinataPhysics : MonoBehaviour
         }
 
         m_PinataImg_Full.sprite = SpriteResources.Instance.m_PinataSprites[m_PinatasData[m_PinataDataIndex].m_FullIDxs[0]];
-        m_PinataImg_PartL.sprite = SpriteResources.Instance.m_PinataSprites[(int)m_PinatasData[m_PinataDataIndex].m_LeftIDx];
-        m_PinataImg_PartR.sprite = SpriteResources.Instance.m_PinataSprites[(int)m_PinatasData[m_PinataDataIndex].m_RightIDx];
+        m_PinataImg_PartL.sprite = SpriteResources.Instance.m_PinataSprites[m_PinatasData[m_PinataDataIndex].m_LeftIDx];
+        m_PinataImg_PartR.sprite = SpriteResources.Instance.m_PinataSprites[m_PinatasData[m_PinataDataIndex].m_RightIDx];
         m_life = m_PinatasData[m_PinataDataIndex].m_LifePoints;
         m_MaxLife = m_life;
         m_PinataRectT_L.anchoredPosition = m_InitialPartLeftPosition;
