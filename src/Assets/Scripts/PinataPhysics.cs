@@ -64,10 +64,10 @@ public class PinataPhysics : MonoBehaviour
 
     void ShufflePinata()
     {
-        int temp = Random.Range(0, 100);
-        m_PinataOrder[0] = temp % 3;
-        m_PinataOrder[1] = (temp + 1) % 3;
-        m_PinataOrder[2] = (temp + 2) % 3;
+        int _roll = Random.Range(0, 100);
+        m_PinataOrder[0] = _roll % 3;
+        m_PinataOrder[1] = (_roll + 1) % 3;
+        m_PinataOrder[2] = (_roll + 2) % 3;
     }
 
     public void Initialize(bool _specialPinata)
