@@ -253,9 +253,9 @@ public class ScoreDisplay : TacoBase
 				break;
 			default:
 				ilength -= 7;
-				int scaleInDex = ilength / 3; // Set scale.
+				int scaleIndex = ilength / 3; // Set scale.
 				ilength = ilength % 3;
-				UpdateNumberFrames(ilength + 6, score.Substring(0, ilength + 4), scaleInDex);
+				UpdateNumberFrames(ilength + 6, score.Substring(0, ilength + 4), scaleIndex);
 
 				break;
 		}
