@@ -34,17 +34,17 @@ public class LightningToAnimManager : MonoBehaviour
     public ResetAnimManager m_Manager;
     public Animator m_Animator;
     public bool m_IsCommunicator;
-    private int m_doChoice;
+    private int m_LightningVariant;
 
-    public void BeginLightning(int n)
+    public void BeginLightning(int _variant)
     {
-        m_doChoice = n;
+        m_LightningVariant = _variant;
     }
 
     public void DoLightningLoop()
     {
        
-        m_Animator.Play("3_Lightning" + m_doChoice);
+        m_Animator.Play("3_Lightning" + m_LightningVariant);
     }
 
     public void AnimFinished()
