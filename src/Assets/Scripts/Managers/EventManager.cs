@@ -540,7 +540,7 @@ public class EventManager : TacoBase
 			case TacoEventType.TACO_TAXES: 		return GetInlineStr(InlineGraphID.EARNINGS) + GetStringColorized(" -" + (m_CurBonusValue * 100).ToString() + "%", NorberiaColor.RED);
             case TacoEventType.ECLIPSE: 		return GetInlineStr(InlineGraphID.SUNTACO) + GetStringColorized(" -50%", NorberiaColor.RED);
 			case TacoEventType.BANDIDO_2: 		return GetInlineStr(InlineGraphID.TACO) + GetStringColorized((" -" + (m_CurBonusValue * 100)).ToString() + "%", NorberiaColor.RED);
-			case TacoEventType.BANDIDO_1: 		return LanguageData.Instance.GetInfo("Ingredients", ((int)m_CurBonusValue).ToString()) + GetStringColorized(" -" + Mathf.FloorToInt(((float)Inventory.Instance.GetIngredientAmount((int)m_CurBonusValue) / 2f)).ToString(), NorberiaColor.RED);
+			case TacoEventType.BANDIDO_1: 		return LanguageData.Instance.GetInfo("Ingredients", ((int)m_CurBonusValue).ToString()) + GetStringColorized(" -" + Mathf.FloorToInt((Inventory.Instance.GetIngredientAmount((int)m_CurBonusValue) / 2f)).ToString(), NorberiaColor.RED);
 			case TacoEventType.MULTIPINATAS: 	return GetInlineStr(InlineGraphID.PINATA_1) + m_PinatasAmount;
 			default: return string.Empty;
 		}
