@@ -9,7 +9,7 @@ public class PopupPerson : MonoBehaviour {
     private string m_PersonID;
     private CrowdPeopleAnimation.AnimationID anim;
     private bool m_Active;
-    private int idx;
+    private int m_FrameIdx;
     private float ETA_Anim;
 
     public void ActivatePerson()
@@ -32,7 +32,7 @@ public class PopupPerson : MonoBehaviour {
         }
 
         anim = CrowdPeopleAnimation.Instance.GetAnimation(m_Botarga ? "PopupBotarga" : "PopupNormal");
-        idx = 0;
+        m_FrameIdx = 0;
         ETA_Anim = 0f;
         m_Img.sprite = CrowdGetSprite.Instance.GetSprite(m_PersonID + anim.m_Frames[0].m_FrameNumberID);
         m_Img.SetNativeSize();
@@ -55,16 +55,16 @@ public class PopupPerson : MonoBehaviour {
     {
         ETA_Anim += Time.deltaTime;
 
-        if (ETA_Anim > anim.m_Frames[idx].m_Duration)
+        if (ETA_Anim > anim.m_Frames[m_FrameIdx].m_Duration)
         {
-            ETA_Anim -= anim.m_Frames[idx].m_Duration;
-            idx++;
-            if (idx >= anim.m_Frames.Length)
+            ETA_Anim -= anim.m_Frames[m_FrameIdx].m_Duration;
+            m_FrameIdx++;
+            if (m_FrameIdx >= anim.m_Frames.Length)
             {
-                idx = 0;
+                m_FrameIdx = 0;
                 
             }
-            m_Img.sprite = CrowdGetSprite.Instance.GetSprite(m_PersonID + anim.m_Frames[idx].m_FrameNumberID);
+            m_Img.sprite = CrowdGetSprite.Instance.GetSprite(m_PersonID + anim.m_Frames[m_FrameIdx].m_FrameNumberID);
             m_Img.SetNativeSize();
         }
     }
