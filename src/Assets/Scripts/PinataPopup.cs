@@ -197,7 +197,7 @@ public class PinataPopup : BasePopup
 		m_DynamicPrizeText.text = GetInlineStr(TacoBase.InlineGraphID.HAPPY_2) + _amount;
 	}
 
-	public void FillPopupMuchoTacoData(int _eventID, TacoBase.InlineGraphID _inG, float _amount, PinataManager.PinataType _type)
+	public void FillPopupMuchoTacoData(int _eventID, TacoBase.InlineGraphID _inline, float _amount, PinataManager.PinataType _type)
 	{
 		m_TargetIcon.enabled = false;
 		switch (_type)
@@ -223,10 +223,10 @@ public class PinataPopup : BasePopup
 		m_InfoHolder.rectTransform.sizeDelta = new Vector2(m_HolderSizes[0], m_InfoHolder.rectTransform.sizeDelta.y);
 		m_InfoHolder.enabled = true;
 		m_DynamicPrizeInfo.text = LanguageData.Instance.GetInfo("Label", "bonus:");
-		m_DynamicPrizeText.text = GetInlineStr(_inG) + "x" + _amount.ToString("F0");
+		m_DynamicPrizeText.text = GetInlineStr(_inline) + "x" + _amount.ToString("F0");
 	}
 
-	public void FillPopupFiestaData(int _eventID, TacoBase.InlineGraphID _inG, float _amount, PinataManager.PinataType _type)
+	public void FillPopupFiestaData(int _eventID, TacoBase.InlineGraphID _inline, float _amount, PinataManager.PinataType _type)
 	{
 		m_TargetIcon.enabled = false;
 		switch (_type)
@@ -252,10 +252,10 @@ public class PinataPopup : BasePopup
 		m_InfoHolder.rectTransform.sizeDelta = new Vector2(m_HolderSizes[0], m_InfoHolder.rectTransform.sizeDelta.y);
 		m_InfoHolder.enabled = true;
 		m_DynamicPrizeInfo.text = LanguageData.Instance.GetInfo("Label", "bonus:");
-		m_DynamicPrizeText.text = GetInlineStr(_inG) + "x" + To4DFormat(_amount);
+		m_DynamicPrizeText.text = GetInlineStr(_inline) + "x" + To4DFormat(_amount);
 	}
 
-	public void FillPopupMuchoTipData(int _eventID, TacoBase.InlineGraphID _inG, float _amount, PinataManager.PinataType _type)
+	public void FillPopupMuchoTipData(int _eventID, TacoBase.InlineGraphID _inline, float _amount, PinataManager.PinataType _type)
 	{
 		m_TargetIcon.enabled = false;
 		switch (_type)
@@ -281,7 +281,7 @@ public class PinataPopup : BasePopup
 		m_InfoHolder.rectTransform.sizeDelta = new Vector2(m_HolderSizes[0], m_InfoHolder.rectTransform.sizeDelta.y);
 		m_InfoHolder.enabled = true;
 		m_DynamicPrizeInfo.text = LanguageData.Instance.GetInfo("Label", "bonus:");
-		m_DynamicPrizeText.text = GetInlineStr(_inG) + "x" + To4DFormat(_amount);
+		m_DynamicPrizeText.text = GetInlineStr(_inline) + "x" + To4DFormat(_amount);
 	}
 
 	public void FillPopupIngredientData(int _eventID, int _ingrID, float _amount, PinataManager.PinataType _type)
@@ -311,7 +311,7 @@ public class PinataPopup : BasePopup
 		m_DynamicPrizeText.text = LanguageData.Instance.GetInfo("Ingredients", _ingrID.ToString()) + " x" + _amount;
 	}
 
-	public void FillPopupChilicoinData(int _eventID, TacoBase.InlineGraphID _inG, float _amount, PinataManager.PinataType _type)
+	public void FillPopupChilicoinData(int _eventID, TacoBase.InlineGraphID _inline, float _amount, PinataManager.PinataType _type)
 	{
 		m_TargetIcon.enabled = false;
 		switch (_type)
@@ -337,7 +337,7 @@ public class PinataPopup : BasePopup
 		m_InfoHolder.rectTransform.sizeDelta = new Vector2(m_HolderSizes[0], m_InfoHolder.rectTransform.sizeDelta.y);
 		m_InfoHolder.enabled = true;
 		m_DynamicPrizeInfo.text = LanguageData.Instance.GetInfo("Label", "bonus:");
-		m_DynamicPrizeText.text = GetInlineStr(_inG) + To4DFormat(_amount);
+		m_DynamicPrizeText.text = GetInlineStr(_inline) + To4DFormat(_amount);
 	}
 
 	public void FillPopupChefUpgrade(int _eventID, int _restID, PinataManager.PinataType _type)
@@ -404,16 +404,16 @@ public class PinataPopup : BasePopup
 		SetCanvasVisible(_visible: false);
 	}
 
-	public void DisplayPinataPrize(int _IDx)
+	public void DisplayPinataPrize(int _pinataType)
 	{
 		AudioManager.Instance.LoopSFXSpecific(TacoBase.SFXID.ItemPrize0);
-		StartCoroutine(DisplayGenericPrize(_IDx));
+		StartCoroutine(DisplayGenericPrize(_pinataType));
 	}
 
-	private IEnumerator DisplayGenericPrize(int _IDx)
+	private IEnumerator DisplayGenericPrize(int _pinataType)
 	{
 		SetCanvasVisible(_visible: true);
-		switch (_IDx)
+		switch (_pinataType)
 		{
 		case 0:
 		case 1:
