@@ -253,19 +253,19 @@ public class PinataManager : TacoBase
 				break;
 			case PinataManager.NPinataPrize.MuchoTaco:
 				this.m_PrizeIndex = (short)this.Choose(this.m_TacosProbs);
-				this.m_PrizeAmount = (float)this.m_TacosMultipliers[(int)this.m_PrizeIndex];
-				this.m_Popup.FillPopupMuchoTacoData(1, TacoBase.InlineGraphID.SUNTACO, this.m_TacosMultipliers[(int)this.m_PrizeIndex], this.m_CurPinataType);
+				this.m_PrizeAmount = this.m_TacosMultipliers[this.m_PrizeIndex];
+				this.m_Popup.FillPopupMuchoTacoData(1, TacoBase.InlineGraphID.SUNTACO, this.m_TacosMultipliers[this.m_PrizeIndex], this.m_CurPinataType);
 				break;
 			case PinataManager.NPinataPrize.Fiesta:
 				this.m_Popup.FillPopupFiestaData(2, TacoBase.InlineGraphID.SUNTACO, FiestaManager.Instance.GetFiestaMultiplier(TacoBase.FiestaType.Fiesta1), this.m_CurPinataType);
 				break;
 			case PinataManager.NPinataPrize.Chilicoins:
 				this.m_PrizeIndex = (short)this.Choose(this.m_ChiliCoinProbs);
-				this.m_PrizeAmount = (float)this.m_ChiliCoinValues[(int)this.m_PrizeIndex];
+				this.m_PrizeAmount = this.m_ChiliCoinValues[this.m_PrizeIndex];
 				this.m_Popup.FillPopupChilicoinData(3, TacoBase.InlineGraphID.CHILICOIN, this.m_PrizeAmount, this.m_CurPinataType);
 				break;
 			case PinataManager.NPinataPrize.MuchoTip:
-				this.m_PrizeAmount = (float)this.m_MuchoTipMultipliers[this.Choose(this.m_MuchoTipProbs)];
+				this.m_PrizeAmount = this.m_MuchoTipMultipliers[this.Choose(this.m_MuchoTipProbs)];
 				this.m_Popup.FillPopupMuchoTipData(4, TacoBase.InlineGraphID.TPSTACO, this.m_PrizeAmount, this.m_CurPinataType);
 				break;
 			case PinataManager.NPinataPrize.ChefUpgrade:
@@ -319,19 +319,19 @@ public class PinataManager : TacoBase
 			break;
 		case PinataManager.SPinataPrize.SMuchoTaco:
 			this.m_PrizeIndex = (short)this.Choose(this.m_SpTacosProbs);
-			this.m_PrizeAmount = (float)this.m_SpTacosMultiplier[(int)this.m_PrizeIndex];
-			this.m_Popup.FillPopupMuchoTacoData(1, TacoBase.InlineGraphID.SUNTACO, this.m_SpTacosMultiplier[(int)this.m_PrizeIndex], this.m_CurPinataType);
+			this.m_PrizeAmount = this.m_SpTacosMultiplier[this.m_PrizeIndex];
+			this.m_Popup.FillPopupMuchoTacoData(1, TacoBase.InlineGraphID.SUNTACO, this.m_SpTacosMultiplier[this.m_PrizeIndex], this.m_CurPinataType);
 			break;
 		case PinataManager.SPinataPrize.SFiesta:
 			this.m_Popup.FillPopupFiestaData(2, TacoBase.InlineGraphID.SUNTACO, FiestaManager.Instance.GetFiestaMultiplier(TacoBase.FiestaType.Fiesta2), this.m_CurPinataType);
 			break;
 		case PinataManager.SPinataPrize.SChilicoins:
 			this.m_PrizeIndex = (short)this.Choose(this.m_SpChiliCoinProbs);
-			this.m_PrizeAmount = (float)this.m_SpChiliCoinValues[(int)this.m_PrizeIndex];
+			this.m_PrizeAmount = this.m_SpChiliCoinValues[this.m_PrizeIndex];
 			this.m_Popup.FillPopupChilicoinData(3, TacoBase.InlineGraphID.CHILICOIN, this.m_PrizeAmount, this.m_CurPinataType);
 			break;
 		case PinataManager.SPinataPrize.SMuchoTip:
-			this.m_PrizeAmount = (float)this.m_SpMuchoTipMultipliers[this.Choose(this.m_SpMuchoTipProbs)];
+			this.m_PrizeAmount = this.m_SpMuchoTipMultipliers[this.Choose(this.m_SpMuchoTipProbs)];
 			this.m_Popup.FillPopupMuchoTipData(4, TacoBase.InlineGraphID.TPSTACO, this.m_PrizeAmount, this.m_CurPinataType);
 			break;
 		case PinataManager.SPinataPrize.SChefUpgrade:
@@ -564,8 +564,7 @@ public class PinataManager : TacoBase
 		}
 		else
 		{
-			int index = this.Choose(this.m_SPrizeProbs);
-			this.m_SPinataPrizeType = (PinataManager.SPinataPrize)index;
+			this.m_SPinataPrizeType = (PinataManager.SPinataPrize)this.Choose(this.m_SPrizeProbs);
 		}
 	}
 
@@ -581,8 +580,7 @@ public class PinataManager : TacoBase
 		}
 		else
 		{
-			int index = this.Choose(this.m_NPrizeProbs);
-			this.m_NPinataPrizeType = (PinataManager.NPinataPrize)index;
+			this.m_NPinataPrizeType = (PinataManager.NPinataPrize)this.Choose(this.m_NPrizeProbs);
 		}
 	}
 
@@ -615,22 +613,22 @@ public class PinataManager : TacoBase
 		}
 		if (CityBuilder.Instance.m_RestaurantCount > 15)
 		{
-			int num = 0;
+			int _maxedChefs = 0;
 			for (int i = 0; i < CityBuilder.Instance.m_RestaurantCount; i++)
 			{
 				if (CityBuilder.Instance.m_RestaurantRefs[i].ChefLevel >= 16)
 				{
-					num++;
+					_maxedChefs++;
 				}
 			}
-			return num < CityBuilder.Instance.m_RestaurantCount;
+			return _maxedChefs < CityBuilder.Instance.m_RestaurantCount;
 		}
-		int num2 = 0;
+		int _chefLevels = 0;
 		for (int j = 0; j < CityBuilder.Instance.m_RestaurantCount; j++)
 		{
-			num2 += CityBuilder.Instance.m_RestaurantRefs[j].ChefLevel;
+			_chefLevels += CityBuilder.Instance.m_RestaurantRefs[j].ChefLevel;
 		}
-		return num2 < Mathf.CeilToInt((float)CityBuilder.Instance.m_RestaurantCount / 2f) * CityBuilder.Instance.m_RestaurantCount;
+		return _chefLevels < Mathf.CeilToInt(CityBuilder.Instance.m_RestaurantCount / 2f) * CityBuilder.Instance.m_RestaurantCount;
 	}
 
 	public void TryDisplayNormalPinata()
@@ -765,42 +763,42 @@ public class PinataManager : TacoBase
 
 	private void SendFlurryEvent(bool _doubled, bool _withAds, string _type, bool _superPinata)
 	{
-		Dictionary<string, string> dictionary = new Dictionary<string, string>();
-		dictionary.Add(TacoBase.AnalyticParam.REWARD_TYPE.ToString(), _type);
+		Dictionary<string, string> _parameters = new Dictionary<string, string>();
+		_parameters.Add(TacoBase.AnalyticParam.REWARD_TYPE.ToString(), _type);
 		if (_superPinata)
 		{
 			if (_doubled)
 			{
 				if (_withAds)
 				{
-					dictionary.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "SUPER_AD");
+					_parameters.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "SUPER_AD");
 				}
 				else
 				{
-					dictionary.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "SUPER_COIN");
+					_parameters.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "SUPER_COIN");
 				}
 			}
 			else
 			{
-				dictionary.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "SUPER");
+				_parameters.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "SUPER");
 			}
 		}
 		else if (_doubled)
 		{
 			if (_withAds)
 			{
-				dictionary.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "NORMAL_AD");
+				_parameters.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "NORMAL_AD");
 			}
 			else
 			{
-				dictionary.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "NORMAL_COIN");
+				_parameters.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "NORMAL_COIN");
 			}
 		}
 		else
 		{
-			dictionary.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "NORMAL");
+			_parameters.Add(TacoBase.AnalyticParam.PINATA_TYPE.ToString(), "NORMAL");
 		}
-		FlurryManager.logEventWithExtraParameters("_V2_PINATA_OPENED", dictionary);
+		FlurryManager.logEventWithExtraParameters("_V2_PINATA_OPENED", _parameters);
 	}
 
 	private void ApplyNormalPrize(bool _doubled)
@@ -820,7 +818,7 @@ public class PinataManager : TacoBase
 			{
 				this.m_PrizeAmount *= 2f;
 			}
-			GameData.Instance.AddTacos(Math.Max(TacoManager.Instance.GetSlideBaseProduction(), 1d) * (double)this.m_PrizeAmount, true);
+			GameData.Instance.AddTacos(Math.Max(TacoManager.Instance.GetSlideBaseProduction(), 1d) * this.m_PrizeAmount, true);
 			ManagerFX.Instance.PlayFX(TacoBase.SpecialFX.MUCHO_TACO, 0);
 			AudioManager.Instance.PlaySFXSpecific(TacoBase.SFXID.PositiveEvent0);
 			break;
@@ -847,7 +845,7 @@ public class PinataManager : TacoBase
 			{
 				this.m_PrizeAmount *= 2f;
 			}
-			GameData.Instance.AddTacos(Math.Max(CityBuilder.Instance.GetCityBaseProduction(), 1d) * (double)this.m_PrizeAmount, true);
+			GameData.Instance.AddTacos(Math.Max(CityBuilder.Instance.GetCityBaseProduction(), 1d) * this.m_PrizeAmount, true);
 			ManagerFX.Instance.PlayFX(TacoBase.SpecialFX.MUCHO_TIP, 0);
 			AudioManager.Instance.PlaySFXSpecific(TacoBase.SFXID.PositiveEvent0);
 			break;
@@ -902,9 +900,9 @@ public class PinataManager : TacoBase
 			break;
 		}
 		AudioManager.Instance.PlaySFXSpecific(TacoBase.SFXID.PremiumPurchase0);
-		Dictionary<string, string> dictionary = new Dictionary<string, string>();
-		dictionary.Add(TacoBase.AnalyticParam.TYPE.ToString(), this.m_BoostPrize.ToString());
-		FlurryManager.logEventWithExtraParameters("_V2_PURCHASED_BOOST", dictionary);
+		Dictionary<string, string> _parameters = new Dictionary<string, string>();
+		_parameters.Add(TacoBase.AnalyticParam.TYPE.ToString(), this.m_BoostPrize.ToString());
+		FlurryManager.logEventWithExtraParameters("_V2_PURCHASED_BOOST", _parameters);
 	}
 
 	private void ApplyChozaPrize(bool _doubled)
@@ -923,7 +921,7 @@ public class PinataManager : TacoBase
 			{
 				this.m_PrizeAmount *= 2f;
 			}
-			GameData.Instance.AddTacos(Math.Max(TacoManager.Instance.GetSlideBaseProduction(), 1d) * (double)this.m_PrizeAmount, true);
+			GameData.Instance.AddTacos(Math.Max(TacoManager.Instance.GetSlideBaseProduction(), 1d) * this.m_PrizeAmount, true);
 			ManagerFX.Instance.PlayFX(TacoBase.SpecialFX.MUCHO_TACO, 0);
 			AudioManager.Instance.PlaySFXSpecific(TacoBase.SFXID.PositiveEvent0);
 			break;
@@ -949,7 +947,7 @@ public class PinataManager : TacoBase
 			{
 				this.m_PrizeAmount *= 2f;
 			}
-			GameData.Instance.AddTacos(Math.Max(CityBuilder.Instance.GetCityBaseProduction(), 1d) * (double)this.m_PrizeAmount, true);
+			GameData.Instance.AddTacos(Math.Max(CityBuilder.Instance.GetCityBaseProduction(), 1d) * this.m_PrizeAmount, true);
 			ManagerFX.Instance.PlayFX(TacoBase.SpecialFX.MUCHO_TIP, 0);
 			AudioManager.Instance.PlaySFXSpecific(TacoBase.SFXID.PositiveEvent0);
 			break;

@@ -64,10 +64,10 @@ public class PinataPhysics : MonoBehaviour
 
     void ShufflePinata()
     {
-        int temp = Random.Range(0, 100);
-        m_PinataOrder[0] = temp % 3;
-        m_PinataOrder[1] = (temp + 1) % 3;
-        m_PinataOrder[2] = (temp + 2) % 3;
+        int _roll = Random.Range(0, 100);
+        m_PinataOrder[0] = _roll % 3;
+        m_PinataOrder[1] = (_roll + 1) % 3;
+        m_PinataOrder[2] = (_roll + 2) % 3;
     }
 
     public void Initialize(bool _specialPinata)
@@ -102,8 +102,8 @@ public class PinataPhysics : MonoBehaviour
         }
 
         m_PinataImg_Full.sprite = SpriteResources.Instance.m_PinataSprites[m_PinatasData[m_PinataDataIndex].m_FullIDxs[0]];
-        m_PinataImg_PartL.sprite = SpriteResources.Instance.m_PinataSprites[(int)m_PinatasData[m_PinataDataIndex].m_LeftIDx];
-        m_PinataImg_PartR.sprite = SpriteResources.Instance.m_PinataSprites[(int)m_PinatasData[m_PinataDataIndex].m_RightIDx];
+        m_PinataImg_PartL.sprite = SpriteResources.Instance.m_PinataSprites[m_PinatasData[m_PinataDataIndex].m_LeftIDx];
+        m_PinataImg_PartR.sprite = SpriteResources.Instance.m_PinataSprites[m_PinatasData[m_PinataDataIndex].m_RightIDx];
         m_life = m_PinatasData[m_PinataDataIndex].m_LifePoints;
         m_MaxLife = m_life;
         m_PinataRectT_L.anchoredPosition = m_InitialPartLeftPosition;

@@ -200,8 +200,7 @@ public class QuestManager : TacoBase
 	
 	void ReadData()
 	{
-		int _savedValue = SaveDataManager.Instance.GetQuestStatus();
-		m_ReadStatus = (QuestStatus)_savedValue;
+		m_ReadStatus = (QuestStatus)SaveDataManager.Instance.GetQuestStatus();
 		if(m_ReadStatus == QuestStatus.Disabled)
 		{
 			m_CurAmount = 0;
@@ -422,7 +421,7 @@ public class QuestManager : TacoBase
 		} 
 		else 
 		{
-			m_QuestProbs[0] = 0;
+			m_QuestProbs[(int)QuestType.LevelUpRestaurant] = 0;
 		}
 		
 		if (m_IngredientPermission) 
