@@ -45,7 +45,7 @@ public class CameraKeyMovement : MonoBehaviour {
     Vector3 m_Target;
     float m_MovingETA;
 
-    bool m_LockedMovement;
+    bool m_MovementEnabled;
 
     
     public RectTransform m_FadeBlack;
@@ -108,7 +108,7 @@ public class CameraKeyMovement : MonoBehaviour {
             return;
         }
 
-        if (m_LockedMovement == false)
+        if (m_MovementEnabled == false)
             return;
 
         if (m_MovingTowards)
@@ -206,7 +206,7 @@ public class CameraKeyMovement : MonoBehaviour {
 
     public void EnableCamMovement(bool _enable)
     {
-        m_LockedMovement = _enable;
+        m_MovementEnabled = _enable;
 
     }
 
