@@ -33,12 +33,12 @@ public class CarneManager : TacoBase
 
     private void ReadTacoSave()
     {
-        string[] strArray = SaveDataManager.Instance.GetTacoLevel().Split(new char[1]
+        string[] levels = SaveDataManager.Instance.GetTacoLevel().Split(new char[1]
         {
       '#'
         });
-        for (int index = 0; index < strArray.Length; ++index)
-            int.TryParse(strArray[index], out this.m_Carnes[index].m_Level);
+        for (int index = 0; index < levels.Length; ++index)
+            int.TryParse(levels[index], out this.m_Carnes[index].m_Level);
     }
 
     public bool TryUpgradeCarne(int _idx, out bool newlyAcquired)
@@ -95,13 +95,13 @@ public class CarneManager : TacoBase
 
     private void UpdateCarnesProduction()
     {
-        double num = 0.0;
+        double production = 0.0;
         for (int index = 0; index < this.m_Carnes.Length; ++index)
         {
             if (this.m_Carnes[index].m_Level > 0)
-                num += this.GetCarneProduction(index);
+                production += this.GetCarneProduction(index);
         }
-        this.m_CurrentCarnesProduction = num;
+        this.m_CurrentCarnesProduction = production;
     }
 
     public double GetCarnesProduction()
