@@ -82,7 +82,7 @@ public class CarneManager : TacoBase
         }
         else
         {
-            Debug.Log((object) "TacoManager is trying to level up the tacolevel, but tacolevel is at maximum level");
+            Debug.Log("TacoManager is trying to level up the tacolevel, but tacolevel is at maximum level");
         }
     }
 
@@ -144,17 +144,17 @@ public class CarneManager : TacoBase
             return 0.0;
         if (_carneIdx < PerkManager.Instance.GetCarnesOnStart + 2 && this.m_Carnes[_carneIdx].m_Level == 0)
             return 0.0;
-        return Math.Ceiling(this.m_Carnes[_carneIdx].m_BaseCost * Mathf.Pow(this.m_CostFactor, (float) this.m_Carnes[_carneIdx].m_Level) * PerkManager.Instance.GetCarneCostMultiplier);
+        return Math.Ceiling(this.m_Carnes[_carneIdx].m_BaseCost * Mathf.Pow(this.m_CostFactor, this.m_Carnes[_carneIdx].m_Level) * PerkManager.Instance.GetCarneCostMultiplier);
     }
 
     public double GetCarneProduction(int _carneIdx)
     {
-        return this.m_Carnes[_carneIdx].m_BaseProduction * (double) this.m_Carnes[_carneIdx].m_Level;
+        return this.m_Carnes[_carneIdx].m_BaseProduction * this.m_Carnes[_carneIdx].m_Level;
     }
 
     public double GetNextCarneProduction(int _carneIdx, int _lvl)
     {
-        return this.m_Carnes[_carneIdx].m_BaseProduction * (double) _lvl;
+        return this.m_Carnes[_carneIdx].m_BaseProduction * _lvl;
     }
 
     public double GetBaseCarneProduction(int _carneIdx)

@@ -242,7 +242,7 @@ public class GlobeTextTaco : MonoBehaviour
         {
             if (globe)
             {
-                int curChar = Mathf.FloorToInt(Mathf.Lerp(1f, (float)messageToSend.Length, ETA_Text / textTimeToAppear));
+                int curChar = Mathf.FloorToInt(Mathf.Lerp(1f, messageToSend.Length, ETA_Text / textTimeToAppear));
                 messageText.text = messageToSend.Substring(0, curChar);
             }
         }

@@ -11,8 +11,8 @@ public class UICrowdHelpers : MonoBehaviour
 
 	public void SetNewHeight()
 	{
-		float screenWidth = (float)Screen.width;
-		float screenHeight = (float)Screen.height;
+		float screenWidth = Screen.width;
+		float screenHeight = Screen.height;
 		float aspectRatio = screenHeight / screenWidth;
 		float y = this.m_BaseHeight * (this.m_BaseAspectRatio / aspectRatio);
 		this.m_RTrasform.anchoredPosition = new Vector2(this.m_RTrasform.anchoredPosition.x, y);

@@ -126,7 +126,7 @@ public class UIMapManager : TacoBase
         truncatedStepsNeg--;//counting the 0
 
         float fitElements = m_Steps - numberOfElements * 2;
-        m_Increment = 1f / (float)fitElements;
+        m_Increment = 1f / fitElements;
 
         float dec = numberOfElements - Mathf.FloorToInt(numberOfElements);
 
