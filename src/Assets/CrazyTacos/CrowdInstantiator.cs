@@ -115,9 +115,9 @@ public class CrowdInstantiator : MonoBehaviour
 		}
 	}
 
-	public void MessageAppearFromEvent(int _EV)
+	public void MessageAppearFromEvent(int _restEvent)
 	{
-		if(AssignMessageFromEvent(_EV))
+		if(AssignMessageFromEvent(_restEvent))
 		{
 			cgt_Ref.MakeMessage(messageToDisplay);
 		}
@@ -133,9 +133,9 @@ public class CrowdInstantiator : MonoBehaviour
 		int amount = Mathf.FloorToInt(Mathf.Lerp(m_MinPersonsPerRestaurant, crowd.Length, totalPersons));
 		int peepsToRemove = (crowd.Length - amount);
 
-		int m_Counter = 0;
+		int counter = 0;
 		ResetPeepsArrays();
-		while(m_Counter < peepsToRemove)
+		while(counter < peepsToRemove)
 		{
 			for(int i = 0; i < crowd.Length; i++)
 			{
@@ -145,18 +145,18 @@ public class CrowdInstantiator : MonoBehaviour
 				if(50 < Random.Range(0,100))					// ARBITRARY VALUE
 				{
 					livingPeeps[i] = false;
-					m_Counter++;
+					counter++;
 
-					if(m_Counter >= peepsToRemove)
+					if(counter >= peepsToRemove)
 					{ break; }
 				}
 			}
 		}
 
-		m_Counter = 0;
+		counter = 0;
 		if(_mustHaveRelic!=-1)
 		{
-			while(m_Counter < 1)
+			while(counter < 1)
 			{
 				for(int i = 0; i < crowd.Length; i++)
 				{
@@ -166,19 +166,19 @@ public class CrowdInstantiator : MonoBehaviour
 					if(15 > Random.Range(0,100)){					// ARBITRARY VALUE
 						specialPeeps[i] = true;
 						relicPeeps[i] = true;
-						m_Counter++;
+						counter++;
 
-						if(m_Counter >= 1)
+						if(counter >= 1)
 						{ break; }
 					}
 				}			
 			}
 		}
 
-		m_Counter = 0;
+		counter = 0;
 		if(amountEndow > 0)
 		{
-			while(m_Counter < amountEndow)
+			while(counter < amountEndow)
 			{
 				for(int i = 0; i < crowd.Length; i++)
 				{
@@ -188,18 +188,18 @@ public class CrowdInstantiator : MonoBehaviour
 					if(15 > Random.Range(0,100))					// ARBITRARY VALUE
 					{
 						specialPeeps[i] = true;
-						m_Counter++;
-						if(m_Counter >= amountEndow)
+						counter++;
+						if(counter >= amountEndow)
 						{ break; }
 					}
 				}
 			}
 		}
 
-		m_Counter = 0;
+		counter = 0;
 		if( specialPersonProbability*100f > Random.Range(0f, 100f) )
 		{
-			while(m_Counter < 1)
+			while(counter < 1)
 			{
 				for(int i = 0; i < crowd.Length; i++)
 				{
@@ -209,9 +209,9 @@ public class CrowdInstantiator : MonoBehaviour
 					if(15 > Random.Range(0,100))					// ARBITRARY VALUE
 					{
 						specialPeeps[i] = true;
-						m_Counter++;
+						counter++;
 
-						if(m_Counter >= 1)
+						if(counter >= 1)
 						{ break; }
 					}
 				}			
@@ -270,7 +270,7 @@ public class CrowdInstantiator : MonoBehaviour
 		return true;
 	}
 
-	bool AssignMessageFromState(int ST)
+	bool AssignMessageFromState(int _restState)
 	{
 		bool ASSIGNED = false;
 		while(!ASSIGNED)
@@ -285,7 +285,7 @@ public class CrowdInstantiator : MonoBehaviour
 					{ return false; }
 
 					messageToDisplay = TacoPhrases.Instance.GetFromRestState(
-						ST, (specialPeeps[i] ? crowdPerson[i].ID : 0), (int)LanguageData.Instance.m_lang, false);
+						_restState, (specialPeeps[i] ? crowdPerson[i].ID : 0), (int)LanguageData.Instance.m_lang, false);
 
 
 					if(messageToDisplay == "E: IOR" || messageToDisplay == "E: SOR" || messageToDisplay == "E: NSP"){
@@ -304,7 +304,7 @@ public class CrowdInstantiator : MonoBehaviour
 		return true;
 	}
 
-	bool AssignMessageFromEvent(int EV)
+	bool AssignMessageFromEvent(int _restEvent)
 	{
 		bool ASSIGNED = false;
 		while(!ASSIGNED)
@@ -318,7 +318,7 @@ public class CrowdInstantiator : MonoBehaviour
 					if(crowdPerson[i].EATING || crowdPerson[i].SPECIAL_ANIM || crowdPerson[i].PROTESTING)
 					{ return false; }
 
-					messageToDisplay = TacoPhrases.Instance.GetFromRestEvent(EV, (int)LanguageData.Instance.m_lang);
+					messageToDisplay = TacoPhrases.Instance.GetFromRestEvent(_restEvent, (int)LanguageData.Instance.m_lang);
 					cgt_Ref.AssignMessage(crowdPerson[i], crowdRekts[i], minMaxWidth);
 					crowdPerson[i].ToMessaged();
 
