@@ -484,9 +484,9 @@ public class AudioManager : TacoBase
 	public void PlaySFXSpecific(SFXID idx){
 		// get the curresponding group of m_SFXClip @index
 		// get the local index based on the group's first index
-		int g = GetSFXGroupID((int)idx);
-		int local_idx = (int)idx - GetMinIdxFromGroup(g);
-		TryPlaySfx(local_idx, g);
+		int group = GetSFXGroupID((int)idx);
+		int local_idx = (int)idx - GetMinIdxFromGroup(group);
+		TryPlaySfx(local_idx, group);
 	}
 
 	public void LoopSFXFromGroup(SFXGroups group) {
@@ -497,9 +497,9 @@ public class AudioManager : TacoBase
 	public void LoopSFXSpecific(SFXID idx){
 		if(m_UsingSFXLoop) return;
 
-		int g = GetSFXGroupID((int)idx);
-		int local_idx = (int)idx - GetMinIdxFromGroup(g);
-		m_UsingSFXLoop = TryPlaySfx(local_idx, g, true);
+		int group = GetSFXGroupID((int)idx);
+		int local_idx = (int)idx - GetMinIdxFromGroup(group);
+		m_UsingSFXLoop = TryPlaySfx(local_idx, group, true);
 	}
 
 	public void StopSFXLoop() {
@@ -533,9 +533,9 @@ public class AudioManager : TacoBase
 			return;
 		}
 
-		int g = GetSFXGroupID ((int)idx);
-		int local_idx = (int)idx - GetMinIdxFromGroup (g);
-		m_UsingSFXStoppable = TryPlaySfx (local_idx, g, false, true);
+		int group = GetSFXGroupID ((int)idx);
+		int local_idx = (int)idx - GetMinIdxFromGroup (group);
+		m_UsingSFXStoppable = TryPlaySfx (local_idx, group, false, true);
 	}
 
 	public void StopSFXStoppable() {
