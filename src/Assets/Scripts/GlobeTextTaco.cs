@@ -82,13 +82,13 @@ public class GlobeTextTaco : MonoBehaviour
     }
 
     //From Controller
-    public void MakeMessage(string m, bool barba = false)
+    public void MakeMessage(string _message, bool barba = false)
     {
         if (m_calculatingMessage)
             return;
 
         int colorID = barba ? m_Colors.Length - 1 : Random.Range(0, m_Colors.Length - 1);
-        m_Message = m;
+        m_Message = _message;
         messageColor = m_Colors[colorID];
         maxCharsPerLine = barba ? (byte)25 : (byte)20;
 
@@ -124,23 +124,23 @@ public class GlobeTextTaco : MonoBehaviour
 
     private void CalculateMessageGlobe()
     {
-        string[] mess = m_Message.Split(' ');
+        string[] words = m_Message.Split(' ');
         string str = string.Empty;
         int globeX = 0;
         int lineCount = 1;
 
-        for (int i = 0; i < mess.Length; i++)
+        for (int i = 0; i < words.Length; i++)
         {
-            if (mess[i].Length > globeX)
-                globeX = mess[i].Length;
+            if (words[i].Length > globeX)
+                globeX = words[i].Length;
 
             string[] curLine = str.Split('\n');
-            curLine[curLine.Length - 1] += mess[i];
+            curLine[curLine.Length - 1] += words[i];
 
             if (curLine[curLine.Length - 1].Length < maxCharsPerLine)
             {
-                str += mess[i];
-                if (i < mess.Length - 1)
+                str += words[i];
+                if (i < words.Length - 1)
                     str += " ";
 
                 if (curLine[curLine.Length - 1].Length > globeX)
@@ -148,8 +148,8 @@ public class GlobeTextTaco : MonoBehaviour
             }
             else
             {
-                str = str + "\n" + mess[i];
-                if (i < mess.Length - 1)
+                str = str + "\n" + words[i];
+                if (i < words.Length - 1)
                     str += " ";
 
                 lineCount++;
