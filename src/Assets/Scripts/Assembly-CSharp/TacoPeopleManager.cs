@@ -279,7 +279,7 @@ public class TacoPeopleManager : MonoBehaviour
 			{
 				return "Viva Tacos!";
 			}
-			return TacoPhrases.Instance.GetFromRestState(3, 0, (int)LanguageData.Instance.m_lang, false);
+			return TacoPhrases.Instance.GetFromRestState((int)TacoPhrases.RestaurantStates.TACO, 0, (int)LanguageData.Instance.m_lang, false);
 		}
 	}
 
@@ -287,7 +287,7 @@ public class TacoPeopleManager : MonoBehaviour
 	{
 		get
 		{
-			return TacoPhrases.Instance.GetFromRestState(3, 15, (int)LanguageData.Instance.m_lang, this.m_AllTips);
+			return TacoPhrases.Instance.GetFromRestState((int)TacoPhrases.RestaurantStates.TACO, 15, (int)LanguageData.Instance.m_lang, this.m_AllTips);
 		}
 	}
 
