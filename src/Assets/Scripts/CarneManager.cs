@@ -33,12 +33,12 @@ public class CarneManager : TacoBase
 
     private void ReadTacoSave()
     {
-        string[] strArray = SaveDataManager.Instance.GetTacoLevel().Split(new char[1]
+        string[] levels = SaveDataManager.Instance.GetTacoLevel().Split(new char[1]
         {
       '#'
         });
-        for (int index = 0; index < strArray.Length; ++index)
-            int.TryParse(strArray[index], out this.m_Carnes[index].m_Level);
+        for (int index = 0; index < levels.Length; ++index)
+            int.TryParse(levels[index], out this.m_Carnes[index].m_Level);
     }
 
     public bool TryUpgradeCarne(int _idx, out bool newlyAcquired)
@@ -82,7 +82,7 @@ public class CarneManager : TacoBase
         }
         else
         {
-            Debug.Log((object) "TacoManager is trying to level up the tacolevel, but tacolevel is at maximum level");
+            Debug.Log("TacoManager is trying to level up the tacolevel, but tacolevel is at maximum level");
         }
     }
 
@@ -95,13 +95,13 @@ public class CarneManager : TacoBase
 
     private void UpdateCarnesProduction()
     {
-        double num = 0.0;
+        double production = 0.0;
         for (int index = 0; index < this.m_Carnes.Length; ++index)
         {
             if (this.m_Carnes[index].m_Level > 0)
-                num += this.GetCarneProduction(index);
+                production += this.GetCarneProduction(index);
         }
-        this.m_CurrentCarnesProduction = num;
+        this.m_CurrentCarnesProduction = production;
     }
 
     public double GetCarnesProduction()
@@ -144,17 +144,17 @@ public class CarneManager : TacoBase
             return 0.0;
         if (_carneIdx < PerkManager.Instance.GetCarnesOnStart + 2 && this.m_Carnes[_carneIdx].m_Level == 0)
             return 0.0;
-        return Math.Ceiling(this.m_Carnes[_carneIdx].m_BaseCost * Mathf.Pow(this.m_CostFactor, (float) this.m_Carnes[_carneIdx].m_Level) * PerkManager.Instance.GetCarneCostMultiplier);
+        return Math.Ceiling(this.m_Carnes[_carneIdx].m_BaseCost * Mathf.Pow(this.m_CostFactor, this.m_Carnes[_carneIdx].m_Level) * PerkManager.Instance.GetCarneCostMultiplier);
     }
 
     public double GetCarneProduction(int _carneIdx)
     {
-        return this.m_Carnes[_carneIdx].m_BaseProduction * (double) this.m_Carnes[_carneIdx].m_Level;
+        return this.m_Carnes[_carneIdx].m_BaseProduction * this.m_Carnes[_carneIdx].m_Level;
     }
 
     public double GetNextCarneProduction(int _carneIdx, int _lvl)
     {
-        return this.m_Carnes[_carneIdx].m_BaseProduction * (double) _lvl;
+        return this.m_Carnes[_carneIdx].m_BaseProduction * _lvl;
     }
 
     public double GetBaseCarneProduction(int _carneIdx)
