@@ -63,6 +63,6 @@ public class ExternalLinksPopup : BasePopup
     public void CreditsClick()
     {
         CancelButtonClick();
-        UIOverlayManager.Instance.ButtonClicked(8);
+        UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Credits);
     }
 }

@@ -81,7 +81,7 @@ public class MoreCoinsPopup : BasePopup
 				PopUpManager.Instance.HidePopup(PopUpManager.PopUpLayer.Bot, false);
 			
 			UIStoreManager.Instance.DisplayBoostStore();
-			UIOverlayManager.Instance.ButtonClicked(3);
+			UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Store);
 			break;
 			
 		case TacoBase.CoinType.Chilicoins:
@@ -92,7 +92,7 @@ public class MoreCoinsPopup : BasePopup
 				PopUpManager.Instance.HidePopup(PopUpManager.PopUpLayer.Bot, false);
 			
 			UIStoreManager.Instance.DisplayPremiumStore(true);
-			UIOverlayManager.Instance.ButtonClicked(3);
+			UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Store);
 			break;
 			
 		case TacoBase.CoinType.MiniPremiumStore:

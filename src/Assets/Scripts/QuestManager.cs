@@ -510,7 +510,7 @@ public class QuestManager : TacoBase
 	IEnumerator DisplayPrize()
 	{
 		m_CloseAndDisplayPinata = true;
-		UIOverlayManager.Instance.ButtonClicked(10);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Close);
 		yield return new WaitForSeconds(0.5f);
 		PinataManager.Instance.DisplayChozaPinata ();
 		yield return new WaitForSeconds(0.5f);

@@ -120,7 +120,7 @@ public class BlockData : TacoBase
 		{
 			return;
 		}
-		UIOverlayManager.Instance.ButtonClicked(4);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.RestaurantEdit);
 		UIRestaurantEditManager.Instance.RestaurantClick(this.m_RestaurantID);
 	}
 

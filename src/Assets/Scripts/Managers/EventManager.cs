@@ -522,7 +522,7 @@ public class EventManager : TacoBase
 		
 		yield return new WaitForSeconds(1f);
 		PopUpManager.Instance.ProcessIntruderPopups();
-		UIOverlayManager.Instance.ButtonClicked(10);
+		UIOverlayManager.Instance.ButtonClicked((int)UIOverlayManager.OverlayID.Close);
 		TutorialManager.Instance.DisplaySpace(true);
 		JarronManager.Instance.ResetValues();
 		yield return new WaitForSeconds(2f);
