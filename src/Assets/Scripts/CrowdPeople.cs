@@ -62,7 +62,7 @@ public class CrowdPeople : MonoBehaviour
     private Vector2 minWidth;
     private CrowdPeopleAnimation.AnimationID anim;
 
-    private RectTransform rekt;
+    private RectTransform m_Rect;
     public Image spriteImage;
 
     private bool initialized;
@@ -100,7 +100,7 @@ public class CrowdPeople : MonoBehaviour
 
         maxSpecials++;
 
-        rekt = gameObject.GetComponent<RectTransform>();
+        m_Rect = gameObject.GetComponent<RectTransform>();
         spriteImage = gameObject.GetComponent<Image>();
 
         blinkIntervalMin = 2.5f;
@@ -247,9 +247,9 @@ public class CrowdPeople : MonoBehaviour
 
     private void SetDir()
     {
-        Vector3 newScale = rekt.localScale;       
+        Vector3 newScale = m_Rect.localScale;       
         newScale.x = lookRight ? CrowdManager.Instance.GetMultiplier : -CrowdManager.Instance.GetMultiplier;
-        rekt.localScale = newScale;
+        m_Rect.localScale = newScale;
     }
 
     public void SetLimits(float min, float max)
@@ -264,8 +264,8 @@ public class CrowdPeople : MonoBehaviour
         randomPos.x = Random.Range(maxWidth.x, maxWidth.y);
         randomPos.y = height;
 
-        rekt.anchoredPosition = randomPos;
-        rekt.localScale = new Vector3(CrowdManager.Instance.GetMultiplier, CrowdManager.Instance.GetMultiplier, CrowdManager.Instance.GetMultiplier);
+        m_Rect.anchoredPosition = randomPos;
+        m_Rect.localScale = new Vector3(CrowdManager.Instance.GetMultiplier, CrowdManager.Instance.GetMultiplier, CrowdManager.Instance.GetMultiplier);
     }
 
     public void SetIDs(bool special, bool isLiving, int relicID)
@@ -292,9 +292,9 @@ public class CrowdPeople : MonoBehaviour
     private void Walking()
     {
         ETA_Walk += Time.deltaTime;
-        updatePos = rekt.anchoredPosition;
+        updatePos = m_Rect.anchoredPosition;
         updatePos.x += speed;
-        rekt.anchoredPosition = updatePos;
+        m_Rect.anchoredPosition = updatePos;
         if (ETA_Walk > stateTime)
         {
             if (Random.Range(0, 100) > 50)

@@ -21,8 +21,8 @@ public class GlobeTextTaco : MonoBehaviour
     public string m_Message;
     private string messageToSend;
     private Color messageColor;
-    private RectTransform mainRekt, rektBody, rektText;
-    private float mainRektXPos;
+    private RectTransform m_MainRect, m_BodyRect, m_TextRect;
+    private float m_MainRectXPos;
     private TextMeshProUGUI messageText;
 
     private bool m_calculatingMessage;
@@ -49,10 +49,10 @@ public class GlobeTextTaco : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        mainRekt = gameObject.GetComponent<RectTransform>();
-        mainRektXPos = mainRekt.anchoredPosition.x;
-        rektBody = m_GlobeBody.GetComponent<RectTransform>();
-        rektText = m_GlobeText.GetComponent<RectTransform>();
+        m_MainRect = gameObject.GetComponent<RectTransform>();
+        m_MainRectXPos = m_MainRect.anchoredPosition.x;
+        m_BodyRect = m_GlobeBody.GetComponent<RectTransform>();
+        m_TextRect = m_GlobeText.GetComponent<RectTransform>();
         img_Body = m_GlobeBody.GetComponent<Image>();
         img_Pointer = m_GlobePointer.GetComponent<Image>();
         messageText = m_GlobeText.GetComponent<TextMeshProUGUI>();
@@ -172,7 +172,7 @@ public class GlobeTextTaco : MonoBehaviour
         GetGlobeSizeX(globeX);
         GlobeSize.y = charHeight * (1f + 0.6f * (lineCount - 1));
 
-        mainRekt.anchoredPosition = new Vector2(mainRektXPos, lineCount > 2 ? 25 : 10);
+        m_MainRect.anchoredPosition = new Vector2(m_MainRectXPos, lineCount > 2 ? 25 : 10);
 
         float tmChar = 0f;
         tmChar = Mathf.Lerp(minMaxTimePerCharacter.y, minMaxTimePerCharacter.x, (float)str.Length / (float)maxCharsPerLine);
@@ -191,8 +191,8 @@ public class GlobeTextTaco : MonoBehaviour
         messageText.enabled = true;
 
         Vector2 zero = new Vector2(0f, 0f);
-        rektBody.sizeDelta = zero;
-        rektText.sizeDelta = zero;
+        m_BodyRect.sizeDelta = zero;
+        m_TextRect.sizeDelta = zero;
     }
 
     private void GetGlobeSizeX(int _w)
@@ -227,13 +227,13 @@ public class GlobeTextTaco : MonoBehaviour
         if (ETA_Globe <= globeTimeToAppear)
         {
             Vector2 globeCurSize = Vector2.Lerp(new Vector2(0f, 0f), GlobeSize, ETA_Globe / globeTimeToAppear);
-            rektBody.sizeDelta = globeCurSize * 0.4f;
-            rektText.sizeDelta = globeCurSize;
+            m_BodyRect.sizeDelta = globeCurSize * 0.4f;
+            m_TextRect.sizeDelta = globeCurSize;
         }
         else if (!globe)
         {
-            rektBody.sizeDelta = GlobeSize * 0.4f;
-            rektText.sizeDelta = GlobeSize;
+            m_BodyRect.sizeDelta = GlobeSize * 0.4f;
+            m_TextRect.sizeDelta = GlobeSize;
             globe = true;
             img_Pointer.enabled = true;
         }
@@ -278,8 +278,8 @@ public class GlobeTextTaco : MonoBehaviour
         if (ETA_Globe <= globeTimeToAppear)
         {
             Vector2 globeCurSize = Vector2.Lerp(GlobeSize, new Vector2(0f, 0f), ETA_Globe / globeTimeToAppear);
-            rektBody.sizeDelta = globeCurSize * 0.4f;
-            rektText.sizeDelta = globeCurSize;
+            m_BodyRect.sizeDelta = globeCurSize * 0.4f;
+            m_TextRect.sizeDelta = globeCurSize;
         }
         else
         {
