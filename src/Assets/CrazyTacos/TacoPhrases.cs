@@ -17,7 +17,7 @@ public class TacoPhrases : MonoBehaviour
 	{
 	}
 
-	private const int BARBACOATL_ID = 15;	// the person id TacoPeopleManager gives Barbacoatl
+	public const int BARBACOATL_ID = 15;	// the person id TacoPeopleManager gives Barbacoatl
 	private const int PHRASES_PER_STATE = 3;
 	private const int SPECIAL_PHRASES = 2;
 	private const int TIPS = 3;

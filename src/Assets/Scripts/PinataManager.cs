@@ -589,7 +589,7 @@ public class PinataManager : TacoBase
 		this.ReinitializeChefArray();
 		for (int i = 0; i < CityBuilder.Instance.m_RestaurantCount; i++)
 		{
-			if (CityBuilder.Instance.m_RestaurantRefs[i].ChefLevel < 16)
+			if (CityBuilder.Instance.m_RestaurantRefs[i].ChefLevel < Restaurant.MAX_CHEF_LEVEL)
 			{
 				this.m_ChefProbs[i] = 256 / (CityBuilder.Instance.m_RestaurantRefs[i].ChefLevel * CityBuilder.Instance.m_RestaurantRefs[i].ChefLevel);
 			}
@@ -616,7 +616,7 @@ public class PinataManager : TacoBase
 			int _maxedChefs = 0;
 			for (int i = 0; i < CityBuilder.Instance.m_RestaurantCount; i++)
 			{
-				if (CityBuilder.Instance.m_RestaurantRefs[i].ChefLevel >= 16)
+				if (CityBuilder.Instance.m_RestaurantRefs[i].ChefLevel >= Restaurant.MAX_CHEF_LEVEL)
 				{
 					_maxedChefs++;
 				}

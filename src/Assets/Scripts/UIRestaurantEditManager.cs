@@ -125,8 +125,8 @@ public class UIRestaurantEditManager : TacoBase
 		m_RestName.text = CityBuilder.Instance.GetRestaurantName(m_CurRestaurant);
 		m_RestLevel.text = GetInlineStr(InlineGraphID.LEVEL) + _rest.m_RestaurantLevel.ToString();
 		m_RestProduction.text = GetInlineStr(InlineGraphID.TPSTACO) + To4DFormat(_rest.GetTickProduction());
-		m_UpgradeCost.text = _rest.m_RestaurantLevel >= 256 ? string.Empty : To4DFormat(_cost) + GetInlineStr(InlineGraphID.TACO);
-		m_UpgradeBtn.interactable = _rest.m_RestaurantLevel < 256 && GameData.Instance.CanAfford(_cost);
+		m_UpgradeCost.text = _rest.m_RestaurantLevel >= Restaurant.MAX_RESTAURANT_LEVEL ? string.Empty : To4DFormat(_cost) + GetInlineStr(InlineGraphID.TACO);
+		m_UpgradeBtn.interactable = _rest.m_RestaurantLevel < Restaurant.MAX_RESTAURANT_LEVEL && GameData.Instance.CanAfford(_cost);
 
 		for (int i = 0; i < m_SlotTexts.Length; i++)
 		{

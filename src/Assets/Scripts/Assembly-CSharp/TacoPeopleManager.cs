@@ -287,7 +287,7 @@ public class TacoPeopleManager : MonoBehaviour
 	{
 		get
 		{
-			return TacoPhrases.Instance.GetFromRestState((int)TacoPhrases.RestaurantStates.TACO, 15, (int)LanguageData.Instance.m_lang, this.m_AllTips);
+			return TacoPhrases.Instance.GetFromRestState((int)TacoPhrases.RestaurantStates.TACO, TacoPhrases.BARBACOATL_ID, (int)LanguageData.Instance.m_lang, this.m_AllTips);
 		}
 	}
 

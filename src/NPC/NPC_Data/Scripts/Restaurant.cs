@@ -143,8 +143,8 @@ public class Restaurant : TacoBase
 
     public delegate void OnStateChange(LandscapeState _state);
 
-    const int MAX_CHEF_LEVEL = 16;
-    const int MAX_RESTAURANT_LEVEL = 256;
+    public const int MAX_CHEF_LEVEL = 16;
+    public const int MAX_RESTAURANT_LEVEL = 256;
 
 	#region  CONTADORES RELIQUIAS
 	float m_RelicProdExtra;

@@ -148,7 +148,7 @@ public class CityBuilder : TacoBase
         {
             for (int i = 0; i < m_RestaurantRefs.Length; i++)
             {
-                if (m_RestaurantRefs[i].ChefLevel < 16)
+                if (m_RestaurantRefs[i].ChefLevel < Restaurant.MAX_CHEF_LEVEL)
                     return false;
             }
 
@@ -432,7 +432,7 @@ public class CityBuilder : TacoBase
 
     public int GetMaxRestaurantLevels()
     {
-        return 256 * m_RestaurantRefs.Length;
+        return Restaurant.MAX_RESTAURANT_LEVEL * m_RestaurantRefs.Length;
     }
 
     public int GetCurUpgrades()
@@ -534,7 +534,7 @@ public class CityBuilder : TacoBase
 
     public bool IsAtMaximumLevel(int _restID)
     {
-        return m_RestaurantRefs[_restID].m_RestaurantLevel == 256;
+        return m_RestaurantRefs[_restID].m_RestaurantLevel == Restaurant.MAX_RESTAURANT_LEVEL;
     }
 
     public int GetRestaurantMaxBaseTicks(int _idx)
